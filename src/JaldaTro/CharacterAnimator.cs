@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace JaldaTro
+{
+    public class CharacterAnimator : MonoBehaviour
+    {
+        private CharacterController character;
+
+        public void Start()
+        {
+            character = gameObject.GetComponentInParent<CharacterController>();
+            if(character == null)
+            {
+                // Throws if this object has no parent, because transform.parent is null there.
+                Debug.LogError("Missing character controller for " + gameObject.transform.parent.name.ToString());
+            }
+        }
+
+        public void FootR()
+        {
+            if(character == null)
+            {
+                return;
+            }
+
+            GenericEvents.Trigger(character.unique_name + "-AnimationStepDone");
+        }
+
+        public void FootL()
+        {
+            if(character == null)
+            {
+                return;
+            }
+
+            GenericEvents.Trigger(character.unique_name + "-AnimationStepDone");
+        }
+
+        public void Hit()
+        {
+            if(character == null)
+            {
+                return;
+            }
+
+            GenericEvents.Trigger(character.unique_name + "-AnimationHit");
+        }
+
+        public void Shoot()
+        {
+        }
+
+        public void MeleeEnd()
+        {
+            if(character == null)
+            {
+                return;
+            }
+
+            GenericEvents.Trigger(character.unique_name + "-AnimationMeleeEnd");
+        }
+    }
+}

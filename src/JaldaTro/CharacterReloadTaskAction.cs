@@ -1,0 +1,62 @@
+using UnityEngine;
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+
+namespace JaldaTro
+{
+    [Category("JaldaTro")]
+    public class CharacterReloadTaskAction : ActionTask
+    {
+        [BlackboardOnly]
+        [RequiredField]
+        public BBParameter<CharacterController> character;
+        private bool done;
+
+        protected override string info
+        {
+            get
+            {
+                return "Reload Firearm";
+            }
+        }
+
+        protected override void OnExecute()
+        {
+            done = false;
+            // A direct cast, so an equipped item that is not an ItemFirearmRef throws here instead
+            // of giving null.
+            ItemFirearmRef firearmRef = (ItemFirearmRef)character.value.GetEquipedItem();
+            if(firearmRef == null)
+            {
+                EndAction(false);
+                return;
+            }
+
+            if(character.value.HasSpareAmmo(firearmRef))
+            {
+                CommandInvoker.AddCommand(new CharacterReloadFirearmCommand(character.value, firearmRef));
+                GenericEvents.StartListening(character.value.unique_name + "-ReloadDone", End);
+            }
+            else
+            {
+                EndAction(true);
+            }
+        }
+
+        protected override void OnUpdate()
+        {
+            // End can be raised outside the tree's tick, so the flag hands the result over to
+            // OnUpdate, which then ends the action.
+            if(done)
+            {
+                EndAction(true);
+            }
+        }
+
+        private void End()
+        {
+            GenericEvents.StopListening(character.value.unique_name + "-ReloadDone", End);
+            done = true;
+        }
+    }
+}

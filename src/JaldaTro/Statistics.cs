@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Sirenix.OdinInspector;
+
+namespace JaldaTro
+{
+    /// <summary>
+    /// Single list of named statistics for the scene. Entries marked persistent are loaded from
+    /// PlayerPrefs on Awake and saved back on destroy.
+    /// </summary>
+    public class Statistics : SerializedMonoBehaviour
+    {
+        private static Statistics statistics;
+        public static Statistics instance
+        {
+            get
+            {
+                if (!statistics)
+                {
+                    statistics = FindObjectOfType(typeof(Statistics)) as Statistics;
+
+                    if (!statistics)
+                    {
+                        Debug.LogError("There need to one active Statistics script on the scene.");
+                        return null;
+                    }
+                }
+
+                return statistics;
+            }
+        }
+
+        public List<StatisticData> data = new List<StatisticData>();
+
+        void Awake()
+        {
+            // A second copy destroys its whole GameObject. Its OnDestroy then saves the first
+            // copy's data, because SaveStatistics works on instance.
+            if ((instance != null) && (instance != this))
+            {
+                Destroy(this.gameObject);
+                return;
+            }
+            LoadStatistics();
+        }
+
+        void OnDestroy()
+        {
+            SaveStatistics();
+        }
+
+        /// <summary>
+        /// Get the current value of a statistic
+        /// </summary>
+        public static StatisticData GetData(string title)
+        {
+            if (instance == null) return null;
+
+            for (int i = 0; i < instance.data.Count; i++)
+            {
+                if (instance.data[i].title == title)
+                {
+                    return instance.data[i];
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// [PERSISTENT STATISTICS]
+        /// Loads persistent data from PlayerPrefs.
+        /// </summary>
+        void LoadStatistics()
+        {
+            if (instance == null) return;
+            for (int i = 0; i < instance.data.Count; i++)
+            {
+                StatisticData d = instance.data[i];
+                if (d.persistent)
+                {
+                    // Loads time data
+                    if (d.category == StatisticType.time)
+                    {
+                        float time = PlayerPrefs.GetFloat(d.title, 0);
+                        d.SetTime(time);
+                    }
+                    else if (d.category == StatisticType.integer)
+                    {
+                        int number = PlayerPrefs.GetInt(d.title, 0);
+                        d.SetInteger(number);
+                    }
+                    else if (d.category == StatisticType.text)
+                    {
+                        string text = PlayerPrefs.GetString(d.title, "");
+                        d.SetText(text);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// [PERSISTENT STATISTICS]
+        /// Saves persistent data to PlayerPrefs.
+        /// </summary>
+        void SaveStatistics()
+        {
+            if (instance == null) return;
+            for (int i = 0; i < instance.data.Count; i++)
+            {
+                StatisticData d = instance.data[i];
+                if (d.persistent)
+                {
+                    // Saves time data
+                    if (d.category == StatisticType.time)
+                    {
+                        PlayerPrefs.SetFloat(d.title, d.GetTime());
+                    }
+                    else if (d.category == StatisticType.integer)
+                    {
+                        PlayerPrefs.SetInt(d.title, d.GetInteger());
+                    }
+                    else if (d.category == StatisticType.text)
+                    {
+                        PlayerPrefs.SetString(d.title, d.GetText());
+                    }
+                }
+            }
+        }
+    }
+}

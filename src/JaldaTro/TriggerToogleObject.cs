@@ -1,0 +1,70 @@
+using UnityEngine;
+
+namespace JaldaTro
+{
+    /// <summary>
+    /// Hides targetobject, such as a roof, while the player is inside the trigger, and flips it
+    /// when the "Toogle Roofs" event fires.
+    /// </summary>
+    public class TriggerToogleObject : MonoBehaviour
+    {
+        public GameObject targetobject;
+        public bool startActive = true;
+
+        void OnEnable()
+        {
+            GenericEvents.StartListening("Toogle Roofs", OnToggleRoofs);
+        }
+        void OnDisable()
+        {
+            GenericEvents.StopListening("Toogle Roofs", OnToggleRoofs);
+        }
+        void Start()
+        {
+            // Always shows the object at start; startActive is not read.
+            targetobject.SetActive(true);
+        }
+        private void OnTriggerEnter(Collider co)
+        {
+            CharacterController c = co.gameObject.transform.root.GetComponentInChildren<CharacterController>();
+
+            if (c == null)
+            {
+                return;
+            }
+
+            // Only colliders that belong to the player-controlled character hide or show the
+            // object.
+            if (c.GetComponent<PlayerController>() == null)
+            {
+                return;
+            }
+
+            targetobject.SetActive(false);
+        }
+
+        private void OnTriggerExit(Collider co)
+        {
+            CharacterController c = co.gameObject.transform.root.GetComponentInChildren<CharacterController>();
+            if (c == null)
+            {
+                return;
+            }
+
+            if (c.GetComponent<PlayerController>() == null)
+            {
+                return;
+            }
+
+            targetobject.SetActive(true);
+
+        }
+        void OnToggleRoofs()
+        {
+            // Flips the object from its current state, so a later trigger exit can undo the
+            // toggle.
+            targetobject.SetActive(!targetobject.gameObject.activeSelf);
+        }
+
+    }
+}
