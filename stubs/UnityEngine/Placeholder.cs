@@ -1,0 +1,2 @@
+// Stand-in for the Unity engine: placeholder until the engine core lands.
+namespace UnityEngine { }
