@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.Serialization: FormerlySerializedAs (plain marker).
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { oldName_ = oldName; }
+        readonly string oldName_;
+        public string oldName => oldName_;
+    }
+}
