@@ -1,0 +1,125 @@
+// The start: registers the scene builders, loads the first scene, then feeds each line of standard input to the
+// engine as the player would (keys, buttons, mouse, time) and prints what is on screen. No game logic lives here.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+    const float Frame = 1f / 60f;
+
+    /// Lines that are not engine input go here (the Quantum Console); its answer is printed. Null prints "console: <line>".
+    public static Func<string, string> ConsoleHook;
+
+    public static int Main(string[] args)
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
+        EngineLoop.Step(Frame);
+        Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        string line;
+        while (!Application.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line == "quit")
+                break;
+            if (line.Length > 0 && !Execute(line))
+                EngineLoop.Step(Frame);
+        }
+        Application.Quit();
+        return 0;
+    }
+
+    /// Runs one input line; returns true when the line ran frames itself.
+    public static bool Execute(string line)
+    {
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string arg = w.Length > 1 ? w[1] : "";
+        string how = w.Length > 2 ? w[2] : "press";
+        switch (w[0])
+        {
+            case "key":
+                if (!Enum.TryParse(arg, true, out KeyCode key))
+                {
+                    Console.WriteLine("unknown key " + arg);
+                    return false;
+                }
+                return Press(down => Input.SetKey(key, down), how);
+            case "button":
+                return Press(down => Input.SetButton(string.Join(" ", w, 1, w.Length - (w.Length > 2 && IsHow(w[w.Length - 1]) ? 2 : 1)), down), IsHow(w[w.Length - 1]) ? w[w.Length - 1] : "press");
+            case "axis":
+                Input.SetAxis(arg, Float(how));
+                return false;
+            case "mouse":
+                Input.SetMousePosition(new Vector3(Float(arg), Float(how), 0f));
+                return false;
+            case "click":
+                return Press(down => Input.SetMouseButton(MouseButton(arg), down), "press");
+            case "mousedown":
+            case "mouseup":
+                Input.SetMouseButton(MouseButton(arg), w[0] == "mousedown");
+                return false;
+            case "scroll":
+                Input.SetScroll(new Vector2(0f, Float(arg)));
+                return false;
+            case "wait":
+                EngineLoop.Run(Float(arg), Frame);
+                return true;
+            case "frames":
+                for (int i = int.Parse(arg); i > 0; i--)
+                    EngineLoop.Step(Frame);
+                return true;
+            case "scene":
+                SceneManager.LoadScene(arg);
+                EngineLoop.Step(Frame);
+                Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+                return true;
+            case "screen":
+                PrintScreen();
+                return false;
+            case "objects":
+                foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+                    if (go.transform.parent == null)
+                        Console.WriteLine(go.name);
+                return false;
+        }
+        string answer = ConsoleHook != null ? ConsoleHook(line) : "console: " + line;
+        if (!string.IsNullOrEmpty(answer))
+            Console.WriteLine(answer);
+        return false;
+    }
+
+    static bool IsHow(string s) => s == "down" || s == "up" || s == "press";
+
+    /// down or up sets the state; press holds it down for one frame, then lets go (the caller's frame sees it up).
+    static bool Press(Action<bool> set, string how)
+    {
+        set(how != "up");
+        if (how == "press")
+        {
+            EngineLoop.Step(Frame);
+            set(false);
+        }
+        return false;
+    }
+
+    static int MouseButton(string name) => name == "right" ? 1 : name == "middle" ? 2 : 0;
+
+    static float Float(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+
+    /// What is on screen: each active object with an enabled component that has a public string `text` property.
+    static void PrintScreen()
+    {
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+        {
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                System.Reflection.PropertyInfo p = c.GetType().GetProperty("text", typeof(string));
+                if (p == null || !p.CanRead || (c is Behaviour b && !b.enabled))
+                    continue;
+                Console.WriteLine(go.name + ": " + p.GetValue(c));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// The scene builders of the start: each builds what that scene would hold in the editor. Later issues add theirs.
+using UnityEngine.SceneManagement;
+
+public static class Scenes
+{
+    /// The scene loaded when no scene is named on the command line.
+    public static string First = "empty";
+
+    public static void Register()
+    {
+        SceneManager.RegisterScene("empty", () => { });
+    }
+}
