@@ -1,0 +1,103 @@
+// Stand-in for TextMesh Pro (TMPro): TMP_Text / TextMeshProUGUI / TextMeshPro keep their text (rich-text tags such as
+// <sprite=0> stay in it as written), colour, size and alignment; TMP_Dropdown keeps options and value like the UI
+// Dropdown (value ignored when unchanged or with no options, clamped, caption updated, onValueChanged invoked).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public enum TextAlignmentOptions
+    {
+        TopLeft = 257, Top = 258, TopRight = 260, TopJustified = 264,
+        Left = 513, Center = 514, Right = 516, Justified = 520,
+        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028,
+        MidlineLeft = 4097, Midline = 4098, MidlineRight = 4100
+    }
+
+    [Flags]
+    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32, Strikethrough = 64 }
+
+    public class TMP_FontAsset : ScriptableObject { }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+        public float fontSize = 36f;
+        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
+        public FontStyles fontStyle;
+        public TMP_FontAsset font;
+        public bool richText = true;
+
+        public void SetText(string sourceText) { text = sourceText; }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TextMeshPro : TMP_Text { }
+
+    public class TMP_Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+            public Sprite image;
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
+        public TMP_Text captionText;
+        public Image captionImage;
+        public List<OptionData> options = new List<OptionData>();
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        [SerializeField] int m_Value;
+
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                if (value == m_Value || options.Count == 0)
+                    return;
+                m_Value = Mathf.Clamp(value, 0, options.Count - 1);
+                RefreshShownValue();
+                onValueChanged.Invoke(m_Value);
+            }
+        }
+
+        public void SetValueWithoutNotify(int input) { m_Value = Mathf.Clamp(input, 0, Math.Max(0, options.Count - 1)); RefreshShownValue(); }
+
+        public void RefreshShownValue()
+        {
+            OptionData data = m_Value >= 0 && m_Value < options.Count ? options[m_Value] : null;
+            if (captionText != null)
+                captionText.text = data != null ? data.text ?? "" : "";
+            if (captionImage != null)
+                captionImage.sprite = data?.image;
+        }
+
+        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
+
+        public void AddOptions(List<string> options)
+        {
+            foreach (string s in options)
+                this.options.Add(new OptionData(s));
+            RefreshShownValue();
+        }
+
+        public void ClearOptions()
+        {
+            options.Clear();
+            m_Value = 0;
+            RefreshShownValue();
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Image, Text and GraphicRaycaster.
+// Nothing is drawn; a Graphic is "on screen" while active and enabled. GraphicRaycaster.Raycast returns the active,
+// enabled, raycastTarget Graphics whose nearest Canvas is its own, whose RectTransform screen rect holds the point and that
+// no CanvasGroup with blocksRaycasts=false covers; the later one in depth-first hierarchy order (drawn on top) comes first.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] protected Color m_Color = Color.white;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => RectTransform.Of(gameObject);
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public int depth => canvas == null ? -1 : System.Array.IndexOf(canvas.GetComponentsInChildren<Graphic>(), this);
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        public Sprite sprite;
+        public Sprite overrideSprite;
+        public Type type;
+        public FillMethod fillMethod = FillMethod.Radial360;
+        public bool preserveAspect;
+        float m_FillAmount = 1f;
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+
+        public void SetNativeSize() { }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = "";
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+        public int fontSize = 14;
+        public TextAnchor alignment;
+        public bool supportRichText = true;
+    }
+
+    public class GraphicRaycaster : BaseRaycaster
+    {
+        public bool ignoreReversedGraphics = true;
+
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            Canvas canvas = GetComponent<Canvas>();
+            if (canvas == null || !canvas.isActiveAndEnabled)
+                return;
+            Graphic[] graphics = canvas.GetComponentsInChildren<Graphic>();
+            for (int i = graphics.Length - 1; i >= 0; i--)
+            {
+                Graphic g = graphics[i];
+                if (!g.raycastTarget || !g.isActiveAndEnabled || g.canvas != canvas || CanvasGroup.BlocksNoRaycasts(g.transform))
+                    continue;
+                if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position))
+                    continue;
+                resultAppendList.Add(new RaycastResult
+                {
+                    gameObject = g.gameObject, module = this, distance = 0f, index = resultAppendList.Count, depth = i,
+                    sortingOrder = canvas.effectiveSortingOrder, worldPosition = g.transform.position, screenPosition = eventData.position
+                });
+            }
+        }
+    }
+}
