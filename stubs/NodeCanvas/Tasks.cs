@@ -1,0 +1,191 @@
+// Stand-in for NodeCanvas.Framework (Task, ActionTask, ConditionTask, Status): runs a task the way a graph node does.
+// Host side: call ActionTask.Execute(agent, blackboard) once per tick while it returns Status.Running, and Interrupt()
+// to stop it early; ConditionTask.Check(agent, blackboard) evaluates a condition.
+using System;
+using System.Reflection;
+using ParadoxNotion;
+using UnityEngine;
+
+namespace NodeCanvas.Framework
+{
+    public enum Status
+    {
+        Failure = 0,
+        Success = 1,
+        Running = 2,
+        Resting = 3,
+        Error = 4,
+        Optional = 5
+    }
+
+    /// <summary>On a BBParameter field: the parameter is always a blackboard variable.</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class BlackboardOnlyAttribute : Attribute { }
+
+    public abstract class Task
+    {
+        private Blackboard boundBlackboard;
+        private bool initialized;
+
+        protected Task()
+        {
+            // A task is created by a graph with every BBParameter field filled in; null ones get an unbound parameter.
+            foreach (var field in GetType().RTGetFields())
+            {
+                if (typeof(BBParameter).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.GetValue(this) == null)
+                {
+                    field.SetValue(this, Activator.CreateInstance(field.FieldType));
+                }
+            }
+        }
+
+        public Component agent { get; private set; }
+
+        public Blackboard blackboard { get { return boundBlackboard; } }
+
+        public string name { get { return GetType().Name; } }
+
+        protected virtual string info { get { return name; } }
+
+        public string summaryInfo { get { return info; } }
+
+        /// <summary>Called once before the first run; a returned string is an error that fails the task.</summary>
+        protected virtual string OnInit()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Binds the task to its agent and blackboard. A BBParameter with no name takes its field's name when the field
+        /// is [BlackboardOnly] or the blackboard has a variable of that name; named ones then read and write that variable.
+        /// </summary>
+        protected bool Set(Component newAgent, Blackboard newBlackboard)
+        {
+            agent = newAgent;
+            if (!ReferenceEquals(newBlackboard, boundBlackboard))
+            {
+                boundBlackboard = newBlackboard;
+                foreach (var field in GetType().RTGetFields())
+                {
+                    var parameter = field.GetValue(this) as BBParameter;
+                    if (parameter == null)
+                    {
+                        continue;
+                    }
+                    if (string.IsNullOrEmpty(parameter.name) && newBlackboard != null
+                        && (field.IsDefined(typeof(BlackboardOnlyAttribute)) || newBlackboard.GetVariable(field.Name) != null))
+                    {
+                        parameter.name = field.Name;
+                    }
+                    parameter.Bind(newBlackboard);
+                }
+            }
+            if (!initialized)
+            {
+                initialized = true;
+                string error = OnInit();
+                if (error != null)
+                {
+                    Debug.LogError("Task " + name + ": " + error);
+                    initialized = false;
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+
+    public abstract class ActionTask : Task
+    {
+        private float timeStarted;
+
+        public Status status { get; private set; } = Status.Resting;
+
+        public bool isRunning { get { return status == Status.Running; } }
+
+        public float elapsedTime { get { return isRunning ? Time.time - timeStarted : 0f; } }
+
+        /// <summary>
+        /// One tick: when not running, binds, starts (OnExecute) and, if still running, updates in the same tick;
+        /// when running, calls OnUpdate. Returns the status after the tick.
+        /// </summary>
+        public Status Execute(Component agent, Blackboard blackboard)
+        {
+            if (status == Status.Running)
+            {
+                OnUpdate();
+                return status;
+            }
+            if (!Set(agent, blackboard))
+            {
+                status = Status.Failure;
+                return status;
+            }
+            timeStarted = Time.time;
+            status = Status.Running;
+            OnExecute();
+            if (status == Status.Running)
+            {
+                OnUpdate();
+            }
+            return status;
+        }
+
+        /// <summary>Stops a running action from outside (the graph moved on): status Resting, then OnStop.</summary>
+        public void Interrupt()
+        {
+            if (status != Status.Running)
+            {
+                return;
+            }
+            status = Status.Resting;
+            OnStop();
+        }
+
+        public void EndAction()
+        {
+            EndAction(true);
+        }
+
+        /// <summary>Ends a running action with success or failure and calls OnStop; does nothing when not running.</summary>
+        public void EndAction(bool success)
+        {
+            if (status != Status.Running)
+            {
+                return;
+            }
+            status = success ? Status.Success : Status.Failure;
+            OnStop();
+        }
+
+        protected virtual void OnExecute() { }
+
+        protected virtual void OnUpdate() { }
+
+        protected virtual void OnStop() { }
+    }
+
+    public abstract class ActionTask<T> : ActionTask where T : class
+    {
+        public new T agent { get { return base.agent as T; } }
+    }
+
+    public abstract class ConditionTask : Task
+    {
+        /// <summary>Binds like an action, then returns OnCheck().</summary>
+        public bool Check(Component agent, Blackboard blackboard)
+        {
+            return Set(agent, blackboard) && OnCheck();
+        }
+
+        protected virtual bool OnCheck()
+        {
+            return true;
+        }
+    }
+
+    public abstract class ConditionTask<T> : ConditionTask where T : class
+    {
+        public new T agent { get { return base.agent as T; } }
+    }
+}
