@@ -1,0 +1,40 @@
+// Stand-in for Dungeon Architect: the types and namespaces that the copies under src/DungeonArchitect use but do not declare.
+namespace DungeonArchitect.RoadNetworks
+{
+    [System.Serializable]
+    public class RoadGraph
+    {
+    }
+}
+
+namespace DungeonArchitect.Builders.CircularCity
+{
+    public enum CircularCityCellType
+    {
+        Road,
+        House,
+        Park,
+        CityWallPadding,
+        UserDefined,
+        Empty
+    }
+}
+
+namespace DungeonArchitect.Landscaping
+{
+    public enum CircularCityLandscapeTextureType
+    {
+        Fill,
+        Road,
+        Park,
+        CityWallPadding
+    }
+}
+
+namespace DungeonArchitect.Frameworks.CircularCity
+{
+    // Declares the namespace that CircularCityHelper.cs imports; nothing else lives here.
+    public static class NamespaceMarker
+    {
+    }
+}
