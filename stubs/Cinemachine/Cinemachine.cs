@@ -1,5 +1,6 @@
 // Stand-in for Cinemachine 2.x: plain data components; the brain puts its camera on the live virtual camera, which
-// sits m_CameraDistance behind its Follow target when it has a framing transposer. Noise is not rendered.
+// sits m_CameraDistance (clamped to the minimum/maximum distance) behind its Follow target when it has a framing
+// transposer. Noise is not rendered.
 using UnityEngine;
 
 namespace Cinemachine
@@ -52,7 +53,8 @@ namespace Cinemachine
             CinemachineFramingTransposer body = live.GetCinemachineComponent<CinemachineFramingTransposer>();
             if (live.Follow != null && body != null)
             {
-                live.transform.position = live.Follow.position - live.transform.forward * body.m_CameraDistance;
+                live.transform.position = live.Follow.position - live.transform.forward
+                    * Mathf.Clamp(body.m_CameraDistance, body.m_MinimumDistance, body.m_MaximumDistance);
             }
             transform.position = live.transform.position;
             transform.rotation = live.transform.rotation;
