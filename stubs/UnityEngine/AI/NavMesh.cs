@@ -1,0 +1,151 @@
+// Stand-in for UnityEngine.AI (and NavMeshSurface of the NavMeshComponents package): there is no navigation mesh; an agent
+// walks a straight line at its speed to its destination and stops within stoppingDistance.
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+
+    public class NavMeshPath
+    {
+        public Vector3[] corners { get; internal set; } = new Vector3[0];
+        public NavMeshPathStatus status { get; internal set; }
+
+        public void ClearCorners() { corners = new Vector3[0]; }
+    }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public float distance;
+        public int mask;
+        public bool hit;
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        /// Every point is on the mesh.
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = 1, hit = true };
+            return true;
+        }
+
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.corners = new[] { sourcePosition, targetPosition };
+            path.status = NavMeshPathStatus.PathComplete;
+            return true;
+        }
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float angularSpeed = 120f;
+        public float acceleration = 8f;
+        public float stoppingDistance;
+        public bool updatePosition = true;
+        public bool updateRotation = true;
+        public bool isStopped;
+        bool placed;
+        Vector3 simPosition;
+        Vector3 target;
+
+        public bool hasPath { get; private set; }
+        public bool pathPending => false;
+        public bool isOnNavMesh => true;
+        public Vector3 velocity { get; set; }
+        public Vector3 desiredVelocity => hasPath && !isStopped && remainingDistance > stoppingDistance ? (target - nextPosition).normalized * speed : Vector3.zero;
+        public float remainingDistance => hasPath ? Vector3.Distance(nextPosition, target) : 0f;
+        public Vector3 steeringTarget => hasPath ? target : nextPosition;
+
+        /// The agent's simulated position: the transform's while updatePosition is on.
+        public Vector3 nextPosition
+        {
+            get => updatePosition || !placed ? transform.position : simPosition;
+            set
+            {
+                simPosition = value;
+                placed = !updatePosition;
+                if (updatePosition)
+                {
+                    transform.position = value;
+                }
+            }
+        }
+
+        public Vector3 destination
+        {
+            get => hasPath ? target : nextPosition;
+            set { SetDestination(value); }
+        }
+
+        /// A copy, as in Unity.
+        public NavMeshPath path
+        {
+            get => new NavMeshPath { corners = hasPath ? new[] { nextPosition, target } : new Vector3[0] };
+            set { SetPath(value); }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            this.target = target;
+            hasPath = true;
+            return true;
+        }
+
+        public bool SetPath(NavMeshPath path)
+        {
+            if (path.corners.Length == 0)
+            {
+                ResetPath();
+                return false;
+            }
+            return SetDestination(path.corners[path.corners.Length - 1]);
+        }
+
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(nextPosition, targetPosition, NavMesh.AllAreas, path);
+
+        public void ResetPath()
+        {
+            hasPath = false;
+            velocity = Vector3.zero;
+        }
+
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            placed = false;
+            ResetPath();
+            return true;
+        }
+
+        public void Move(Vector3 offset) { nextPosition += offset; }
+
+        private void Update()
+        {
+            velocity = Vector3.zero;
+            if (!hasPath || isStopped || remainingDistance <= stoppingDistance || Time.deltaTime <= 0f)
+            {
+                return;
+            }
+            Vector3 from = nextPosition;
+            Vector3 to = Vector3.MoveTowards(from, target, speed * Time.deltaTime);
+            velocity = (to - from) / Time.deltaTime;
+            Move(to - from);
+            Vector3 flat = new Vector3(velocity.x, 0f, velocity.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-8f)
+            {
+                transform.rotation = Quaternion.LookRotation(flat);
+            }
+        }
+    }
+
+    /// NavMeshComponents' surface: baking is a no-op, every point is walkable.
+    public class NavMeshSurface : MonoBehaviour
+    {
+        public void BuildNavMesh() { }
+    }
+}
