@@ -1,4 +1,4 @@
-// Stand-in for SensorToolkit: sensors that list the GameObjects of the colliders in range, refreshed every frame.
+// Stand-in for SensorToolkit: sensors that list the GameObjects of the live colliders in range, refreshed every frame.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +13,7 @@ namespace SensorToolkit
             DetectedObjects.Clear();
             foreach (Collider c in Candidates())
             {
-                if (c.enabled && c.gameObject != gameObject && !DetectedObjects.Contains(c.gameObject))
+                if (c.gameObject != gameObject && !DetectedObjects.Contains(c.gameObject))
                 {
                     DetectedObjects.Add(c.gameObject);
                 }
@@ -45,7 +45,7 @@ namespace SensorToolkit
         protected override IEnumerable<Collider> Candidates()
         {
             Collider own = GetComponent<Collider>();
-            if (own == null || !own.enabled)
+            if (!own.enabled)
             {
                 yield break;
             }
