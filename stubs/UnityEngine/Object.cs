@@ -57,8 +57,12 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null)
-                go.transform.root.gameObject.m_Scene = SceneManagement.SceneManager.s_DontDestroy;
+            if (go == null)
+                return;
+            if (go.transform.parent != null)
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+            else
+                go.m_Scene = SceneManagement.SceneManager.s_DontDestroy;
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
