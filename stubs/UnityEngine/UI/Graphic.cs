@@ -1,9 +1,14 @@
-// Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Image, Text and GraphicRaycaster.
+// Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Image, Text (with UnityEngine.TextAnchor) and GraphicRaycaster.
 // Nothing is drawn; a Graphic is "on screen" while active and enabled. GraphicRaycaster.Raycast returns the active,
 // enabled, raycastTarget Graphics whose nearest Canvas is its own, whose RectTransform screen rect holds the point and that
 // no CanvasGroup with blocksRaycasts=false covers; the later one in depth-first hierarchy order (drawn on top) comes first.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
 
 namespace UnityEngine.UI
 {
