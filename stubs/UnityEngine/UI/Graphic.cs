@@ -19,7 +19,6 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public RectTransform rectTransform => RectTransform.Of(gameObject);
         public Canvas canvas => GetComponentInParent<Canvas>();
-        public int depth => canvas == null ? -1 : System.Array.IndexOf(canvas.GetComponentsInChildren<Graphic>(), this);
     }
 
     public abstract class MaskableGraphic : Graphic

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState, pointer down selects it), Button (a left
+// Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState; takes the pointer down, which selects it), Button (a left
 // click invokes onClick), Toggle (a left click flips isOn; setting isOn invokes onValueChanged when it changes), Slider
 // (value clamped to min..max, onValueChanged) and Dropdown (options, value clamped to the options, caption text).
 // Nothing is drawn, so transitions are kept as data; clicks arrive from the EventSystem.
@@ -18,47 +18,24 @@ namespace UnityEngine.UI
         public Sprite disabledSprite;
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
-        ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Transition transition = Transition.ColorTint;
         public SpriteState spriteState;
         public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        protected bool isPointerInside, isPointerDown, hasSelection;
 
         /// <summary>interactable, and no parent CanvasGroup makes it non-interactable.</summary>
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
 
-        public virtual void Select()
-        {
-            if (EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-
+        /// <summary>Like Unity, a Selectable takes the press itself (so a parent's handler does not), and a left press selects it.</summary>
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            if (IsInteractable() && EventSystem.current != null)
+            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable() && EventSystem.current != null)
                 EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            isPointerDown = true;
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left)
-                isPointerDown = false;
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; }
-        public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; }
-        public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; }
-        public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; }
+        public virtual void OnSelect(BaseEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
