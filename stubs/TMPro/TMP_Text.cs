@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): TMP_Text / TextMeshProUGUI / TextMeshPro keep their text (rich-text tags such as
+// Stand-in for TextMesh Pro (TMPro): TMP_Text / TextMeshProUGUI keep their text (rich-text tags such as
 // <sprite=0> stay in it as written), colour, size and alignment; TMP_Dropdown keeps options and value like the UI
 // Dropdown (value ignored when unchanged or with no options, clamped, caption updated, onValueChanged invoked).
 using System;
@@ -17,27 +17,18 @@ namespace TMPro
         MidlineLeft = 4097, Midline = 4098, MidlineRight = 4100
     }
 
-    [Flags]
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32, Strikethrough = 64 }
-
-    public class TMP_FontAsset : ScriptableObject { }
-
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public float fontSize = 36f;
         public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
-        public FontStyles fontStyle;
-        public TMP_FontAsset font;
         public bool richText = true;
 
         public void SetText(string sourceText) { text = sourceText; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-
-    public class TextMeshPro : TMP_Text { }
 
     public class TMP_Dropdown : Selectable
     {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.EventSystems event data and handler interfaces: BaseEventData, PointerEventData,
-// RaycastResult, UIBehaviour, BaseRaycaster, BaseInputModule/StandaloneInputModule (plain components), IPointer*Handler,
+// RaycastResult, UIBehaviour, BaseRaycaster, IPointer*Handler,
 // drag/drop/select handlers, and ExecuteEvents (send to a GameObject's handlers / bubble up to the first handler).
 using System.Collections.Generic;
 
@@ -13,12 +13,7 @@ namespace UnityEngine.EventSystems
     public abstract class BaseRaycaster : UIBehaviour
     {
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-        public virtual Camera eventCamera => null;
     }
-
-    public abstract class BaseInputModule : UIBehaviour { }
-
-    public class StandaloneInputModule : BaseInputModule { }
 
     public abstract class AbstractEventData
     {
@@ -30,13 +25,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get => m_EventSystem.currentSelectedGameObject;
-            set => m_EventSystem.SetSelectedGameObject(value, this);
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -94,7 +83,6 @@ namespace UnityEngine.EventSystems
 
         public bool isValid => module != null && gameObject != null;
         public void Clear() { this = default; }
-        public override string ToString() => "Name: " + gameObject + "\nmodule: " + module + "\ndepth: " + depth;
     }
 
     public interface IEventSystemHandler { }
@@ -103,7 +91,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }

@@ -127,7 +127,6 @@ namespace UnityEngine.EventSystems
                 p.pointerPress = pressed;
                 p.rawPointerPress = over;
                 p.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
-                ExecuteEvents.Execute<IInitializePotentialDragHandler>(p.pointerDrag, p, (h, d) => h.OnInitializePotentialDrag((PointerEventData)d));
             }
             if (Input.GetMouseButtonUp(button))
             {

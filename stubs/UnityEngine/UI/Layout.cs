@@ -21,22 +21,21 @@ namespace UnityEngine.UI
             {
                 if (!child.gameObject.activeSelf || !(child is RectTransform c))
                     continue;
-                Vector2 size = Place(c, n++, r, ref cursor);
+                Vector2 size = Size(c);
                 c.localPosition = new Vector3(cursor.x + c.pivot.x * size.x, cursor.y - (1f - c.pivot.y) * size.y, c.localPosition.z);
-                Advance(size, n, r, ref cursor);
+                Advance(size, ++n, r, ref cursor);
             }
         }
 
-        internal abstract Vector2 Place(RectTransform child, int index, Rect area, ref Vector2 cursor);
+        internal abstract Vector2 Size(RectTransform child);
         internal abstract void Advance(Vector2 size, int placed, Rect area, ref Vector2 cursor);
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childControlWidth, childControlHeight, childForceExpandWidth = true, childForceExpandHeight = true;
 
-        internal override Vector2 Place(RectTransform child, int index, Rect area, ref Vector2 cursor) => child.rect.size;
+        internal override Vector2 Size(RectTransform child) => child.rect.size;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
@@ -61,7 +60,7 @@ namespace UnityEngine.UI
         int Columns(Rect area) => constraint == Constraint.FixedColumnCount ? constraintCount
             : Mathf.Max(1, Mathf.FloorToInt((area.width + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
 
-        internal override Vector2 Place(RectTransform child, int index, Rect area, ref Vector2 cursor)
+        internal override Vector2 Size(RectTransform child)
         {
             child.sizeDelta = cellSize;
             return cellSize;
