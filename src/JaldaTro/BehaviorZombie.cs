@@ -64,7 +64,7 @@ namespace JaldaTro {
             {
                 // Only the character named "player-character" counts; the last alive match in the
                 // list wins.
-                if(sensorVision.visibleTargets[i].unique_name == "player-character" && !sensorVision.visibleTargets[i].IsDead())
+                if(sensorVision.visibleTargets[i].unique_name == "player-character_" && !sensorVision.visibleTargets[i].IsDead())
                 {
                     newTarget = sensorVision.visibleTargets[i].transform;
                 }

@@ -10,7 +10,7 @@ namespace JaldaTro
         public GameObject particleSystemGroup;
         public Collider weaponCollider, damageTrigger;
 
-        private void OnStart()
+        private void Start()
         {
             damageTrigger.enabled = false;
 
