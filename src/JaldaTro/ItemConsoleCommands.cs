@@ -16,6 +16,7 @@ namespace JaldaTro
         /// <summary>
         /// Returns colored text for the console. Falls back to white when the console has no theme.
         /// </summary>
+        [Command("item-get")]
         private static string GetItem(string itemName, int quantity = 1)
         {
             QuantumConsole console = QuantumConsole.Instance;
@@ -62,6 +63,7 @@ namespace JaldaTro
             return "Added " + ColorExtensions.ColorText(quantity.ToString() + "x", infoColor) + " " + ColorExtensions.ColorText(itemName, successColor) + " to player inventory.";
         }
 
+        [Command("item-list")]
         private static string ListItems()
         {
             QuantumConsole console = QuantumConsole.Instance;

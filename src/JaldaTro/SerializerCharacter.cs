@@ -43,6 +43,7 @@ namespace JaldaTro
             // this character to characterDataList.
             CharacterData characterData = ScriptableObject.CreateInstance<CharacterData>();
             characterData.characterName = character.characterName;
+            characterData.name = character.characterName;
             characterData.id = character.id;
             characterData.race = character.race;
             characterData.faction = character.faction;

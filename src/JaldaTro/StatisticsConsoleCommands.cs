@@ -12,6 +12,7 @@ namespace JaldaTro
     public static class StatisticsConsoleCommands
     {
         private static readonly Pool<StringBuilder> _builderPool = new Pool<StringBuilder>();
+        [Command("statistics-print")]
         private static string PrintStatistics()
         {
             QuantumConsole console = QuantumConsole.Instance;

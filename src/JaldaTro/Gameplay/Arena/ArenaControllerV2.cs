@@ -112,7 +112,7 @@ namespace JaldaTro.Gameplay.Arena
         private void SetDifficulty()
         {
             // current round / total rounds = percentage
-            float difficultyPercentage = 100 / numberOfRounds * round;
+            float difficultyPercentage = 100f / numberOfRounds * round;
             // actual percentage
             difficultyPercentage /= 100f;
             // Evaluate it into de difficulty curve
