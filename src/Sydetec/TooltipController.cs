@@ -7,6 +7,8 @@ namespace Sydetec
 {
     public class TooltipController : MonoBehaviour
     {
+        public static TooltipController instance;
+        private bool tooltipsEnabled = true;
         public Item item;
 
         public TextMeshProUGUI titleText;
@@ -29,6 +31,33 @@ namespace Sydetec
 
         public GameObject descriptionPanel;
         public TextMeshProUGUI descriptionText;
+
+        void Awake()
+        {
+            instance = this;
+        }
+
+        /// <summary>
+        /// While tooltips are disabled a tooltip switched on by a hover is hidden again at once.
+        /// </summary>
+        void LateUpdate()
+        {
+            if (!tooltipsEnabled)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+
+        public void EnableTooltips()
+        {
+            tooltipsEnabled = true;
+        }
+
+        public void DisableTooltips()
+        {
+            tooltipsEnabled = false;
+            gameObject.SetActive(false);
+        }
 
         /// <summary>
         /// A null item logs an error and hides the tooltip before anything else, since every later

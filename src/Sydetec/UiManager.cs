@@ -5,6 +5,9 @@ namespace Sydetec
 {
     public class UiManager : MonoBehaviour
     {
+        public static UiManager instance;
+        /// <summary> Every canvas the screen-recording tools hide and show together. </summary>
+        public Canvas[] uiCanvas;
         public InventoryUi inventoryUi;
         public BarterUi barterUi;
         public CursorController cursorController;
@@ -31,6 +34,7 @@ namespace Sydetec
         /// </summary>
         void Awake()
         {
+            instance = this;
             if (inventoryUi == null)
             {
                 Debug.LogError("inventoryUi is not set in UiManager");

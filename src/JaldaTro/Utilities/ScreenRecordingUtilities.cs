@@ -3,6 +3,7 @@ using QFSW.QC.Utilities;
 using Cinemachine;
 using UnityEngine;
 using JaldaTro.MaxRaider;
+using Sydetec;
 
 namespace JaldaTro.Utilities
 {

@@ -1,0 +1,11 @@
+namespace JaldaTro
+{
+    /// <summary>
+    /// Single plays Soundtrack.audioClip; Layered has its layers in audioClips.
+    /// </summary>
+    public enum SoundtrackType
+    {
+        Single,
+        Layered
+    }
+}
