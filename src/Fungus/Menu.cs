@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using JaldaTro;
 using JaldaTro.MaxRaider;
+using Sydetec;
 
 namespace Fungus
 {

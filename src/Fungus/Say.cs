@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using JaldaTro;
+using Sydetec;
 using ParadoxNotion.Serialization;
 
 namespace Fungus
@@ -128,7 +129,7 @@ namespace Fungus
                 {
                     var newSpeechBublePrefab = Instantiate(speechBuble.extraBublePrefab, speechBuble.extraBublesContainer);
 
-                    newSpeechBublePrefab.transform.SetSiblingIndex(newSpeechBublePrefab.transform.childCount - 2);
+                    newSpeechBublePrefab.transform.SetSiblingIndex(speechBuble.extraBublesContainer.childCount - 2);
                     speechBuble.extraBubles.Add(newSpeechBublePrefab);
                     newSpeechBublePrefab.SetActive(true);
 

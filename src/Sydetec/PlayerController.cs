@@ -294,7 +294,7 @@ namespace Sydetec
                 }
                 if (inventory.toolbeltSlots[0].itemRef.item != null)
                 {
-                    if (character.equipedItem.item == inventory.toolbeltSlots[0].itemRef.item)
+                    if (character.equipedItem?.item == inventory.toolbeltSlots[0].itemRef.item)
                     {
                         character.UnEquipItem();
                     }
@@ -317,7 +317,7 @@ namespace Sydetec
                 }
                 if (inventory.toolbeltSlots[1].itemRef.item != null)
                 {
-                    if (character.equipedItem.item == inventory.toolbeltSlots[1].itemRef.item)
+                    if (character.equipedItem?.item == inventory.toolbeltSlots[1].itemRef.item)
                     {
                         character.UnEquipItem();
                     }
@@ -340,7 +340,7 @@ namespace Sydetec
                 }
                 if (inventory.toolbeltSlots[2].itemRef.item != null)
                 {
-                    if (character.equipedItem.item == inventory.toolbeltSlots[2].itemRef.item)
+                    if (character.equipedItem?.item == inventory.toolbeltSlots[2].itemRef.item)
                     {
                         character.UnEquipItem();
                     }
@@ -363,7 +363,7 @@ namespace Sydetec
                 }
                 if (inventory.toolbeltSlots[3].itemRef.item != null)
                 {
-                    if (character.equipedItem.item == inventory.toolbeltSlots[3].itemRef.item)
+                    if (character.equipedItem?.item == inventory.toolbeltSlots[3].itemRef.item)
                     {
                         character.UnEquipItem();
                         return;

@@ -21,7 +21,7 @@ namespace Sydetec
         // Update is called once per frame
         void Update()
         {
-            // Task lists are scanned every frame: visible available tasks move to open, visible
+            // Task lists are scanned every frame: visible available tasks move to open, completed
             // open tasks move to completed.
             CheckAvailableTasks();
             CheckOpenTasks();
@@ -73,7 +73,7 @@ namespace Sydetec
         {
             for (int i = 0; i < openTasks.Count; i++)
             {
-                if (openTasks[i].IsVisible())
+                if (openTasks[i].IsCompleted())
                 {
                     CompleteTask(openTasks[i]);
                 }
