@@ -19,7 +19,8 @@ namespace Sydetec
         {
             get
             {
-                if (!gameManager)
+                // Looked up once; a destroyed GameManager then still compares equal to null.
+                if ((object)gameManager == null)
                 {
                     gameManager = FindObjectOfType<GameManager>();
                 }
