@@ -49,25 +49,27 @@ namespace NodeCanvas.Framework
     public class Blackboard : MonoBehaviour
     {
         private Dictionary<string, Variable> _variables = new Dictionary<string, Variable>();
-        private Blackboard _owner;
+        private WeakReference _owner;
+
+        public Blackboard()
+        {
+            _owner = new WeakReference(this);
+        }
 
         /// <summary>The variables by name. A clone made by Instantiate gets its own copies of the original's variables.</summary>
         public Dictionary<string, Variable> variables
         {
             get
             {
-                if (!ReferenceEquals(_owner, this))
+                if (!ReferenceEquals(_owner.Target, this))
                 {
                     var copy = new Dictionary<string, Variable>();
-                    if (_owner != null)
+                    foreach (var pair in _variables)
                     {
-                        foreach (var pair in _variables)
-                        {
-                            copy[pair.Key] = JSONSerializer.Clone(pair.Value);
-                        }
+                        copy[pair.Key] = JSONSerializer.Clone(pair.Value);
                     }
                     _variables = copy;
-                    _owner = this;
+                    _owner = new WeakReference(this);
                 }
                 return _variables;
             }
