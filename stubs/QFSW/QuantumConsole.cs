@@ -52,6 +52,7 @@ namespace QFSW.QC
     public class QuantumConsole : MonoBehaviour
     {
         private static List<KeyValuePair<string, MethodInfo>> _commands;
+        private static int _assemblyCount;
 
         [SerializeField] private QuantumTheme _theme;
 
@@ -78,12 +79,14 @@ namespace QFSW.QC
         /// <summary>Every static [Command] method of the loaded assemblies, under its alias or else its method name.</summary>
         private static List<KeyValuePair<string, MethodInfo>> Commands()
         {
-            if (_commands != null)
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (_commands != null && assemblies.Length == _assemblyCount)
             {
                 return _commands;
             }
+            _assemblyCount = assemblies.Length;
             _commands = new List<KeyValuePair<string, MethodInfo>>();
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in assemblies)
             {
                 Type[] types;
                 try
