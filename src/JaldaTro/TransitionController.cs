@@ -76,11 +76,11 @@ public class TransitionController : MonoBehaviour
     {
         if (arriving == null)
             return;
-        string sceneName = arriving.sceneName;
+        string sceneLink = arriving.sceneLink;
         arriving = null;
         curtain.alpha = 1;
         Transition(arrivingTime, false);
-        TransitionEvents.SceneStart(sceneName);
+        TransitionEvents.SceneStart(sceneLink);
     }
 
     void Update()
