@@ -9,8 +9,9 @@ public static class Program
 {
     const float Frame = 1f / 60f;
 
-    /// Lines that are not engine input go here (the Quantum Console); its answer is printed. Null prints "console: <line>".
-    public static Func<string, string> ConsoleHook;
+    /// Lines that are not engine input go to the scene's Quantum Console; its answer is printed.
+    public static Func<string, string> ConsoleHook = line => QFSW.QC.QuantumConsole.Instance != null
+        ? QFSW.QC.QuantumConsole.Instance.InvokeCommand(line) : "console: no Quantum Console in this scene";
 
     public static int Main(string[] args)
     {

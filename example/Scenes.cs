@@ -1,4 +1,6 @@
 // The scene builders of the start: each builds what that scene would hold in the editor. Later issues add theirs.
+using QFSW.QC;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class Scenes
@@ -8,6 +10,6 @@ public static class Scenes
 
     public static void Register()
     {
-        SceneManager.RegisterScene("empty", () => { });
+        SceneManager.RegisterScene("empty", () => new GameObject("Quantum Console").AddComponent<QuantumConsole>());
     }
 }

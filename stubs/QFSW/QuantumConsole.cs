@@ -79,6 +79,14 @@ namespace QFSW.QC
         /// <summary>Every static [Command] method of the loaded assemblies, under its alias or else its method name.</summary>
         private static List<KeyValuePair<string, MethodInfo>> Commands()
         {
+            if (_commands == null)
+            {
+                // The engine has every script assembly loaded; .NET loads them on first use.
+                foreach (string file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "Game.dll"))
+                {
+                    Assembly.LoadFrom(file);
+                }
+            }
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             if (_commands != null && assemblies.Length == _assemblyCount)
             {
