@@ -1,2 +1,6 @@
-// Stand-in for UnityEngine.Animations: the namespace that src imports (no member of it is called).
-namespace UnityEngine.Animations { }
+// Stand-in for UnityEngine.Animations: src imports the namespace and calls none of it; a namespace needs a type to
+// be seen from another assembly.
+namespace UnityEngine.Animations
+{
+    public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
+}
