@@ -40,12 +40,14 @@ namespace Sydetec
         }
 
         /// <summary>
-        /// Attacks reach attackDistance, every other action actionDistance.
+        /// Attacks reach attackDistance, every other action actionDistance, measured on the ground
+        /// plane.
         /// </summary>
         bool InReach()
         {
             float reach = action == CharacterActions.RangedAttack ? attackDistance : actionDistance;
-            return Vector3.Distance(character.transform.position, targetObject.transform.position) <= reach;
+            Vector3 offset = targetObject.transform.position - character.transform.position;
+            return new Vector3(offset.x, 0f, offset.z).magnitude <= reach;
         }
 
         protected virtual void Update()
