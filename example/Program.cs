@@ -79,6 +79,17 @@ public static class Program
             case "screen":
                 PrintScreen();
                 return false;
+            case "anim":
+                // An animation event, as the clip would send it: to each active Animator's object under the named one.
+                GameObject animated = GameObject.Find(arg);
+                foreach (Animator animator in animated != null ? animated.GetComponentsInChildren<Animator>() : new Animator[0])
+                    animator.gameObject.SendMessage(how, SendMessageOptions.DontRequireReceiver);
+                if (animated == null)
+                    Console.WriteLine("no object " + arg);
+                return false;
+            case "show":
+                Show(string.Join(" ", w, 1, w.Length - 2), w[w.Length - 1]);
+                return false;
             case "objects":
                 foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
                     if (go.transform.parent == null)
@@ -109,15 +120,41 @@ public static class Program
 
     static float Float(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
-    /// What is on screen: each active object with an enabled component that has a public string `text` property.
+    /// Prints a value of the named object as an inspector shows it: "Component.member.member" (fields or properties,
+    /// private too); "GameObject.member" reads the object itself.
+    static void Show(string name, string path)
+    {
+        const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        string[] members = path.Split('.');
+        GameObject go = GameObject.Find(name);
+        object value = go == null || members[0] == "GameObject" ? go : Array.Find(go.GetComponents<Component>(), c => c.GetType().Name == members[0]);
+        for (int i = 1; i < members.Length && value != null; i++)
+        {
+            Type type = value.GetType();
+            System.Reflection.FieldInfo field = null;
+            System.Reflection.PropertyInfo property = null;
+            for (Type t = type; t != null && field == null && property == null; t = t.BaseType)
+            {
+                field = t.GetField(members[i], all | System.Reflection.BindingFlags.DeclaredOnly);
+                property = field == null ? t.GetProperty(members[i], all | System.Reflection.BindingFlags.DeclaredOnly) : null;
+            }
+            value = field != null ? field.GetValue(value) : property?.GetValue(value);
+        }
+        Console.WriteLine(name + " " + path + " = " + (value ?? "null"));
+    }
+
+    /// What is on screen: each active object with an enabled component that has a public string `text` property, and each
+    /// enabled Image that shows a sprite (its sprite's name and its size in pixels).
     static void PrintScreen()
     {
         foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
         {
             foreach (Component c in go.GetComponents<Component>())
             {
+                if (c is UnityEngine.UI.Image image && image.enabled && image.sprite != null)
+                    Console.WriteLine(go.name + ": [" + image.sprite.name + "] " + image.rectTransform.rect.width + "x" + image.rectTransform.rect.height);
                 System.Reflection.PropertyInfo p = c.GetType().GetProperty("text", typeof(string));
-                if (p == null || !p.CanRead || (c is Behaviour b && !b.enabled))
+                if (p == null || !p.CanRead || (c is Behaviour b && !b.enabled) || string.IsNullOrEmpty((string)p.GetValue(c)))
                     continue;
                 Console.WriteLine(go.name + ": " + p.GetValue(c));
             }

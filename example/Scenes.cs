@@ -11,5 +11,6 @@ public static class Scenes
     public static void Register()
     {
         SceneManager.RegisterScene("empty", () => new GameObject("Quantum Console").AddComponent<QuantumConsole>());
+        SceneManager.RegisterScene(JaldaTroLevel.Name, JaldaTroLevel.Build);
     }
 }
