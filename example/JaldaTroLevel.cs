@@ -72,7 +72,7 @@ public static partial class JaldaTroLevel
         Managers.AddComponent<CharacterManager>();
         Library = Managers.AddComponent<ItemLibrary>();
         Statistics statistics = Managers.AddComponent<Statistics>();
-        foreach (string title in new[] { "ShotsFired", "ShotsHit", "DamageTaken", "HealedHitpoints", "Kills" })
+        foreach (string title in new[] { "ShotsFired", "ShotsHit" })
             statistics.data.Add(new StatisticData { title = title, category = StatisticType.integer });
 
         foreach (string m in new[] { "Concrete", "Flesh", "Wood", "Metal" })

@@ -1,6 +1,7 @@
 // The start: registers the scene builders, loads the first scene, then feeds each line of standard input to the
 // engine as the player would (keys, buttons, mouse, time) and prints what is on screen. No game logic lives here.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -121,26 +122,37 @@ public static class Program
     static float Float(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
     /// Prints a value of the named object as an inspector shows it: "Component.member.member" (fields or properties,
-    /// private too); "GameObject.member" reads the object itself.
+    /// private too; a member after a list is read from each element); "Component[1]" is the second one of that type;
+    /// "GameObject.member" reads the object itself.
     static void Show(string name, string path)
     {
-        const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
         string[] members = path.Split('.');
         GameObject go = GameObject.Find(name);
-        object value = go == null || members[0] == "GameObject" ? go : Array.Find(go.GetComponents<Component>(), c => c.GetType().Name == members[0]);
+        string[] type = members[0].Split('[', ']');
+        object value = go == null || members[0] == "GameObject" ? go : Array.FindAll(go.GetComponents<Component>(), c => c.GetType().Name == type[0])
+            .ElementAtOrDefault(type.Length > 1 ? int.Parse(type[1]) : 0);
         for (int i = 1; i < members.Length && value != null; i++)
-        {
-            Type type = value.GetType();
-            System.Reflection.FieldInfo field = null;
-            System.Reflection.PropertyInfo property = null;
-            for (Type t = type; t != null && field == null && property == null; t = t.BaseType)
-            {
-                field = t.GetField(members[i], all | System.Reflection.BindingFlags.DeclaredOnly);
-                property = field == null ? t.GetProperty(members[i], all | System.Reflection.BindingFlags.DeclaredOnly) : null;
-            }
-            value = field != null ? field.GetValue(value) : property?.GetValue(value);
-        }
+            value = value is System.Collections.ICollection list
+                ? System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<object>(list), e => Member(e, members[i])))
+                : Member(value, members[i]);
+        if (value is System.Collections.ICollection items)
+            value = "[" + string.Join(", ", System.Linq.Enumerable.Cast<object>(items)) + "]";
         Console.WriteLine(name + " " + path + " = " + (value ?? "null"));
+    }
+
+    static object Member(object value, string member)
+    {
+        const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+        for (Type t = value?.GetType(); t != null; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo field = t.GetField(member, all);
+            if (field != null)
+                return field.GetValue(value);
+            System.Reflection.PropertyInfo property = t.GetProperty(member, all);
+            if (property != null)
+                return property.GetValue(value);
+        }
+        return null;
     }
 
     /// What is on screen: each active object with an enabled component that has a public string `text` property, and each

@@ -56,6 +56,7 @@ namespace JaldaTro
             hitEnemy = false;
             target = null;
             collided = false;
+            offset = Vector3.zero; // a pooled bullet must not keep the last shot's spread (CalculateAccuracy sets none at 100)
 
             // Speed and offset must be computed before MuzzleFX, which uses offset to aim the
             // muzzle effect.

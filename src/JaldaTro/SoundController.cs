@@ -36,6 +36,8 @@ namespace JaldaTro
             if (sfxClip.sensorDetection)
             {
                 GameObject emitter = new GameObject("SoundEmitter " + sfxClip.name);
+                // On "Ignore Raycast", so the sound's sphere is heard by sensors but not hit by the mouse ray.
+                emitter.layer = 2;
                 emitter.transform.position = position;
                 SphereCollider sphere = emitter.AddComponent<SphereCollider>();
                 sphere.isTrigger = true;

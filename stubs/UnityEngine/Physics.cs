@@ -399,7 +399,8 @@ namespace UnityEngine
         {
             List<Collider> all = Colliders(AllLayers, QueryTriggerInteraction.Collide);
             Dictionary<(Collider, Collider), Contact> collisions = new Dictionary<(Collider, Collider), Contact>();
-            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
+            // Inactive bodies too: a body switched off after a move (a pooled bullet) must not keep that move's sweep.
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>(true))
             {
                 Transform t = rb.transform;
                 Vector3 from = rb.swept ? rb.sweepFrom : t.position;

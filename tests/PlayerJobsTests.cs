@@ -1,0 +1,388 @@
+using System.Linq;
+using Cinemachine;
+using JaldaTro;
+using JaldaTro.MaxRaider;
+using RootMotion.Dynamics;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using CharacterController = JaldaTro.CharacterController;
+
+namespace Game.Tests
+{
+    /// Issue 6: the player's jobs in the JaldaTro level, driven by input through the engine loop.
+    public class PlayerJobsTests
+    {
+        const float F = 1f / 60f;
+
+        static CharacterController Hero => JaldaTroLevel.Hero;
+        static CharacterController Bandit => CharacterManager.GetCharacter("bandit_01");
+        static ItemContainer Toolbelt => Hero.GetComponents<ItemContainer>()[1];
+        static ItemFirearmRef Gun => (ItemFirearmRef)Hero.GetEquipedItem();
+
+        static void Load()
+        {
+            EngineLoop.Reset();
+            Scenes.Register();
+            SceneManager.LoadScene(JaldaTroLevel.Name);
+            EngineLoop.Step(F);
+            EngineLoop.Step(F);
+        }
+
+        static void Press(string button)
+        {
+            Input.SetButton(button, true);
+            EngineLoop.Step(F);
+            Input.SetButton(button, false);
+            EngineLoop.Step(F);
+        }
+
+        static void Hold(string button, float seconds)
+        {
+            Input.SetButton(button, true);
+            EngineLoop.Run(seconds);
+            Input.SetButton(button, false);
+            EngineLoop.Step(F);
+        }
+
+        static void Mouse(Vector3 world, float wait = 0.5f)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+            EngineLoop.Run(wait);
+        }
+
+        static void Click(float wait = 0.4f)
+        {
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step(F);
+            Input.SetMouseButton(0, false);
+            EngineLoop.Run(wait);
+        }
+
+        /// Pistol in hand, aimed at the bandit; no critical hits unless a test asks for them.
+        static void AimPistolAtBandit()
+        {
+            JaldaTroLevel.Pistol.criticalChanceModifier = -1;
+            Press("Equip 1");
+            Mouse(Bandit.transform.position);
+        }
+
+        static string[] Texts() => Object.FindObjectsOfType<TextMeshProUGUI>().Select(t => t.text).ToArray();
+
+        static int Statistic(string title) => Statistics.GetData(title).GetInteger();
+
+        static void SendAnimationEvent(string name) => Hero.animator.gameObject.SendMessage(name);
+
+        [Fact]
+        public void MoveRunsOrWalksWithTheKeysTurnsToTheMouseAndTheCameraMarkerLeads()
+        {
+            Load();
+            Hold("move-up", 1f);
+            Assert.Equal(3.1f, Hero.transform.position.z, 1);
+            Input.SetButton("Walk", true);
+            Hold("move-right", 1f);
+            Assert.Equal(1.25f, Hero.transform.position.x, 1);
+
+            JaldaTroLevel.Mapper.maxCameraMarkerDistance = 5f;
+            Vector3 hero = Hero.transform.position;
+            Mouse(hero + new Vector3(8f, 0f, 0f));
+            Assert.True(Vector3.Angle(Hero.transform.forward, Vector3.right) < 2f);
+            Assert.Equal(hero.x + 8f, JaldaTroLevel.Mapper.pointerMaker.transform.position.x, 1);
+            Assert.Equal(5f, Vector3.Distance(JaldaTroLevel.Mapper.cameraMaker.transform.position, Hero.transform.position), 1);
+            Assert.Equal(1f, JaldaTroLevel.Mapper.aimController.weight, 1);
+        }
+
+        [Fact]
+        public void ShotHitsTheBanditAfterArmourTimesTheBodyMultiplierShakesTheCameraAndCounts()
+        {
+            Load();
+            AimPistolAtBandit();
+            Click(0.05f);
+            CinemachineBasicMultiChannelPerlin noise = Object.FindObjectOfType<CinemachineBasicMultiChannelPerlin>();
+            Assert.Equal(0.3f, noise.m_AmplitudeGain);
+            EngineLoop.Run(0.3f);
+
+            Assert.Equal(100 - 24, Bandit.damageController.HP); // (20 - (6 armour - 2 piercing)) x 1.5
+            Assert.Equal(7, Gun.ammo);
+            Assert.Equal(0f, noise.m_AmplitudeGain);
+            EngineLoop.Run(2f);
+            Assert.Equal(1, Statistic("ShotsFired"));
+            Assert.Equal(1, Statistic("ShotsHit"));
+        }
+
+        [Fact]
+        public void ShotAtAWallGivesAnImpactEffectAndCountsAMiss()
+        {
+            Load();
+            Press("Equip 1");
+            Mouse(new Vector3(11.5f, 1.3f, 0f));
+            Click(0.5f);
+
+            GameObject impact = Object.FindObjectsOfType<FxController>().Single(fx => fx.fxName == "ImpactFx").gameObject;
+            Assert.Equal(11.5f, impact.transform.position.x, 1);
+            Assert.Equal(100, Bandit.damageController.HP);
+            Assert.Equal(1, Statistic("ShotsFired"));
+            Assert.Equal(0, Statistic("ShotsHit"));
+        }
+
+        [Fact]
+        public void ReloadSaysMagazineFullFillsFromSpareAmmoAndFiringWorksAfterAReloadWithNoSpareAmmo()
+        {
+            Load();
+            AimPistolAtBandit();
+            Press("Reload");
+            Assert.Contains("Magazine Full!", Texts());
+
+            Click();
+            Press("Reload");
+            Press("Reload");
+            EngineLoop.Run(1.6f);
+            Assert.Equal(8, Gun.ammo);
+            Assert.Equal(7, Hero.itemContainer.GetItem(JaldaTroLevel.Ammo).quantity);
+
+            Hero.itemContainer.RemoveItem(new ItemRef(JaldaTroLevel.Ammo, 7));
+            Click();
+            Press("Reload");
+            EngineLoop.Run(1.6f);
+            Assert.Equal(7, Gun.ammo);
+            Click();
+            Assert.Equal(6, Gun.ammo);
+        }
+
+        [Fact]
+        public void HandWeaponHitsOncePerSwingAndMovementComesBackAtMeleeEnd()
+        {
+            Load();
+            Toolbelt.AddItem(new ItemRef(JaldaTroLevel.Machete, 1));
+            Press("Equip 4");
+            Hold("move-up", 1.45f);
+            Mouse(Bandit.transform.position, 0.3f);
+
+            Input.SetMouseButton(0, true);
+            EngineLoop.Run(0.5f);
+            Input.SetMouseButton(0, false);
+            Assert.Equal(100 - 9, Bandit.damageController.HP); // 15 - 6 armour
+            float z = Hero.transform.position.z;
+            Hold("move-down", 0.3f);
+            Assert.Equal(z, Hero.transform.position.z);
+
+            SendAnimationEvent("MeleeEnd");
+            Hold("move-down", 0.3f);
+            Assert.True(Hero.transform.position.z < z - 0.5f);
+            Assert.False(Hero.GetEquipedGameObject().GetComponent<HandWeapon>().damageTrigger.enabled);
+        }
+
+        [Fact]
+        public void UnarmedPunchHitsOnceAndTheFistsAreHiddenAtMeleeEnd()
+        {
+            Load();
+            Hold("move-up", 1.6f);
+            Mouse(Bandit.transform.position, 0.3f);
+            Click(0.3f);
+            Click(0.3f);
+            Assert.Equal(100 - 2, Bandit.damageController.HP); // 8 - 6 armour, once
+            Assert.True(Hero.rightUnarmedObject.activeSelf);
+
+            SendAnimationEvent("MeleeEnd");
+            EngineLoop.Step(F);
+            Assert.False(Hero.rightUnarmedObject.activeSelf);
+        }
+
+        [Fact]
+        public void ToolbeltKeysEquipAndAnEmptySlotUnequips()
+        {
+            Load();
+            Press("Equip 1");
+            Assert.Same(Toolbelt.inventory[0], Hero.GetEquipedItem());
+            Assert.NotNull(Hero.GetEquipedGameObject().GetComponent<Firearm>());
+            Assert.Equal(1, Hero.animator.GetInteger("Mode"));
+
+            Press("Equip 5");
+            Assert.False(Hero.HasEquipedItem());
+            Assert.Equal(0, Hero.animator.GetInteger("Mode"));
+        }
+
+        [Fact]
+        public void MedkitHealsOverItsTimeWithCooldownAndFocusPillsStraightenShotsForTheirTime()
+        {
+            Load();
+            Press("Equip 2");
+            EngineLoop.Run(1.1f);
+            Assert.Equal(80, Hero.damageController.HP);
+            Assert.Contains("+10", Texts());
+            Press("Equip 2");
+            EngineLoop.Run(2.5f);
+            Assert.Equal(90, Hero.damageController.HP);
+            Assert.Equal(1, Toolbelt.inventory[1].quantity);
+
+            AimPistolAtBandit();
+            Click(0.05f);
+            Bullet bullet = Object.FindObjectOfType<Bullet>();
+            Assert.NotEqual(bullet.startPos.y, bullet.transform.position.y);
+            EngineLoop.Run(2f);                        // the bullet goes back to its pool and is fired again
+            Press("Equip 3");
+            Assert.Equal(10f, Gun.accuracyModifier);
+            Click(0.05f);
+            Assert.Same(bullet, Object.FindObjectOfType<Bullet>());
+            Assert.Equal(bullet.startPos.y, bullet.transform.position.y);
+            EngineLoop.Run(5f);
+            Assert.Equal(0f, Gun.accuracyModifier);
+        }
+
+        [Fact]
+        public void FireOnAWorldItemPicksItUpAndOnTheLootBoxOpensItsWindow()
+        {
+            Load();
+            WorldItem machete = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Machete");
+            Mouse(machete.transform.position, 0.1f);
+            Click();
+            Assert.True(machete == null);
+            Assert.Equal("Machete", Toolbelt.inventory[3].item.title);
+
+            Mouse(Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "9mm Rounds").transform.position, 0.1f);
+            Click();
+            Assert.Equal(16, Hero.itemContainer.GetItem(JaldaTroLevel.Ammo).quantity);
+
+            Mouse(JaldaTroLevel.LootBox.transform.position, 0.1f);
+            Click();
+            ItemContainerUi window = Object.FindObjectsOfType<ItemContainerUi>().Single(w => w.containerTitle == "GenericItemContainer");
+            Assert.True(window.itemContainerPanel.activeSelf);
+            Assert.Contains("Loot Box", Texts());
+            Assert.Equal(new[] { "Medkit", "9mm Rounds" }, window.itemSlots.Where(s => s.itemRef != null).Select(s => s.itemRef.item.title));
+        }
+
+        [Fact]
+        public void DeathRagdollsCancelsDropsOrRewardsLootAndTheCorpseIsRemoved()
+        {
+            Load();
+            AimPistolAtBandit();
+            CharacterController bandit = Bandit;
+            GameObject corpse = bandit.transform.root.gameObject;
+            bandit.damageController.SetHP(20);
+            Click(1f);
+
+            Assert.True(bandit.IsDead());
+            Assert.Equal("Death", bandit.animator.LastTrigger);
+            Assert.Equal(0f, bandit.puppetMaster.pinWeight);
+            Assert.Equal(0.4f, bandit.puppetMaster.muscleWeight);
+            Assert.False(bandit.GetComponent<ActionController>().enabled);
+            Assert.False(bandit.GetComponent<CapsuleCollider>().enabled);
+            Assert.Null(bandit.head.GetComponent<DamagePoint>());
+            Assert.Equal(35, Hero.itemContainer.GetItem(JaldaTroLevel.Money).quantity);
+            Assert.Empty(bandit.itemContainer.inventory);
+            WorldItem dropped = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "9mm Rounds" && w.quantity == 8 && w.transform.position.z > 5f);
+            Assert.NotNull(dropped);
+
+            EngineLoop.Run(5f);
+            Assert.Equal(PuppetMaster.State.Dead, bandit.puppetMaster.state);
+            EngineLoop.Run(5f);
+            Assert.True(bandit.transform.position.y < 0f);
+            EngineLoop.Run(3f);
+            Assert.True(corpse == null);
+        }
+
+        [Fact]
+        public void HealthBarAndFloatingNumberShowOverTheDamagedCharacterAndHide()
+        {
+            Load();
+            AimPistolAtBandit();
+            Click(0.3f);
+            HealthBarUi bar = Object.FindObjectOfType<HealthBarUi>();
+            Assert.Same(Bandit.damageController.transform, bar.target);
+            Assert.Equal(76f, bar.foregroundObj.sizeDelta.x);
+            Assert.Contains("-24", Texts());
+            Assert.True(bar.rectTransform.position.y > Camera.main.WorldToScreenPoint(Bandit.transform.position).y);
+
+            EngineLoop.Run(2f);
+            Assert.Null(Object.FindObjectOfType<HealthBarUi>());
+            Assert.DoesNotContain("-24", Texts());
+        }
+
+        [Fact]
+        public void CursorIconFollowsTheHoveredTarget()
+        {
+            Load();
+            UnityEngine.UI.Image cursor = CursorController.instance.pointerImage;
+            Mouse(Bandit.transform.position, 0.1f);
+            Assert.Equal("cursor-crosshair", cursor.sprite.name);
+            Mouse(JaldaTroLevel.LootBox.transform.position, 0.1f);
+            Assert.Equal("cursor-pick", cursor.sprite.name);
+            Mouse(Hero.transform.position, 0.1f);
+            Assert.Equal("cursor-default", cursor.sprite.name);
+            Mouse(new Vector3(5f, 0f, -5f), 0.1f);
+            Assert.Equal("cursor-crosshair", cursor.sprite.name);
+        }
+
+        [Fact]
+        public void EscapePausesTheGameAndResumesIt()
+        {
+            Load();
+            Input.SetKey(KeyCode.Escape, true);
+            EngineLoop.Step(F);
+            Input.SetKey(KeyCode.Escape, false);
+            EngineLoop.Run(0.3f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Contains("PAUSED", Texts());
+            Hold("move-up", 0.5f);
+            Assert.Equal(0f, Hero.transform.position.z);
+
+            Input.SetKey(KeyCode.Escape, true);
+            EngineLoop.Step(F);
+            Input.SetKey(KeyCode.Escape, false);
+            EngineLoop.Run(0.3f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.DoesNotContain("PAUSED", Texts());
+            Hold("move-up", 0.5f);
+            Assert.True(Hero.transform.position.z > 1f);
+        }
+
+        // ---- damage rules ----
+
+        static int ShotDamage()
+        {
+            int hp = Bandit.damageController.HP;
+            Click(0.4f);
+            return hp - Bandit.damageController.HP;
+        }
+
+        [Fact]
+        public void ArmourIsFlooredAtZeroByPiercingDamageIsFlooredAtZeroAndCriticalDoublesAfterArmour()
+        {
+            Load();
+            AimPistolAtBandit();
+            JaldaTroLevel.Pistol.accuracy = 100f;
+            Assert.Equal(24, ShotDamage());            // (20 - (6 - 2)) x 1.5
+            JaldaTroLevel.Ammo.armorPiercing = 10;
+            Assert.Equal(30, ShotDamage());            // armour 6 - 10 counts as 0
+            JaldaTroLevel.Ammo.armorPiercing = 0;
+            JaldaTroLevel.Pistol.damage = 3;
+            Assert.Equal(0, ShotDamage());             // 3 - 6 counts as 0
+            JaldaTroLevel.Pistol.damage = 20;
+            JaldaTroLevel.Ammo.armorPiercing = 2;
+            JaldaTroLevel.Pistol.criticalChanceModifier = 100;
+            Assert.Equal(48, ShotDamage());            // (20 - 4) x 2 x 1.5
+        }
+
+        [Fact]
+        public void DistanceGivesCloseBonusFullDamageFalloffAndNothingPastMaxDistance()
+        {
+            Load();
+            AimPistolAtBandit();
+            JaldaTroLevel.Pistol.accuracy = 100f;
+            JaldaTroLevel.Pistol.halfDistance = 4f;
+            JaldaTroLevel.Pistol.maxDistance = 8f;
+            int At(float z)
+            {
+                Bandit.transform.position = new Vector3(0f, 0f, z);
+                Mouse(Bandit.transform.position, 0.3f);
+                return ShotDamage();
+            }
+            // The bullet stops at the capsule's front (z - 0.3), 0.6 past the barrel's start.
+            Assert.Equal(31, At(2f));                  // 1.1 < minDistance: (int)(20 x 1.25) = 25, - 4, x 1.5
+            Assert.Equal(24, At(4f));                  // 3.1: full damage
+            Assert.Equal(21, At(7f));                  // 6.1: 20 - 20 x (4 / 100) x 2.1 = 18, - 4, x 1.5
+            Assert.Equal(0, At(10f));                  // 9.1 > maxDistance
+        }
+    }
+}
