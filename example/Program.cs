@@ -79,6 +79,16 @@ public static class Program
             case "screen":
                 PrintScreen();
                 return false;
+            case "anim":
+                GameObject animated = GameObject.Find(arg);
+                if (animated == null)
+                    Console.WriteLine("no active object " + arg);
+                else
+                    animated.SendMessage(how);
+                return false;
+            case "inspect":
+                Inspect(arg, how, w.Length > 3 ? w[3] : null);
+                return false;
             case "objects":
                 foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
                     if (go.transform.parent == null)
@@ -108,6 +118,41 @@ public static class Program
     static int MouseButton(string name) => name == "right" ? 1 : name == "middle" ? 2 : 0;
 
     static float Float(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+
+    /// The inspector's view of one component: the object's position and active state, then the component's public fields
+    /// (only the named one when given).
+    static void Inspect(string objectName, string componentName, string field)
+    {
+        GameObject go = Array.Find(Object.FindObjectsOfType<GameObject>(true), g => g.name == objectName);
+        if (go == null)
+        {
+            Console.WriteLine("no object " + objectName);
+            return;
+        }
+        Console.WriteLine(go.name + " active=" + go.activeInHierarchy + " position=" + go.transform.position);
+        Component c = Array.Find(go.GetComponents<Component>(), k => k.GetType().Name == componentName);
+        if (c == null)
+            return;
+        foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+            if (field == null || f.Name == field)
+                Console.WriteLine("  " + componentName + "." + f.Name + " = " + Show(f.GetValue(c)));
+    }
+
+    static string Show(object v)
+    {
+        if (v is Object o)
+            return o == null ? "null" : o.name;
+        if (v is System.Collections.IEnumerable list && !(v is string))
+        {
+            System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
+            foreach (object x in list)
+                items.Add(Show(x));
+            return "[" + string.Join(", ", items) + "]";
+        }
+        if (v != null && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+            return "{" + string.Join(", ", Array.ConvertAll(v.GetType().GetFields(), f => f.Name + "=" + Show(f.GetValue(v)))) + "}";
+        return v == null ? "null" : v.ToString();
+    }
 
     /// What is on screen: each active object with an enabled component that has a public string `text` property.
     static void PrintScreen()

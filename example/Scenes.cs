@@ -11,5 +11,7 @@ public static class Scenes
     public static void Register()
     {
         SceneManager.RegisterScene("empty", () => new GameObject("Quantum Console").AddComponent<QuantumConsole>());
+        SceneManager.RegisterScene("game", SydetecGame.Build);
+        SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
     }
 }
