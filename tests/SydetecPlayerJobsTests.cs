@@ -1,0 +1,254 @@
+using System.Linq;
+using Sydetec;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using CharacterController = Sydetec.CharacterController;
+
+namespace Game.Tests
+{
+    /// The player's jobs in the Sydetec level "sandbox" (which loads "game"), driven by the start's input lines.
+    /// Top-down camera: world (x, z) is at screen pixel (960 + 50x, 540 + 50z).
+    public class SydetecPlayerJobsTests
+    {
+        const string Pistol = "mouse 1060 440", Criminal = "mouse 1260 840", Civilian = "mouse 660 790", Photo = "mouse 960 740";
+
+        static GameManager Start()
+        {
+            EngineLoop.Reset();
+            Scenes.Register();
+            SceneManager.LoadScene("sandbox");
+            EngineLoop.Step(1f / 60f);
+            return GameManager.instance;
+        }
+
+        static void Type(params string[] lines)
+        {
+            foreach (string line in lines)
+                if (!Program.Execute(line))
+                    EngineLoop.Step(1f / 60f);
+        }
+
+        static T Get<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.gameObject.name == name);
+
+        static void PickUpPistol() => Type(Pistol, "click", "wait 2");
+
+        // ---- jobs ----
+
+        [Fact]
+        public void PlayerWalksByKeysAndToTheClickedFloorWithTheMarkerShown()
+        {
+            GameManager gm = Start();
+            Type("key W down", "wait 1", "key W up");
+            Assert.Equal(2f, gm.playerCharacter.transform.position.z, 1);
+            Type("mouse 560 340", "click");
+            GameObject marker = gm.playerController.Marker;
+            Assert.True(marker.activeSelf);
+            Assert.True(Vector3.Distance(new Vector3(-8f, 0f, -4f), marker.transform.position) < 0.01f);
+            Type("wait 7");
+            Assert.True(Vector3.Distance(gm.playerCharacter.transform.position, new Vector3(-8f, 0f, -4f)) < 0.6f);
+            Assert.False(marker.activeSelf);
+        }
+
+        [Fact]
+        public void HoverOutlinesByFriendEnemyObjectAndClueSetsTheCursorAndShowsTheHealthBar()
+        {
+            Start();
+            EasyOutlineSystem outline = Camera.main.GetComponent<EasyOutlineSystem>();
+            Image pointer = Get<Image>("MousePointer");
+            Type(Criminal, "frames 1");
+            Assert.Equal(GameManager.instance.enemyColor, outline.outlineColor);
+            Assert.Equal("cursor crosshair", pointer.sprite.name);
+            UiBarChart bar = Object.FindObjectsOfType<UiBarChart>().Single();
+            Assert.Equal("Criminal", bar.target.name);
+            Assert.Equal(10f, bar.valueForeground);
+            Type(Civilian, "frames 1");
+            Assert.Equal(GameManager.instance.friendColor, outline.outlineColor);
+            Assert.Equal("cursor dialog", pointer.sprite.name);
+            Type(Pistol, "frames 1");
+            Assert.Equal(GameManager.instance.objectColor, outline.outlineColor);
+            Assert.Equal("cursor pick", pointer.sprite.name);
+            Type(Photo, "frames 1");
+            Assert.Equal(GameManager.instance.clueColor, outline.outlineColor);
+            Assert.Equal("cursor look", pointer.sprite.name);
+            Type(Civilian, "mouse 560 340", "frames 1");
+            Assert.Empty(outline.rendererList);
+            Assert.Equal("cursor default", pointer.sprite.name);
+            Assert.DoesNotContain(Object.FindObjectsOfType<UiBarChart>(), b => b.target.name == "Civilian");
+        }
+
+        [Fact]
+        public void ClickRunsTheDefaultActionAndEachContextMenuButtonRunsItsAction()
+        {
+            Start();
+            Type(Civilian, "click right");
+            Assert.Equal(new[] { "Talk", "Look At" }, Object.FindObjectsOfType<ContextMenuButton>().Select(b => b.buttonText.text));
+            Type("mouse 760 730", "click", "wait 4");
+            Assert.Empty(Object.FindObjectsOfType<ContextMenuButton>());
+            Assert.Equal(new[] { "A nervous local in a grey coat." }, Messages());
+            Type(Civilian, "click", "wait 1");
+            Assert.Equal("Civilian: Evening, detective. Mind the man by the crates.", Messages().Last());
+        }
+
+        static string[] Messages() => GameManager.instance.activityMessageController.messages.Select(m => m.text.Substring(m.text.IndexOf("</size> ") + 8)).ToArray();
+
+        [Fact]
+        public void ClickingAWorldItemPicksItUpIntoTheToolbelt()
+        {
+            GameManager gm = Start();
+            PickUpPistol();
+            Assert.Null(GameObject.Find("Pistol"));
+            InventorySlotUi slot = gm.uiManager.inventoryUi.toolbeltSlots[0];
+            Assert.Equal("Pistol", slot.itemRef.item.name);
+            Assert.Equal("Pistol icon", slot.iconUi.sprite.name);
+            Assert.Empty(gm.playerCharacter.inventory);
+        }
+
+        [Fact]
+        public void InventoryOpensShowsCreditsAndTooltipAndItemsDragBetweenSlots()
+        {
+            GameManager gm = Start();
+            PickUpPistol();
+            Type("key I");
+            Assert.True(gm.uiManager.inventory.activeSelf);
+            Assert.Equal("<sprite=0>100", gm.uiManager.inventoryUi.creditsText.text);
+            Type("mouse 810 60", "wait 1");
+            Assert.True(gm.uiManager.tooltip.activeSelf);
+            Assert.Equal("Pistol", gm.uiManager.tooltipController.titleText.text);
+            Assert.Equal("5 HP", gm.uiManager.tooltipController.damageText.text);
+            Type("mousedown", "mouse 1450 400", "mouseup");
+            Assert.Null(gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef);
+            Assert.Equal("Pistol", gm.uiManager.inventoryUi.inventorySlots[0].itemRef.item.name);
+            Type("key I");
+            Assert.False(gm.uiManager.inventory.activeSelf);
+        }
+
+        [Fact]
+        public void EquipShowsTheHeldWeaponAndPressingAgainPutsItAway()
+        {
+            GameManager gm = Start();
+            PickUpPistol();
+            CharacterController player = gm.playerCharacter;
+            Type("button Equip 1");
+            Assert.Equal("PistolInHand(Clone)", player.equipedHoldableItem.name);
+            Assert.Same(player.RighHand.transform, player.equipedHoldableItem.transform.parent);
+            Assert.Equal(1, player.animator.GetInteger("Mode"));
+            Type("button Equip 1");
+            Assert.Null(player.equipedHoldableItem);
+            Assert.Empty(Object.FindObjectsOfType<HoldableItem>());
+            Type("button Equip 1");
+            Assert.NotNull(player.equipedHoldableItem);
+        }
+
+        [Fact]
+        public void ShotsHitLowerHitPointsShowTheBarAndKill()
+        {
+            GameManager gm = Start();
+            PickUpPistol();
+            CharacterController criminal = Get<CharacterController>("Criminal");
+            Type("button Equip 1", Criminal, "click", "anim Player Shoot", "wait 0.5");
+            Assert.Equal(5, criminal.hitpoints);
+            Assert.Equal(5f, Object.FindObjectsOfType<UiBarChart>().Single(b => b.target == criminal.transform).valueForeground);
+            Type("click", "anim Player Shoot", "wait 0.5");
+            Assert.True(criminal.isDead);
+            Assert.True(criminal.GetComponent<CapsuleCollider>().isTrigger);
+            Assert.Null(criminal.GetComponent<Rigidbody>());
+            Assert.Contains("Death", criminal.animator.Triggers);
+            Assert.DoesNotContain(Object.FindObjectsOfType<UiBarChart>(), b => b.target == criminal.transform);
+            // The dead are objects to loot.
+            Type(Photo, Criminal, "frames 1");
+            SelectableObject body = criminal.GetComponent<SelectableObject>();
+            Assert.Equal(new[] { CharacterActions.PickupItem }, body.availableActions);
+            Assert.Equal(gm.objectColor, body.currentHighlightColor);
+        }
+
+        [Fact]
+        public void ShotsAndFootstepsAreHeardByHostileSensorsOnly()
+        {
+            Start();
+            PickUpPistol();
+            Sensor criminal = Get<Sensor>("CriminalSensor"), civilian = Get<Sensor>("CivilianSensor");
+            Type("button Equip 1", Criminal, "click", "anim Player Shoot", "frames 2");
+            Assert.Single(criminal.soundsHeard);
+            Assert.Empty(civilian.soundsHeard);
+            Type("mouse 1110 690", "click", "wait 1.5", "anim Player FootL", "frames 2");
+            Assert.Equal(2, criminal.soundsHeard.Count);
+            Assert.Equal(4f, GameObject.Find("SoundTrigger(Clone)").GetComponent<SphereCollider>().radius);
+            Assert.Empty(civilian.soundsHeard);
+        }
+
+        // ---- rules ----
+
+        [Fact]
+        public void DefaultActionFollowsSelectableTypeAndFaction()
+        {
+            Start();
+            SelectableObject civilian = Get<SelectableObject>("Civilian"), criminal = Get<SelectableObject>("Criminal");
+            Type(Pistol, "frames 1");
+            Assert.Equal(new[] { CharacterActions.PickupItem }, Get<SelectableObject>("Pistol").availableActions);
+            Type(Photo, "frames 1");
+            Assert.Equal(new[] { CharacterActions.LookAt }, Get<SelectableObject>("Photo").availableActions);
+            Type(Civilian, "frames 1");
+            Assert.Equal(new[] { CharacterActions.Dialog, CharacterActions.LookAt }, civilian.availableActions);
+            Assert.Equal(CharacterActions.Dialog, civilian.defaultAction);
+            Type(Criminal, "frames 1");
+            Assert.Equal(new[] { CharacterActions.RangedAttack }, criminal.availableActions);
+        }
+
+        [Fact]
+        public void FactionHostilityDecidesEnemyOrFriend()
+        {
+            GameManager gm = Start();
+            FactionManager factions = gm.factionManager;
+            Assert.True(factions.IsEnemy(Factions.Player, Factions.Criminals));
+            Assert.True(factions.IsEnemy(Factions.Criminals, Factions.Civilians));
+            Assert.False(factions.IsEnemy(Factions.Player, Factions.Civilians));
+            SelectableObject civilian = Get<SelectableObject>("Civilian");
+            civilian.character.faction = Factions.Criminals;
+            Type(Civilian, "frames 1");
+            Assert.Equal(gm.enemyColor, civilian.currentHighlightColor);
+            Assert.Equal(CharacterActions.RangedAttack, civilian.defaultAction);
+        }
+
+        [Fact]
+        public void ReleasingOnAFilledSlotSwapsAndOnThePanelDropsIntoTheWorld()
+        {
+            GameManager gm = Start();
+            InventoryUi inv = gm.uiManager.inventoryUi;
+            PickUpPistol();
+            Type("mouse 860 410", "click", "wait 3", "key E", "frames 1", "key I");
+            Assert.Equal("Medkit", inv.toolbeltSlots[1].itemRef.item.name);
+            Type("mouse 810 60", "mousedown", "mouse 910 60", "mouseup");
+            Assert.Equal("Medkit", inv.toolbeltSlots[0].itemRef.item.name);
+            Assert.Equal("Pistol", inv.toolbeltSlots[1].itemRef.item.name);
+            Type("mouse 910 60", "mousedown", "mouse 1600 200", "mouseup", "frames 1");
+            Assert.Null(inv.toolbeltSlots[1].itemRef);
+            WorldItem dropped = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Pistol");
+            Assert.Equal(gm.playerCharacter.transform.position, dropped.transform.position);
+        }
+
+        [Fact]
+        public void WalkingIntoAnItemPutsItInReachAndActionPicksItUp()
+        {
+            GameManager gm = Start();
+            Type("mouse 860 410", "click", "wait 3");
+            Assert.Equal("Medkit", gm.playerCharacter.itemInReach.itemName);
+            Type("key E", "frames 1");
+            Assert.Null(GameObject.Find("Medkit"));
+            Assert.Equal("Medkit", gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef.item.name);
+        }
+
+        [Fact]
+        public void EquippingANonWeaponRecordsItWithoutAHeldObjectAndAnEmptySlotUnequips()
+        {
+            GameManager gm = Start();
+            Type("mouse 860 410", "click", "wait 3", "key E", "frames 1");
+            Type("button Equip 1");
+            Assert.Equal("Medkit", gm.playerCharacter.equipedItem.item.name);
+            Assert.Null(gm.playerCharacter.equipedHoldableItem);
+            Type("button Equip 2");
+            Assert.Null(gm.playerCharacter.equipedItem);
+        }
+    }
+}
