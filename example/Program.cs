@@ -140,18 +140,20 @@ public static class Program
 
     static string Show(object v)
     {
+        if (v == null || v is string)
+            return v == null ? "null" : (string)v;
         if (v is Object o)
             return o == null ? "null" : o.name;
-        if (v is System.Collections.IEnumerable list && !(v is string))
+        if (v is System.Collections.IEnumerable list)
         {
             System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
             foreach (object x in list)
                 items.Add(Show(x));
             return "[" + string.Join(", ", items) + "]";
         }
-        if (v != null && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+        if (v.GetType().IsClass && v.GetType().Namespace != "System" && v.GetType().IsDefined(typeof(SerializableAttribute), false))
             return "{" + string.Join(", ", Array.ConvertAll(v.GetType().GetFields(), f => f.Name + "=" + Show(f.GetValue(v)))) + "}";
-        return v == null ? "null" : v.ToString();
+        return v.ToString();
     }
 
     /// What is on screen: each active object with an enabled component that has a public string `text` property.
