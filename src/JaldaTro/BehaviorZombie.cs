@@ -62,7 +62,7 @@ namespace JaldaTro {
             Transform newTarget = null;
             for(int i = 0; i < sensorVision.visibleTargets.Count; i++)
             {
-                // Only the character named "player-character" counts; the last alive match in the
+                // Only the player character (unique name "player-character_") counts; the last alive match in the
                 // list wins.
                 if(sensorVision.visibleTargets[i].unique_name == "player-character_" && !sensorVision.visibleTargets[i].IsDead())
                 {
