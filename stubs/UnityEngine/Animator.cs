@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine: Animator keeping its parameters and current state (no clips are played), with the data types
-// around it. Animation events and root motion are clip data: a host sends the events with SendMessage and may set
-// RootMotionSpeed to move the transform forward.
+// around it. Animation events and root motion are clip data: a host sends the events with SendMessage and may name the
+// float parameter that stands for the root motion (rootMotionSpeedParameter).
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -24,41 +25,54 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public Avatar avatar;
-        public bool applyRootMotion;
+        public bool applyRootMotion = true;
         public float speed = 1f;
         public int layerCount = 1;
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
         string state = "";
         float stateTime;
+        Dictionary<string, object> values;
+        int owner;
 
-        /// Host side: triggers set and not yet reset, and the last trigger fired.
-        public HashSet<string> Triggers { get; } = new HashSet<string>();
+        /// Host side: the last trigger set (a trigger reads as a bool until ResetTrigger, as in Unity's GetBool).
         public string LastTrigger { get; private set; }
 
-        /// Host side: when set and applyRootMotion is on, the transform moves forward this many units a second (the
-        /// clips' root motion), read each frame.
-        public System.Func<Animator, float> RootMotionSpeed;
+        /// Host side: the float parameter that holds the clips' root motion as forward units a second; while
+        /// applyRootMotion is on, each frame moves the transform forward by it.
+        public string rootMotionSpeedParameter = "";
+
+        // A copy made by Instantiate starts from default values, as a Unity clone starts from its controller's.
+        Dictionary<string, object> Values
+        {
+            get
+            {
+                if (values == null || owner != RuntimeHelpers.GetHashCode(this))
+                {
+                    values = new Dictionary<string, object>();
+                    owner = RuntimeHelpers.GetHashCode(this);
+                }
+                return values;
+            }
+        }
+
+        T Get<T>(string name) => Values.TryGetValue(name, out object v) && v is T t ? t : default;
 
         public static int StringToHash(string name) => name == null ? 0 : name.GetHashCode();
 
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+        public void SetFloat(string name, float value) { Values[name] = value; }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { Values[name] = value; }
+        public float GetFloat(string name) => Get<float>(name);
+        public void SetInteger(string name, int value) { Values[name] = value; }
+        public int GetInteger(string name) => Get<int>(name);
+        public void SetBool(string name, bool value) { Values[name] = value; }
+        public bool GetBool(string name) => Get<bool>(name);
 
         public void SetTrigger(string name)
         {
-            Triggers.Add(name);
+            Values[name] = true;
             LastTrigger = name;
         }
 
-        public void ResetTrigger(string name) { Triggers.Remove(name); }
+        public void ResetTrigger(string name) { Values[name] = false; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -77,17 +91,12 @@ namespace UnityEngine
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPositions[goal] = goalPosition; }
-
-        public Vector3 GetIKPosition(AvatarIKGoal goal) => ikPositions.TryGetValue(goal, out Vector3 v) ? v : transform.position;
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { Values["IK:" + goal] = goalPosition; }
 
         /// Back to the default state with default parameter values.
         public void Rebind()
         {
-            floats.Clear();
-            ints.Clear();
-            bools.Clear();
-            Triggers.Clear();
+            Values.Clear();
             state = "";
             stateTime = 0f;
         }
@@ -95,9 +104,9 @@ namespace UnityEngine
         private void Update()
         {
             stateTime += Time.deltaTime * speed;
-            if (applyRootMotion && RootMotionSpeed != null)
+            if (applyRootMotion && rootMotionSpeedParameter != "")
             {
-                transform.position += transform.forward * RootMotionSpeed(this) * Time.deltaTime * speed;
+                transform.position += transform.forward * GetFloat(rootMotionSpeedParameter) * Time.deltaTime * speed;
             }
         }
     }

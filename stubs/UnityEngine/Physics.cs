@@ -52,21 +52,11 @@ namespace UnityEngine
 
         internal Vector3 Center { get { LocalBox(out Vector3 c, out _); return ToWorld(c); } }
 
-        internal static Vector3 Scale(Transform t)
-        {
-            Vector3 s = t.localScale;
-            for (Transform p = t.parent; p != null; p = p.parent)
-            {
-                s = Vector3.Scale(s, p.localScale);
-            }
-            return s;
-        }
-
-        internal Vector3 ToWorld(Vector3 local) => transform.position + transform.rotation * Vector3.Scale(local, Scale(transform));
+        internal Vector3 ToWorld(Vector3 local) => transform.position + transform.rotation * Vector3.Scale(local, transform.lossyScale);
 
         internal Vector3 ToLocalDir(Vector3 d)
         {
-            Vector3 s = Scale(transform), l = Quaternion.Inverse(transform.rotation) * d;
+            Vector3 s = transform.lossyScale, l = Quaternion.Inverse(transform.rotation) * d;
             return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
         }
 
@@ -119,7 +109,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector3 n = Vector3.zero, sc = Scale(transform);
+            Vector3 n = Vector3.zero, sc = transform.lossyScale;
             n[axis] = -Mathf.Sign(ld[axis]) / sc[axis];
             normal = (transform.rotation * n).normalized;
             t = tmin;
@@ -155,7 +145,7 @@ namespace UnityEngine
 
         internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = Vector3.one * radius * 2f; }
 
-        internal float WorldRadius { get { Vector3 s = Scale(transform); return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
+        internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
 
         public override Vector3 ClosestPoint(Vector3 position)
         {
@@ -190,7 +180,7 @@ namespace UnityEngine
 
         public override Vector3 ClosestPoint(Vector3 position)
         {
-            Vector3 axis = Vector3.zero, sc = Scale(transform);
+            Vector3 axis = Vector3.zero, sc = transform.lossyScale;
             axis[direction] = Mathf.Max(height * 0.5f - radius, 0f);
             Vector3 a = ToWorld(center - axis), b = ToWorld(center + axis), ab = b - a;
             float r = radius * Mathf.Max(Mathf.Abs(sc[(direction + 1) % 3]), Mathf.Abs(sc[(direction + 2) % 3]));
