@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine: Animator keeping its parameters and current state (no clips are played), with the data types
-// around it. Animation events and root motion are clip data: a host sends the events with SendMessage and may name the
-// float parameter that stands for the root motion (rootMotionSpeedParameter).
+// Stand-in for UnityEngine: Animator keeping its parameters and current state (no clips are played), the data types
+// around it, and UnityEngine.Animations.Axis. Animation events and root motion are clip data: a host sends the events
+// with SendMessage and may name the float parameter that stands for the root motion (rootMotionSpeedParameter).
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -110,4 +110,10 @@ namespace UnityEngine
             }
         }
     }
+}
+
+namespace UnityEngine.Animations
+{
+    [System.Flags]
+    public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
 }

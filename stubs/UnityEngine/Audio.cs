@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine and UnityEngine.Audio: AudioSource, AudioClip, AudioMixer, AudioMixerGroup. Nothing is heard; a source records what it plays (host side:
-// Played, and the static PlayedAtPoint) and counts its clip's time while playing.
+// Stand-in for UnityEngine and UnityEngine.Audio: AudioSource, AudioClip, AudioMixer, AudioMixerGroup. Nothing is heard;
+// a source records what it plays (host side: Played, and the static PlayedAtPoint) and counts its clip's time.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 

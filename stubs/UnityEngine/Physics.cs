@@ -345,8 +345,7 @@ namespace UnityEngine
         /// Alternating projections between two convex shapes meet inside both when they overlap.
         static bool Overlaps(Collider a, Collider b)
         {
-            Bounds ba = a.bounds, bb = b.bounds;
-            if (!ba.Intersects(bb))
+            if (!Box(a).Intersects(Box(b)))
             {
                 return false;
             }
@@ -358,6 +357,11 @@ namespace UnityEngine
             }
             return (p - q).sqrMagnitude < 1e-6f;
         }
+
+        // World bounds, cached during a step for the colliders that do not move.
+        static Dictionary<Collider, Bounds> s_Bounds;
+
+        static Bounds Box(Collider c) => s_Bounds != null && s_Bounds.TryGetValue(c, out Bounds b) ? b : c.bounds;
 
         static (Collider, Collider) Key(Collider a, Collider b)
             => RuntimeHelpers.GetHashCode(a) < RuntimeHelpers.GetHashCode(b) ? (a, b) : (b, a);
@@ -388,6 +392,11 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider> all = Colliders(AllLayers, QueryTriggerInteraction.Collide);
+            s_Bounds = new Dictionary<Collider, Bounds>();
+            foreach (Collider c in all)
+            {
+                s_Bounds[c] = c.bounds;
+            }
             Dictionary<(Collider, Collider), Contact> collisions = new Dictionary<(Collider, Collider), Contact>();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
@@ -413,19 +422,24 @@ namespace UnityEngine
                     }
                 }
                 t.position += rb.velocity * dt;
-                foreach (Collider c in all)
+                List<Collider> own = all.FindAll(c => c.attachedRigidbody == rb);
+                own.ForEach(c => s_Bounds.Remove(c));
+                foreach (Collider c in own)
                 {
-                    if (c.isTrigger || c.attachedRigidbody != rb)
+                    if (c.isTrigger)
                     {
                         continue;
                     }
                     foreach (Collider o in all)
                     {
-                        if (o.isTrigger || o.gameObject == c.gameObject || o.attachedRigidbody == rb || collisions.ContainsKey(Key(c, o)))
+                        Vector3 delta = t.position - from, cc = c.Center, point, normal;
+                        Bounds swept = c.bounds;
+                        swept.Encapsulate(swept.min - delta);
+                        swept.Encapsulate(swept.max - delta);
+                        if (o.isTrigger || o.gameObject == c.gameObject || o.attachedRigidbody == rb || collisions.ContainsKey(Key(c, o)) || !swept.Intersects(Box(o)))
                         {
                             continue;
                         }
-                        Vector3 delta = t.position - from, cc = c.Center, point, normal;
                         float len = delta.magnitude;
                         if (len > 1e-6f && o.Hit(cc - delta, delta / len, out float hitT, out normal) && hitT <= len)
                         {
@@ -436,7 +450,22 @@ namespace UnityEngine
                         {
                             point = o.ClosestPoint(cc);
                             normal = (cc - point).sqrMagnitude > 1e-8f ? (cc - point).normalized : (cc - o.Center).normalized;
-                            t.position -= normal * Mathf.Min(0f, Vector3.Dot(delta, normal));
+                            // Back along this step's path to about where the overlap began, so a resting body stays
+                            // in contact without sinking.
+                            float lo = 0f, hi = 1f;
+                            for (int k = 0; k < 6 && Vector3.Dot(delta, normal) < 0f; k++)
+                            {
+                                t.position = from + delta * ((lo + hi) * 0.5f);
+                                if (Overlaps(c, o))
+                                {
+                                    hi = (lo + hi) * 0.5f;
+                                }
+                                else
+                                {
+                                    lo = (lo + hi) * 0.5f;
+                                }
+                            }
+                            t.position = from + delta * hi;
                         }
                         else
                         {
@@ -448,6 +477,7 @@ namespace UnityEngine
                         collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal, relativeVelocity = rel };
                     }
                 }
+                own.ForEach(c => s_Bounds[c] = c.bounds);
             }
 
             HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
@@ -467,6 +497,7 @@ namespace UnityEngine
                 }
             }
 
+            s_Bounds = null;
             Dictionary<(Collider, Collider), Contact> oldCollisions = s_Collisions;
             HashSet<(Collider, Collider)> oldTriggers = s_Triggers;
             s_Collisions = collisions;
@@ -516,7 +547,9 @@ namespace UnityEngine
     {
         static partial void PhysicsStep(float fixedDt) { Physics.Step(fixedDt); }
 
-        /// Clears the static state of physics and audio; called from the core's reset.
+        static partial void ResetExtras() { PhysicsReset(); }
+
+        /// Clears the static state of physics and audio (kept separate in case ResetExtras gets more callers).
         internal static void PhysicsReset() { Physics.Reset(); }
     }
 }
