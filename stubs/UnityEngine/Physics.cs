@@ -363,6 +363,14 @@ namespace UnityEngine
 
         static Bounds Box(Collider c) => s_Bounds != null && s_Bounds.TryGetValue(c, out Bounds b) ? b : c.bounds;
 
+        static Bounds Swept(Collider c, Vector3 delta)
+        {
+            Bounds b = c.bounds;
+            b.Encapsulate(b.min - delta);
+            b.Encapsulate(b.max - delta);
+            return b;
+        }
+
         static (Collider, Collider) Key(Collider a, Collider b)
             => RuntimeHelpers.GetHashCode(a) < RuntimeHelpers.GetHashCode(b) ? (a, b) : (b, a);
 
@@ -393,9 +401,11 @@ namespace UnityEngine
         {
             List<Collider> all = Colliders(AllLayers, QueryTriggerInteraction.Collide);
             s_Bounds = new Dictionary<Collider, Bounds>();
+            Dictionary<Collider, Rigidbody> body = new Dictionary<Collider, Rigidbody>();
             foreach (Collider c in all)
             {
                 s_Bounds[c] = c.bounds;
+                body[c] = c.attachedRigidbody;
             }
             Dictionary<(Collider, Collider), Contact> collisions = new Dictionary<(Collider, Collider), Contact>();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
@@ -422,7 +432,7 @@ namespace UnityEngine
                     }
                 }
                 t.position += rb.velocity * dt;
-                List<Collider> own = all.FindAll(c => c.attachedRigidbody == rb);
+                List<Collider> own = all.FindAll(c => body[c] == rb);
                 own.ForEach(c => s_Bounds.Remove(c));
                 foreach (Collider c in own)
                 {
@@ -430,13 +440,12 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    Vector3 delta = t.position - from, cc = c.Center;
+                    Bounds swept = Swept(c, delta);
                     foreach (Collider o in all)
                     {
-                        Vector3 delta = t.position - from, cc = c.Center, point, normal;
-                        Bounds swept = c.bounds;
-                        swept.Encapsulate(swept.min - delta);
-                        swept.Encapsulate(swept.max - delta);
-                        if (o.isTrigger || o.gameObject == c.gameObject || o.attachedRigidbody == rb || collisions.ContainsKey(Key(c, o)) || !swept.Intersects(Box(o)))
+                        Vector3 point, normal;
+                        if (!swept.Intersects(Box(o)) || o.isTrigger || o.gameObject == c.gameObject || body[o] == rb || collisions.ContainsKey(Key(c, o)))
                         {
                             continue;
                         }
@@ -471,10 +480,13 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        Rigidbody orb = o.attachedRigidbody;
+                        Rigidbody orb = body[o];
                         rb.velocity -= normal * Mathf.Min(0f, Vector3.Dot(rb.velocity, normal));
                         Vector3 rel = delta / dt - (orb != null ? orb.velocity : Vector3.zero);
                         collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal, relativeVelocity = rel };
+                        delta = t.position - from;
+                        cc = c.Center;
+                        swept = Swept(c, delta);
                     }
                 }
                 own.ForEach(c => s_Bounds[c] = c.bounds);
@@ -487,10 +499,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Rigidbody rb = c.attachedRigidbody;
                 foreach (Collider o in all)
                 {
-                    if (o != c && o.gameObject != c.gameObject && (rb == null || o.attachedRigidbody != rb) && !triggers.Contains(Key(c, o)) && Overlaps(c, o))
+                    if (Box(c).Intersects(Box(o)) && o != c && o.gameObject != c.gameObject && (body[c] == null || body[o] != body[c]) && !triggers.Contains(Key(c, o)) && Overlaps(c, o))
                     {
                         triggers.Add(Key(c, o));
                     }
