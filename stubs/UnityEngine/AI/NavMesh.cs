@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AI (and NavMeshSurface of the NavMeshComponents package): there is no navigation mesh; an agent
-// walks a straight line at its speed to its destination and stops within stoppingDistance.
+// walks a straight line on flat ground (at its own height) at its speed to its destination and stops within
+// stoppingDistance.
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
@@ -57,9 +58,10 @@ namespace UnityEngine.AI
         public bool pathPending => false;
         public bool isOnNavMesh => true;
         public Vector3 velocity { get; set; }
-        public Vector3 desiredVelocity => hasPath && !isStopped && remainingDistance > stoppingDistance ? (target - nextPosition).normalized * speed : Vector3.zero;
-        public float remainingDistance => hasPath ? Vector3.Distance(nextPosition, target) : 0f;
-        public Vector3 steeringTarget => hasPath ? target : nextPosition;
+        public Vector3 desiredVelocity => hasPath && !isStopped && remainingDistance > stoppingDistance ? (steeringTarget - nextPosition).normalized * speed : Vector3.zero;
+        public float remainingDistance => hasPath ? Vector3.Distance(nextPosition, steeringTarget) : 0f;
+        /// The ground is flat: the agent walks at its own height toward the destination.
+        public Vector3 steeringTarget => hasPath ? new Vector3(target.x, nextPosition.y, target.z) : nextPosition;
 
         /// The agent's simulated position: the transform's while updatePosition is on.
         public Vector3 nextPosition
@@ -85,7 +87,7 @@ namespace UnityEngine.AI
         /// A copy, as in Unity.
         public NavMeshPath path
         {
-            get => new NavMeshPath { corners = hasPath ? new[] { nextPosition, target } : new Vector3[0] };
+            get => new NavMeshPath { corners = hasPath ? new[] { nextPosition, steeringTarget } : new Vector3[0] };
             set { SetPath(value); }
         }
 
@@ -132,7 +134,7 @@ namespace UnityEngine.AI
                 return;
             }
             Vector3 from = nextPosition;
-            Vector3 to = Vector3.MoveTowards(from, target, speed * Time.deltaTime);
+            Vector3 to = Vector3.MoveTowards(from, steeringTarget, speed * Time.deltaTime);
             velocity = (to - from) / Time.deltaTime;
             Move(to - from);
             Vector3 flat = new Vector3(velocity.x, 0f, velocity.z);
