@@ -52,21 +52,11 @@ namespace UnityEngine
 
         internal Vector3 Center { get { LocalBox(out Vector3 c, out _); return ToWorld(c); } }
 
-        internal static Vector3 Scale(Transform t)
-        {
-            Vector3 s = t.localScale;
-            for (Transform p = t.parent; p != null; p = p.parent)
-            {
-                s = Vector3.Scale(s, p.localScale);
-            }
-            return s;
-        }
-
-        internal Vector3 ToWorld(Vector3 local) => transform.position + transform.rotation * Vector3.Scale(local, Scale(transform));
+        internal Vector3 ToWorld(Vector3 local) => transform.position + transform.rotation * Vector3.Scale(local, transform.lossyScale);
 
         internal Vector3 ToLocalDir(Vector3 d)
         {
-            Vector3 s = Scale(transform), l = Quaternion.Inverse(transform.rotation) * d;
+            Vector3 s = transform.lossyScale, l = Quaternion.Inverse(transform.rotation) * d;
             return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
         }
 
@@ -119,7 +109,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector3 n = Vector3.zero, sc = Scale(transform);
+            Vector3 n = Vector3.zero, sc = transform.lossyScale;
             n[axis] = -Mathf.Sign(ld[axis]) / sc[axis];
             normal = (transform.rotation * n).normalized;
             t = tmin;
@@ -155,7 +145,7 @@ namespace UnityEngine
 
         internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = Vector3.one * radius * 2f; }
 
-        internal float WorldRadius { get { Vector3 s = Scale(transform); return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
+        internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
 
         public override Vector3 ClosestPoint(Vector3 position)
         {
@@ -190,7 +180,7 @@ namespace UnityEngine
 
         public override Vector3 ClosestPoint(Vector3 position)
         {
-            Vector3 axis = Vector3.zero, sc = Scale(transform);
+            Vector3 axis = Vector3.zero, sc = transform.lossyScale;
             axis[direction] = Mathf.Max(height * 0.5f - radius, 0f);
             Vector3 a = ToWorld(center - axis), b = ToWorld(center + axis), ab = b - a;
             float r = radius * Mathf.Max(Mathf.Abs(sc[(direction + 1) % 3]), Mathf.Abs(sc[(direction + 2) % 3]));
@@ -355,8 +345,7 @@ namespace UnityEngine
         /// Alternating projections between two convex shapes meet inside both when they overlap.
         static bool Overlaps(Collider a, Collider b)
         {
-            Bounds ba = a.bounds, bb = b.bounds;
-            if (!ba.Intersects(bb))
+            if (!Box(a).Intersects(Box(b)))
             {
                 return false;
             }
@@ -367,6 +356,19 @@ namespace UnityEngine
                 p = a.ClosestPoint(q);
             }
             return (p - q).sqrMagnitude < 1e-6f;
+        }
+
+        // World bounds, cached during a step for the colliders that do not move.
+        static Dictionary<Collider, Bounds> s_Bounds;
+
+        static Bounds Box(Collider c) => s_Bounds != null && s_Bounds.TryGetValue(c, out Bounds b) ? b : c.bounds;
+
+        static Bounds Swept(Collider c, Vector3 delta)
+        {
+            Bounds b = c.bounds;
+            b.Encapsulate(b.min - delta);
+            b.Encapsulate(b.max - delta);
+            return b;
         }
 
         static (Collider, Collider) Key(Collider a, Collider b)
@@ -398,6 +400,13 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider> all = Colliders(AllLayers, QueryTriggerInteraction.Collide);
+            s_Bounds = new Dictionary<Collider, Bounds>();
+            Dictionary<Collider, Rigidbody> body = new Dictionary<Collider, Rigidbody>();
+            foreach (Collider c in all)
+            {
+                s_Bounds[c] = c.bounds;
+                body[c] = c.attachedRigidbody;
+            }
             Dictionary<(Collider, Collider), Contact> collisions = new Dictionary<(Collider, Collider), Contact>();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
@@ -423,19 +432,23 @@ namespace UnityEngine
                     }
                 }
                 t.position += rb.velocity * dt;
-                foreach (Collider c in all)
+                List<Collider> own = all.FindAll(c => body[c] == rb);
+                own.ForEach(c => s_Bounds.Remove(c));
+                foreach (Collider c in own)
                 {
-                    if (c.isTrigger || c.attachedRigidbody != rb)
+                    if (c.isTrigger)
                     {
                         continue;
                     }
+                    Vector3 delta = t.position - from, cc = c.Center;
+                    Bounds swept = Swept(c, delta);
                     foreach (Collider o in all)
                     {
-                        if (o.isTrigger || o.gameObject == c.gameObject || o.attachedRigidbody == rb || collisions.ContainsKey(Key(c, o)))
+                        Vector3 point, normal;
+                        if (!swept.Intersects(Box(o)) || o.isTrigger || o.gameObject == c.gameObject || body[o] == rb || collisions.ContainsKey(Key(c, o)))
                         {
                             continue;
                         }
-                        Vector3 delta = t.position - from, cc = c.Center, point, normal;
                         float len = delta.magnitude;
                         if (len > 1e-6f && o.Hit(cc - delta, delta / len, out float hitT, out normal) && hitT <= len)
                         {
@@ -446,18 +459,37 @@ namespace UnityEngine
                         {
                             point = o.ClosestPoint(cc);
                             normal = (cc - point).sqrMagnitude > 1e-8f ? (cc - point).normalized : (cc - o.Center).normalized;
-                            t.position -= normal * Mathf.Min(0f, Vector3.Dot(delta, normal));
+                            // Back along this step's path to about where the overlap began, so a resting body stays
+                            // in contact without sinking.
+                            float lo = 0f, hi = 1f;
+                            for (int k = 0; k < 6 && Vector3.Dot(delta, normal) < 0f; k++)
+                            {
+                                t.position = from + delta * ((lo + hi) * 0.5f);
+                                if (Overlaps(c, o))
+                                {
+                                    hi = (lo + hi) * 0.5f;
+                                }
+                                else
+                                {
+                                    lo = (lo + hi) * 0.5f;
+                                }
+                            }
+                            t.position = from + delta * hi;
                         }
                         else
                         {
                             continue;
                         }
-                        Rigidbody orb = o.attachedRigidbody;
+                        Rigidbody orb = body[o];
                         rb.velocity -= normal * Mathf.Min(0f, Vector3.Dot(rb.velocity, normal));
                         Vector3 rel = delta / dt - (orb != null ? orb.velocity : Vector3.zero);
                         collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal, relativeVelocity = rel };
+                        delta = t.position - from;
+                        cc = c.Center;
+                        swept = Swept(c, delta);
                     }
                 }
+                own.ForEach(c => s_Bounds[c] = c.bounds);
             }
 
             HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
@@ -467,16 +499,16 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Rigidbody rb = c.attachedRigidbody;
                 foreach (Collider o in all)
                 {
-                    if (o != c && o.gameObject != c.gameObject && (rb == null || o.attachedRigidbody != rb) && !triggers.Contains(Key(c, o)) && Overlaps(c, o))
+                    if (Box(c).Intersects(Box(o)) && o != c && o.gameObject != c.gameObject && (body[c] == null || body[o] != body[c]) && !triggers.Contains(Key(c, o)) && Overlaps(c, o))
                     {
                         triggers.Add(Key(c, o));
                     }
                 }
             }
 
+            s_Bounds = null;
             Dictionary<(Collider, Collider), Contact> oldCollisions = s_Collisions;
             HashSet<(Collider, Collider)> oldTriggers = s_Triggers;
             s_Collisions = collisions;
@@ -526,7 +558,9 @@ namespace UnityEngine
     {
         static partial void PhysicsStep(float fixedDt) { Physics.Step(fixedDt); }
 
-        /// Clears the static state of physics and audio; called from the core's reset.
+        static partial void ResetExtras() { PhysicsReset(); }
+
+        /// Clears the static state of physics and audio (kept separate in case ResetExtras gets more callers).
         internal static void PhysicsReset() { Physics.Reset(); }
     }
 }
