@@ -154,7 +154,7 @@ namespace Game.Tests
             Assert.True(criminal.isDead);
             Assert.True(criminal.GetComponent<CapsuleCollider>().isTrigger);
             Assert.Null(criminal.GetComponent<Rigidbody>());
-            Assert.Contains("Death", criminal.animator.Triggers);
+            Assert.True(criminal.animator.GetBool("Death"));
             Assert.DoesNotContain(Object.FindObjectsOfType<UiBarChart>(), b => b.target == criminal.transform);
             // The dead are objects to loot.
             Type(Photo, Criminal, "frames 1");
