@@ -104,22 +104,22 @@ public static partial class JaldaTroLevel
         Cube("Wall West", new Vector3(-12f, 1.5f, 0f), new Vector3(1f, 3f, 24f), "Concrete");
 
         Vector3 vcamPosition = new Vector3(0f, 15f, 0f);
-        GameObject camera = new GameObject("Main Camera");
+        GameObject camera = new GameObject("MainCamera");
         camera.tag = "MainCamera";
         camera.transform.position = vcamPosition;
         camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         camera.AddComponent<Camera>();
         camera.AddComponent<CinemachineBrain>();
-        GameObject vcam = new GameObject("CM vcam");
+        GameObject vcam = new GameObject("CM_vcam");
         vcam.transform.position = vcamPosition;
         vcam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         vcam.AddComponent<CinemachineVirtualCamera>();
         vcam.AddComponent<CinemachineFramingTransposer>().m_CameraDistance = 15f;
         vcam.AddComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain = 0f;
         vcam.AddComponent<CameraShake>();
-        new GameObject("Camera Target Group");
-        new GameObject("Pointer Marker");
-        new GameObject("Camera Marker");
+        new GameObject("CameraTargetGroup");
+        new GameObject("PointerMarker");
+        new GameObject("CameraMarker");
         Hud();
     }
 
@@ -144,11 +144,11 @@ public static partial class JaldaTroLevel
         Pistol.shootSound = Sfx("Pistol Shot", true);
         Pistol.emptySound = Sfx("Pistol Empty", false);
         Pistol.reloadSound = Sfx("Pistol Reload", false);
-        Pistol.holdablePrefab = Held("Pistol (held)", false);
+        Pistol.holdablePrefab = Held("PistolHeld", false);
 
         Machete = Item<ItemBaseHandWeapon>("Machete", ItemType.handWeapon, 60, false);
         Machete.damage = 15;
-        Machete.holdablePrefab = Held("Machete (held)", true);
+        Machete.holdablePrefab = Held("MacheteHeld", true);
 
         Medkit = Item<ItemBaseInstantEffect>("Medkit", ItemType.instantEffect, 40, true);
         Medkit.statusEffect = new HealingStatusEffect { healPerSecond = 10, effectDuration = 3 };
@@ -286,7 +286,7 @@ public static partial class JaldaTroLevel
     }
 
     /// The character template CharacterGenerator instantiates: root (WorldObject) > Body (controller, damage, actions,
-    /// inventory + toolbelt containers, effects, loot drop, corpse removal, capsule) > Rig 1 (animator, hands, fists,
+    /// inventory + toolbelt containers, effects, loot drop, corpse removal, capsule) > Animator (rig "Rig 1": hands, fists,
     /// head, sensors, puppet) and IK.
     static GameObject Template()
     {
@@ -316,7 +316,7 @@ public static partial class JaldaTroLevel
         body.AddComponent<RemoveBody>().waitTime = 10f;
 
         SkinRig rig = new SkinRig { name = "Rig 1" };
-        GameObject rigObject = Prefab.CreateChild(body, "Rig 1");
+        GameObject rigObject = Prefab.CreateChild(body, "Animator");
         rig.animator = rigObject.AddComponent<Animator>();
         rigObject.AddComponent<CharacterAnimator>();
         rig.rootBone = Prefab.CreateChild(rigObject, "Hips");
@@ -403,12 +403,12 @@ public static partial class JaldaTroLevel
         Mapper = new GameObject("Player Input").AddComponent<KeyboardMapper>();
         Mapper.character = hero;
         Mapper.toolbeltItemContainer = hero.GetComponents<ItemContainer>()[1];
-        Mapper.pointerMaker = GameObject.Find("Pointer Marker");
-        Mapper.cameraMaker = GameObject.Find("Camera Marker");
+        Mapper.pointerMaker = GameObject.Find("PointerMarker");
+        Mapper.cameraMaker = GameObject.Find("CameraMarker");
         Mapper.raycastLayerMask = 1;
-        Mapper.objCamera = GameObject.Find("Main Camera");
-        Mapper.objCameraVirtual = GameObject.Find("CM vcam");
-        Mapper.objCameraTargetGroup = GameObject.Find("Camera Target Group");
+        Mapper.objCamera = GameObject.Find("MainCamera");
+        Mapper.objCameraVirtual = GameObject.Find("CM_vcam");
+        Mapper.objCameraTargetGroup = GameObject.Find("CameraTargetGroup");
         Mapper.objCameraVirtual.GetComponent<CinemachineVirtualCamera>().Follow = hero.transform;
         GameController game = Managers.GetComponent<GameController>();
         game.heroCharacter = hero;

@@ -81,15 +81,14 @@ public static class Program
                 PrintScreen();
                 return false;
             case "anim":
-                // An animation event, as the clip would send it: to each active Animator's object under the named one.
                 GameObject animated = GameObject.Find(arg);
-                foreach (Animator animator in animated != null ? animated.GetComponentsInChildren<Animator>() : new Animator[0])
-                    animator.gameObject.SendMessage(how, SendMessageOptions.DontRequireReceiver);
                 if (animated == null)
-                    Console.WriteLine("no object " + arg);
+                    Console.WriteLine("no active object " + arg);
+                else
+                    animated.SendMessage(how);
                 return false;
-            case "show":
-                Show(string.Join(" ", w, 1, w.Length - 2), w[w.Length - 1]);
+            case "inspect":
+                Inspect(arg, how, w.Length > 3 ? w[3] : null);
                 return false;
             case "objects":
                 foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
@@ -121,23 +120,34 @@ public static class Program
 
     static float Float(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
-    /// Prints a value of the named object as an inspector shows it: "Component.member.member" (fields or properties,
-    /// private too; a member after a list is read from each element); "Component[1]" is the second one of that type;
-    /// "GameObject.member" reads the object itself.
-    static void Show(string name, string path)
+    /// The inspector's view of one component: the object's position and active state, then the component's public fields
+    /// (only the named one when given). The object may be a path ("Root/Child"); "Component[1]" is the second component
+    /// of that type; the field may be a path of fields or properties ("itemFirearmRef.ammo"), a member after a list being
+    /// read from each element.
+    static void Inspect(string objectName, string componentName, string field)
     {
-        string[] members = path.Split('.');
-        GameObject go = GameObject.Find(name);
-        string[] type = members[0].Split('[', ']');
-        object value = go == null || members[0] == "GameObject" ? go : Array.FindAll(go.GetComponents<Component>(), c => c.GetType().Name == type[0])
-            .ElementAtOrDefault(type.Length > 1 ? int.Parse(type[1]) : 0);
-        for (int i = 1; i < members.Length && value != null; i++)
-            value = value is System.Collections.ICollection list
-                ? System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<object>(list), e => Member(e, members[i])))
-                : Member(value, members[i]);
-        if (value is System.Collections.ICollection items)
-            value = "[" + string.Join(", ", System.Linq.Enumerable.Cast<object>(items)) + "]";
-        Console.WriteLine(name + " " + path + " = " + (value ?? "null"));
+        GameObject go = objectName.Contains("/") ? GameObject.Find(objectName) : Array.Find(Object.FindObjectsOfType<GameObject>(true), g => g.name == objectName);
+        if (go == null)
+        {
+            Console.WriteLine("no object " + objectName);
+            return;
+        }
+        Console.WriteLine(go.name + " active=" + go.activeInHierarchy + " position=" + go.transform.position);
+        string[] type = componentName.Split('[', ']');
+        Component c = Array.FindAll(go.GetComponents<Component>(), k => k.GetType().Name == type[0]).ElementAtOrDefault(type.Length > 1 ? int.Parse(type[1]) : 0);
+        if (c == null)
+            return;
+        if (field != null && field.Contains('.') || field != null && c.GetType().GetField(field) == null)
+        {
+            object v = c;
+            foreach (string member in field.Split('.'))
+                v = v is System.Collections.IList list ? list.Cast<object>().Select(x => Member(x, member)).ToList() : Member(v, member);
+            Console.WriteLine("  " + componentName + "." + field + " = " + Show(v));
+            return;
+        }
+        foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+            if (field == null || f.Name == field)
+                Console.WriteLine("  " + componentName + "." + f.Name + " = " + Show(f.GetValue(c)));
     }
 
     static object Member(object value, string member)
@@ -145,18 +155,36 @@ public static class Program
         const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
         for (Type t = value?.GetType(); t != null; t = t.BaseType)
         {
-            System.Reflection.FieldInfo field = t.GetField(member, all);
-            if (field != null)
-                return field.GetValue(value);
-            System.Reflection.PropertyInfo property = t.GetProperty(member, all);
-            if (property != null)
-                return property.GetValue(value);
+            System.Reflection.FieldInfo f = t.GetField(member, all);
+            if (f != null)
+                return f.GetValue(value);
+            System.Reflection.PropertyInfo p = t.GetProperty(member, all);
+            if (p != null)
+                return p.GetValue(value);
         }
         return null;
     }
 
-    /// What is on screen: each active object with an enabled component that has a public string `text` property, and each
-    /// enabled Image that shows a sprite (its sprite's name and its size in pixels).
+    static string Show(object v)
+    {
+        if (v == null || v is string)
+            return v == null ? "null" : (string)v;
+        if (v is Object o)
+            return o == null ? "null" : o.name;
+        if (v is System.Collections.IEnumerable list)
+        {
+            System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
+            foreach (object x in list)
+                items.Add(Show(x));
+            return "[" + string.Join(", ", items) + "]";
+        }
+        if (v.GetType().IsClass && v.GetType().Namespace != "System" && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+            return "{" + string.Join(", ", Array.ConvertAll(v.GetType().GetFields(), f => f.Name + "=" + Show(f.GetValue(v)))) + "}";
+        return v.ToString();
+    }
+
+    /// What is on screen: each active object with an enabled component that has a public string `text` property that is
+    /// not empty, and each enabled Image that shows a sprite (its sprite's name and its size in pixels).
     static void PrintScreen()
     {
         foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
