@@ -496,30 +496,12 @@ public static partial class JaldaTroLevel
         return menu;
     }
 
-    /// An ItemContainerUi window for the container title the code opens (Toolbelt, GenericItemContainer, ...).
+    /// An ItemContainerUi window for the container title the code opens (Toolbelt, GenericItemContainer, ...); numbered
+    /// slots show their key (JaldaTroTown.cs: Window, ShopSlot).
     public static ItemContainerUi ItemWindow(string title, int slots, bool numbered, Vector2 position)
     {
-        GameObject window = Ui(title + " Window", Canvas.transform, position, new Vector2(90f * slots, 130f));
-        ItemContainerUi ui = window.AddComponent<ItemContainerUi>();
-        ui.containerTitle = title;
-        ui.itemSlotCount = slots;
+        ItemContainerUi ui = Window(title, slots, false, position, ShopSlot(title + " Slot", false));
         ui.showValueText = numbered;
-        ui.itemContainerPanel = Ui(title + " Panel", window.transform, Vector2.zero, new Vector2(90f * slots, 130f));
-        ui.windowTitleText = Ui(title + " Title", ui.itemContainerPanel.transform, new Vector2(0f, 50f), new Vector2(300f, 30f)).AddComponent<TextMeshProUGUI>();
-        ui.slotsContainer = Ui(title + " Slots", window.transform, Vector2.zero, new Vector2(90f * slots, 80f)).transform;
-        ui.slotsContainer.gameObject.AddComponent<HorizontalLayoutGroup>();
-        ui.itemContainerPanel.SetActive(false);
-
-        GameObject slot = UiPrefab(title + " Slot", 75f, 75f);
-        slot.AddComponent<Image>();
-        slot.AddComponent<Button>();
-        ItemSlotUi slotUi = slot.AddComponent<ItemSlotUi>();
-        slotUi.iconUi = UiImage(slot, "Icon", null);
-        slotUi.quantityUi = UiChild(slot, "Quantity").AddComponent<TextMeshProUGUI>();
-        slotUi.priceUi = UiChild(slot, "Price").AddComponent<TextMeshProUGUI>();
-        slotUi.valueUI = UiChild(slot, "Key").AddComponent<TextMeshProUGUI>();
-        slotUi.curtainTransform = (RectTransform)UiChild(slot, "Cooldown").transform;
-        ui.itemSlotPrefab = slot;
         return ui;
     }
 

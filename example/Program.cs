@@ -90,6 +90,17 @@ public static class Program
             case "inspect":
                 Inspect(arg, how, w.Length > 3 ? w[3] : null);
                 return false;
+            case "task":
+                RunTask(w);
+                return false;
+            case "choose":
+                GameObject list = GameObject.Find(arg);
+                TMPro.TMP_Dropdown dropdown = list != null ? list.GetComponent<TMPro.TMP_Dropdown>() : null;
+                if (dropdown == null)
+                    Console.WriteLine("no dropdown " + arg);
+                else
+                    dropdown.value = dropdown.options.FindIndex(o => o.text == string.Join(" ", w, 2, w.Length - 2));
+                return false;
             case "objects":
                 foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
                     if (go.transform.parent == null)
@@ -100,6 +111,50 @@ public static class Program
         if (!string.IsNullOrEmpty(answer))
             Console.WriteLine(answer);
         return false;
+    }
+
+    /// The NodeCanvas graph's part: makes the named action task, sets its fields from name/value pairs, and runs it on
+    /// the object's blackboard once a frame until it ends.
+    static void RunTask(string[] w)
+    {
+        Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == w[1] && typeof(NodeCanvas.Framework.ActionTask).IsAssignableFrom(t));
+        GameObject agent = GameObject.Find(w.Length > 2 ? w[2] : "");
+        if (type == null || agent == null)
+        {
+            Console.WriteLine("task: no task " + w[1] + " or no object " + (w.Length > 2 ? w[2] : ""));
+            return;
+        }
+        NodeCanvas.Framework.ActionTask task = (NodeCanvas.Framework.ActionTask)Activator.CreateInstance(type);
+        for (int i = 3; i + 1 < w.Length; i += 2)
+        {
+            System.Reflection.FieldInfo f = type.GetField(w[i]);
+            f.SetValue(task, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, w[i + 1]) : Convert.ChangeType(w[i + 1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+        }
+        new GameObject("Task " + w[1]).AddComponent<TaskRunner>().Run(task, agent.transform, agent.GetComponentInParent<NodeCanvas.Framework.Blackboard>());
+    }
+
+    class TaskRunner : MonoBehaviour
+    {
+        NodeCanvas.Framework.ActionTask task;
+        Component agent;
+        NodeCanvas.Framework.Blackboard blackboard;
+
+        public void Run(NodeCanvas.Framework.ActionTask t, Component a, NodeCanvas.Framework.Blackboard b)
+        {
+            task = t;
+            agent = a;
+            blackboard = b;
+            Console.WriteLine("task " + task.name + " " + task.Execute(agent, blackboard));
+        }
+
+        void Update()
+        {
+            if (task.status == NodeCanvas.Framework.Status.Running && task.Execute(agent, blackboard) != NodeCanvas.Framework.Status.Running)
+            {
+                Console.WriteLine("task " + task.name + " " + task.status);
+                Destroy(gameObject);
+            }
+        }
     }
 
     static bool IsHow(string s) => s == "down" || s == "up" || s == "press";
