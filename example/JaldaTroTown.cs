@@ -30,6 +30,7 @@ public static partial class JaldaTroLevel
         Base();
         Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 100)), Vector3.zero);
         Hero.gameObject.AddComponent<PlayerController>();
+        Hero.GetComponent<ItemContainer>().title = "Backpack";
         ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
         toolbelt.AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
         toolbelt.AddItem(new ItemRef(Medkit, 2, 1000));
@@ -195,6 +196,7 @@ public static partial class JaldaTroLevel
         GameObject go = Ui(label.Replace(" ", "") + "Button", parent, position, new Vector2(120f, 50f));
         go.AddComponent<Image>();
         go.AddComponent<Button>().onClick.AddListener(onClick);
+        go.AddComponent<MouseInputUIBlocker>();
         TextMeshProUGUI text = Ui(label + " Label", go.transform, Vector2.zero, new Vector2(120f, 50f)).AddComponent<TextMeshProUGUI>();
         text.text = label;
         text.raycastTarget = false;

@@ -17,6 +17,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Register();
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("loaded " + scene.name);
         SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
         EngineLoop.Step(Frame);
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -149,7 +150,7 @@ public static class Program
 
         void Update()
         {
-            if (task.status == NodeCanvas.Framework.Status.Running && task.Execute(agent, blackboard) != NodeCanvas.Framework.Status.Running)
+            if (task.status != NodeCanvas.Framework.Status.Running || task.Execute(agent, blackboard) != NodeCanvas.Framework.Status.Running)
             {
                 Console.WriteLine("task " + task.name + " " + task.status);
                 Destroy(gameObject);
