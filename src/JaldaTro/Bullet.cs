@@ -56,7 +56,7 @@ namespace JaldaTro
             hitEnemy = false;
             target = null;
             collided = false;
-            offset = Vector3.zero; // a pooled bullet must not keep the last shot's spread (CalculateAccuracy sets none at 100)
+            offset = Vector3.zero;
 
             // Speed and offset must be computed before MuzzleFX, which uses offset to aim the
             // muzzle effect.
@@ -222,7 +222,7 @@ namespace JaldaTro
         /// <summary>
         /// Accuracy is clamped to 50..100, then turned into a spread of 1 - accuracy/100, which is
         /// 0..0.5. For example, 80 gives a spread of 0.2, so y and z offsets each land in [-0.2,
-        /// 0.2]. Exactly 100 leaves offset at whatever it was before.
+        /// 0.2]. Exactly 100 sets no offset, so the bullet flies straight (Initialize zeroes it).
         /// </summary>
         private void CalculateAccuracy()
         {
