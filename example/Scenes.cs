@@ -13,5 +13,7 @@ public static class Scenes
         SceneManager.RegisterScene("empty", () => new GameObject("Quantum Console").AddComponent<QuantumConsole>());
         SceneManager.RegisterScene("game", SydetecGame.Build);
         SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
+        SceneManager.RegisterScene("downtown", SydetecDowntown.Build);
+        SceneManager.RegisterScene("sydetec-menu", SydetecMainMenu.Build);
     }
 }

@@ -36,7 +36,7 @@ public static partial class SydetecGame
             gm.factionManager.factionList.Add(new FactionData { faction = (Factions)i, stance = new System.Collections.Generic.List<bool>(stances[i]) });
         }
         gm.itemLibrary = Child(gm.gameObject, "ItemLibrary", Vector3.zero).AddComponent<ItemLibrary>();
-        gm.itemLibrary.items.AddRange(Catalogue());
+        gm.itemLibrary.items.AddRange(Items());
         gm.soundTringerPrefab = SoundTriggerPrefab();
         gm.friendColor = new Color(0f, 1f, 0f, 1f);
         gm.enemyColor = new Color(1f, 0f, 0f, 1f);
@@ -75,9 +75,10 @@ public static partial class SydetecGame
         gm.playerController = pc;
 
         gm.uiManager = BuildUi(gm, pc);
+        BuildStory(gm, gm.uiManager);
     }
 
-    /// A simple item, a weapon, a consumable and a trap.
+    /// A simple item, a weapon, a consumable, a trap and a camera.
     public static Item[] Catalogue()
     {
         ItemWeapon pistol = NewItem<ItemWeapon>("Pistol", ItemType.weapon, 250, "A snub-nosed revolver.");
@@ -92,7 +93,8 @@ public static partial class SydetecGame
             NewItem<Item>("Notebook", ItemType.simple, 5, "Notes on the case."),
             pistol,
             NewItem<Item>("Medkit", ItemType.consumable, 40, "Heals wounds."),
-            NewItem<Item>("BearTrap", ItemType.trap, 60, "Snaps shut on whoever steps in.")
+            NewItem<Item>("BearTrap", ItemType.trap, 60, "Snaps shut on whoever steps in."),
+            NewItem<Item>("Camera", ItemType.simple, 60, "A photographer's camera.")
         };
     }
 

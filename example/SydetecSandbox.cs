@@ -30,10 +30,10 @@ public static partial class SydetecSandbox
         civilian.lookAtNode = "Look";
         Npc(null, "Criminal", Factions.Criminals, 10, new Vector3(6f, 0f, 6f), 225f, 5f);
 
-        PlaceItem("Pistol", new Vector3(2f, 0f, -2f));
-        PlaceItem("Medkit", new Vector3(-2f, 0f, -2f));
-        PlaceItem("Notebook", new Vector3(4f, 0f, -3f));
-        PlaceItem("BearTrap", new Vector3(-4f, 0f, -3f));
+        PlaceItem(1, "Pistol", new Vector3(2f, 0f, -2f));
+        PlaceItem(2, "Medkit", new Vector3(-2f, 0f, -2f));
+        PlaceItem(3, "Notebook", new Vector3(4f, 0f, -3f));
+        PlaceItem(4, "BearTrap", new Vector3(-4f, 0f, -3f));
 
         GameObject photo = new GameObject("Photo");
         photo.transform.position = new Vector3(0f, 0f, 4f);
@@ -43,5 +43,6 @@ public static partial class SydetecSandbox
         clue.isClue = true;
         clue.flowchart = Blocks(photo, ("Look", ActivityMsgType.Clue, "Photo of the victim, torn at one corner"));
         clue.lookAtNode = "Look";
+        BuildPeople();
     }
 }
