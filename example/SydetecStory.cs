@@ -82,6 +82,7 @@ public static partial class SydetecGame
             {
                 clues[i] = ScriptableObject.CreateInstance<Clue>();
                 clues[i].title = titles[i];
+                ((Object)clues[i]).name = titles[i];
             }
         }
         return clues;
@@ -106,6 +107,7 @@ public static partial class SydetecGame
     {
         Task task = ScriptableObject.CreateInstance<Task>();
         task.title = title;
+        ((Object)task).name = title;
         task.text = title;
         task.findRule = findRule;
         task.completeRule = TaskRule.Clues;
