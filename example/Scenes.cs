@@ -14,5 +14,7 @@ public static class Scenes
         SceneManager.RegisterScene("game", SydetecGame.Build);
         SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
         SceneManager.RegisterScene(JaldaTroLevel.Name, JaldaTroLevel.Build);
+        SceneManager.RegisterScene("downtown", SydetecDowntown.Build);
+        SceneManager.RegisterScene("sydetec-menu", SydetecMainMenu.Build);
     }
 }
