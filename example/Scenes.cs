@@ -15,5 +15,7 @@ public static class Scenes
         SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
         SceneManager.RegisterScene(JaldaTroLevel.Name, JaldaTroLevel.Build);
         SceneManager.RegisterScene(JaldaTroLevel.TownName, JaldaTroLevel.BuildTown);
+        SceneManager.RegisterScene("downtown", SydetecDowntown.Build);
+        SceneManager.RegisterScene("sydetec-menu", SydetecMainMenu.Build);
     }
 }
