@@ -14,5 +14,6 @@ public static class Scenes
         SceneManager.RegisterScene("game", SydetecGame.Build);
         SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
         SceneManager.RegisterScene(JaldaTroLevel.Name, JaldaTroLevel.Build);
+        JaldaTroLevel.RegisterArenaScenes();
     }
 }

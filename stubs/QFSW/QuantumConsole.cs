@@ -94,8 +94,14 @@ namespace QFSW.QC
             }
             _assemblyCount = assemblies.Length;
             _commands = new List<KeyValuePair<string, MethodInfo>>();
+            string stubs = typeof(CommandAttribute).Assembly.GetName().Name;
             foreach (Assembly assembly in assemblies)
             {
+                // Only assemblies built against this one can hold commands (others may not even load their attributes).
+                if (!Array.Exists(assembly.GetReferencedAssemblies(), a => a.Name == stubs))
+                {
+                    continue;
+                }
                 Type[] types;
                 try
                 {
