@@ -106,7 +106,7 @@ public static partial class JaldaTroLevel
     public static void BuildArenaV1()
     {
         ArenaBase();
-        ArenaV1 = new GameObject("Arena V1").AddComponent<ArenaController>();
+        ArenaV1 = new GameObject("ArenaV1").AddComponent<ArenaController>();
         ArenaV1.arenaData = ScriptableObject.CreateInstance<ArenaData>();
         ArenaV1.numberOfRounds = 2;
         ArenaV1.pointOfInterest = new GameObject("Arena Center").transform;
@@ -257,7 +257,7 @@ public static partial class JaldaTroLevel
 
     static void Soundtrack(Vector3 position)
     {
-        SountrackManager music = new GameObject("Soundtrack Manager").AddComponent<SountrackManager>();
+        SountrackManager music = new GameObject("SoundtrackManager").AddComponent<SountrackManager>();
         music.audioSource = music.gameObject.AddComponent<AudioSource>();
         music.audioSource.loop = true;
         music.audioSource.volume = 0f;
@@ -343,7 +343,7 @@ public static partial class JaldaTroLevel
         Base();
         Stats();
         Object.DestroyImmediate(Managers.GetComponent<CharacterManager>());
-        GameObject global = new GameObject("Global Manager");
+        GameObject global = new GameObject("GlobalManager");
         global.AddComponent<GlobalManager>();
         global.AddComponent<DataManager>();
         global.AddComponent<CharacterManager>();
