@@ -17,5 +17,6 @@ public static class Scenes
         SceneManager.RegisterScene(JaldaTroLevel.TownName, JaldaTroLevel.BuildTown);
         SceneManager.RegisterScene("downtown", SydetecDowntown.Build);
         SceneManager.RegisterScene("sydetec-menu", SydetecMainMenu.Build);
+        JaldaTroLevel.RegisterArenaScenes();
     }
 }
