@@ -36,17 +36,14 @@ namespace TMPro
         public class OptionData
         {
             public string text;
-            public Sprite image;
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
 
         [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
         public TMP_Text captionText;
-        public Image captionImage;
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
         [SerializeField] int m_Value;
@@ -64,31 +61,11 @@ namespace TMPro
             }
         }
 
-        public void SetValueWithoutNotify(int input) { m_Value = Mathf.Clamp(input, 0, Math.Max(0, options.Count - 1)); RefreshShownValue(); }
-
         public void RefreshShownValue()
         {
             OptionData data = m_Value >= 0 && m_Value < options.Count ? options[m_Value] : null;
             if (captionText != null)
                 captionText.text = data != null ? data.text ?? "" : "";
-            if (captionImage != null)
-                captionImage.sprite = data?.image;
-        }
-
-        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (string s in options)
-                this.options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
         }
     }
 }
