@@ -14,5 +14,7 @@ public static class Scenes
         SceneManager.RegisterScene("game", SydetecGame.Build);
         SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
         SceneManager.RegisterScene(JaldaTroLevel.Name, JaldaTroLevel.Build);
+        SceneManager.RegisterScene(JaldaTroLevel.ZombieScene, JaldaTroLevel.BuildZombie);
+        SceneManager.RegisterScene(JaldaTroLevel.NpcScene, JaldaTroLevel.BuildNpcs);
     }
 }
