@@ -98,6 +98,7 @@ namespace NodeCanvas.Framework
     public abstract class ActionTask : Task
     {
         private float timeStarted;
+        private bool executing, latch;
 
         public Status status { get; private set; } = Status.Resting;
 
@@ -107,9 +108,28 @@ namespace NodeCanvas.Framework
 
         /// <summary>
         /// One tick: when not running, binds, starts (OnExecute) and, if still running, updates in the same tick;
-        /// when running, calls OnUpdate. Returns the status after the tick.
+        /// when running, calls OnUpdate. Returns the status after the tick; an action ended between ticks (by an event)
+        /// reports that end on the next tick instead of starting again.
         /// </summary>
         public Status Execute(Component agent, Blackboard blackboard)
+        {
+            if (latch)
+            {
+                latch = false;
+                return status;
+            }
+            executing = true;
+            try
+            {
+                return Tick(agent, blackboard);
+            }
+            finally
+            {
+                executing = false;
+            }
+        }
+
+        private Status Tick(Component agent, Blackboard blackboard)
         {
             if (status == Status.Running)
             {
@@ -134,6 +154,7 @@ namespace NodeCanvas.Framework
         /// <summary>Stops a running action from outside (the graph moved on): status Resting, then OnStop.</summary>
         public void Interrupt()
         {
+            latch = false;
             if (status != Status.Running)
             {
                 return;
@@ -155,6 +176,7 @@ namespace NodeCanvas.Framework
                 return;
             }
             status = success ? Status.Success : Status.Failure;
+            latch = !executing;
             OnStop();
         }
 
