@@ -91,6 +91,7 @@ public static partial class JaldaTroLevel
         bb.SetVariableValue("character", Ranger);
         bb.SetVariableValue("target", Hero.transform);
         bb.SetVariableValue("targetPosition", Vector3.zero);
+        bb.SetVariableValue("position", new Vector3(4f, 0f, -4f));
         bb.SetVariableValue("attackDistance", 16f);
         bb.AddVariable<ItemRef>("itemRef", Ranger.itemContainer.GetItem(Pistol));
         bb.SetVariableValue("round", 0);
