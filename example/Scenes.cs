@@ -14,6 +14,8 @@ public static class Scenes
         SceneManager.RegisterScene("game", SydetecGame.Build);
         SceneManager.RegisterScene("sandbox", SydetecSandbox.Build);
         SceneManager.RegisterScene(JaldaTroLevel.Name, JaldaTroLevel.Build);
+        SceneManager.RegisterScene(JaldaTroLevel.ZombieScene, JaldaTroLevel.BuildZombie);
+        SceneManager.RegisterScene(JaldaTroLevel.NpcScene, JaldaTroLevel.BuildNpcs);
         SceneManager.RegisterScene(JaldaTroLevel.TownName, JaldaTroLevel.BuildTown);
         SceneManager.RegisterScene("downtown", SydetecDowntown.Build);
         SceneManager.RegisterScene("sydetec-menu", SydetecMainMenu.Build);
