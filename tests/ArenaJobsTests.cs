@@ -6,10 +6,10 @@ using JaldaTro.Gameplay.Arena;
 using JaldaTro.MaxRaider;
 using JaldaTro.Utilities;
 using QFSW.QC;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.Drive;
 using CharacterController = JaldaTro.CharacterController;
 
 namespace Game.Tests
@@ -17,27 +17,7 @@ namespace Game.Tests
     /// Issue 9: arena V1/V2, statistics and scoreboard, procedural levels, save snapshot, audio, console and tools.
     public class ArenaJobsTests
     {
-        const float F = 1f / 60f;
-
-        static CharacterController Hero => JaldaTroLevel.Hero;
         static ArenaControllerV2 Arena => JaldaTroLevel.ArenaV2;
-
-        static void Load(string scene)
-        {
-            EngineLoop.Reset();
-            Scenes.Register();
-            SceneManager.LoadScene(scene);
-            EngineLoop.Step(F);
-            EngineLoop.Step(F);
-        }
-
-        static void Press(string button)
-        {
-            Input.SetButton(button, true);
-            EngineLoop.Step(F);
-            Input.SetButton(button, false);
-            EngineLoop.Step(F);
-        }
 
         static void Key(KeyCode key)
         {
@@ -45,24 +25,6 @@ namespace Game.Tests
             EngineLoop.Step(F);
             Input.SetKey(key, false);
             EngineLoop.Step(F);
-        }
-
-        static void Hold(string button, float seconds)
-        {
-            Input.SetButton(button, true);
-            EngineLoop.Run(seconds);
-            Input.SetButton(button, false);
-            EngineLoop.Step(F);
-        }
-
-        static void Click(Vector3 world)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-            EngineLoop.Run(0.4f);
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step(F);
-            Input.SetMouseButton(0, false);
-            EngineLoop.Run(0.4f);
         }
 
         static void ShootAll(List<CharacterController> targets)
@@ -74,10 +36,6 @@ namespace Game.Tests
         }
 
         static string Console(string line) => System.Text.RegularExpressions.Regex.Replace(QuantumConsole.Instance.InvokeCommand(line), "<[^>]*>", "");
-
-        static string[] Texts() => Object.FindObjectsOfType<TextMeshProUGUI>().Select(t => t.text).ToArray();
-
-        static int Statistic(string title) => Statistics.GetData(title).GetInteger();
 
         static string[] Stock() => JaldaTroLevel.Store.itemContainer.inventory.Select(i => i.item.title).ToArray();
 

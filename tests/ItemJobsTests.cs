@@ -5,6 +5,7 @@ using NodeCanvas.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.Drive;
 using CharacterController = JaldaTro.CharacterController;
 using L = JaldaTroLevel;
 
@@ -13,8 +14,6 @@ namespace Game.Tests
     /// Issue 8: items, windows, drag and drop, loot, trading, menus, scene change, roofs and settings in the JaldaTro town.
     public class ItemJobsTests
     {
-        const float F = 1f / 60f;
-
         static ItemContainer Backpack => L.Hero.GetComponent<ItemContainer>();
         static ItemContainer Toolbelt => L.Hero.GetComponents<ItemContainer>()[1];
         static ItemContainerUi Window(string title) => Object.FindObjectsOfType<ItemContainerUi>().First(w => w.containerTitle == title);
@@ -22,14 +21,7 @@ namespace Game.Tests
         static Vector3 At(string name) => GameObject.Find(name).transform.position;
         static Vector3 At(ItemContainerUi window, int slot) => window.itemSlots[slot].transform.position;
 
-        static void Load(string scene = L.TownName)
-        {
-            EngineLoop.Reset();
-            Scenes.Register();
-            SceneManager.LoadScene(scene);
-            EngineLoop.Step(F);
-            EngineLoop.Step(F);
-        }
+        static void Load(string scene = L.TownName) => Drive.Load(scene);
 
         static void Click(Vector3 at, int button = 0)
         {

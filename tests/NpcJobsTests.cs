@@ -7,8 +7,8 @@ using JaldaTro.MaxRaider;
 using NodeCanvas.Framework;
 using RootMotion.FinalIK;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.Drive;
 using CharacterController = JaldaTro.CharacterController;
 
 namespace Game.Tests
@@ -16,27 +16,11 @@ namespace Game.Tests
     /// Issue 7: zombie and human NPCs, NodeCanvas tasks run as a graph runs them, character creation, spawners, registry.
     public class NpcJobsTests
     {
-        const float F = 1f / 60f;
-
-        static CharacterController Hero => JaldaTroLevel.Hero;
         static CharacterController Ranger => JaldaTroLevel.Ranger;
         static Blackboard RangerBoard => Ranger.GetComponent<Blackboard>();
 
-        static void Load(string scene)
-        {
-            EngineLoop.Reset();
-            Scenes.Register();
-            SceneManager.LoadScene(scene);
-            EngineLoop.Step(F);
-        }
-
-        static void Press(string button)
-        {
-            Input.SetButton(button, true);
-            EngineLoop.Step(F);
-            Input.SetButton(button, false);
-            EngineLoop.Step(F);
-        }
+        /// These tests start one frame after the load, not two.
+        static void Load(string scene) => Drive.Load(scene, frames: 1);
 
         /// The hero's pistol in hand, aimed north to the screen's edge: a straight shot at the zombie.
         static void AimNorth()
@@ -46,13 +30,6 @@ namespace Game.Tests
             Press("Equip 1");
             Input.SetMousePosition(new Vector3(960f, 1079f, 0f));
             EngineLoop.Run(0.5f);
-        }
-
-        static void Click()
-        {
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step(F);
-            Input.SetMouseButton(0, false);
         }
 
         /// The state a behaviour's state machine is in.
@@ -90,7 +67,7 @@ namespace Game.Tests
             Assert.Equal(1, JaldaTroLevel.Zombie.animator.GetInteger("Idle"));
 
             AimNorth();
-            Click();
+            Click(0f);
             EngineLoop.Run(0.3f);
             Assert.Equal("ZombieMoveState", State(zombie));
             Assert.NotNull(zombie.soundTarget);
@@ -120,7 +97,7 @@ namespace Game.Tests
             CharacterController zombie = JaldaTroLevel.Zombie;
             zombie.damageController.SetHP(5);
             AimNorth();
-            Click();
+            Click(0f);
             EngineLoop.Run(0.4f);
             Assert.True(zombie.IsDead());
             Assert.True(Played("zombie-death"));

@@ -3,10 +3,9 @@ using Cinemachine;
 using JaldaTro;
 using JaldaTro.MaxRaider;
 using RootMotion.Dynamics;
-using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.Drive;
 using CharacterController = JaldaTro.CharacterController;
 
 namespace Game.Tests
@@ -14,51 +13,11 @@ namespace Game.Tests
     /// Issue 6: the player's jobs in the JaldaTro level, driven by input through the engine loop.
     public class PlayerJobsTests
     {
-        const float F = 1f / 60f;
-
-        static CharacterController Hero => JaldaTroLevel.Hero;
         static CharacterController Bandit => CharacterManager.GetCharacter("bandit_01");
         static ItemContainer Toolbelt => Hero.GetComponents<ItemContainer>()[1];
         static ItemFirearmRef Gun => (ItemFirearmRef)Hero.GetEquipedItem();
 
-        static void Load()
-        {
-            EngineLoop.Reset();
-            Scenes.Register();
-            SceneManager.LoadScene(JaldaTroLevel.Name);
-            EngineLoop.Step(F);
-            EngineLoop.Step(F);
-        }
-
-        static void Press(string button)
-        {
-            Input.SetButton(button, true);
-            EngineLoop.Step(F);
-            Input.SetButton(button, false);
-            EngineLoop.Step(F);
-        }
-
-        static void Hold(string button, float seconds)
-        {
-            Input.SetButton(button, true);
-            EngineLoop.Run(seconds);
-            Input.SetButton(button, false);
-            EngineLoop.Step(F);
-        }
-
-        static void Mouse(Vector3 world, float wait = 0.5f)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-            EngineLoop.Run(wait);
-        }
-
-        static void Click(float wait = 0.4f)
-        {
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step(F);
-            Input.SetMouseButton(0, false);
-            EngineLoop.Run(wait);
-        }
+        static void Load() => Drive.Load(JaldaTroLevel.Name);
 
         /// Pistol in hand, aimed at the bandit; no critical hits unless a test asks for them.
         static void AimPistolAtBandit()
@@ -67,10 +26,6 @@ namespace Game.Tests
             Press("Equip 1");
             Mouse(Bandit.transform.position);
         }
-
-        static string[] Texts() => Object.FindObjectsOfType<TextMeshProUGUI>().Select(t => t.text).ToArray();
-
-        static int Statistic(string title) => Statistics.GetData(title).GetInteger();
 
         static void SendAnimationEvent(string name) => Hero.animator.gameObject.SendMessage(name);
 

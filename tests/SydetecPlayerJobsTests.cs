@@ -1,9 +1,9 @@
 using System.Linq;
 using Sydetec;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Drive;
 using CharacterController = Sydetec.CharacterController;
 
 namespace Game.Tests
@@ -13,24 +13,6 @@ namespace Game.Tests
     public class SydetecPlayerJobsTests
     {
         const string Pistol = "mouse 1060 440", Criminal = "mouse 1260 840", Civilian = "mouse 660 790", Photo = "mouse 960 740";
-
-        static GameManager Start()
-        {
-            EngineLoop.Reset();
-            Scenes.Register();
-            SceneManager.LoadScene("sandbox");
-            EngineLoop.Step(1f / 60f);
-            return GameManager.instance;
-        }
-
-        static void Type(params string[] lines)
-        {
-            foreach (string line in lines)
-                if (!Program.Execute(line))
-                    EngineLoop.Step(1f / 60f);
-        }
-
-        static T Get<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.gameObject.name == name);
 
         static void PickUpPistol() => Type(Pistol, "click", "wait 2");
 

@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.Drive;
 using CharacterController = Sydetec.CharacterController;
 
 namespace Game.Tests
@@ -19,27 +20,9 @@ namespace Game.Tests
         const string Informant = "mouse 610 590", AwayFromInformant = "mouse 860 590", Trader = "mouse 360 290";
         const string Next = "mouse 510 665", NextAfterExtra = "mouse 510 615";
 
-        static GameManager Start(string scene = "sandbox")
-        {
-            EngineLoop.Reset();
-            Scenes.Register();
-            SceneManager.LoadScene(scene);
-            EngineLoop.Step(1f / 60f);
-            return GameManager.instance;
-        }
-
-        static void Type(params string[] lines)
-        {
-            foreach (string line in lines)
-                if (!Program.Execute(line))
-                    EngineLoop.Step(1f / 60f);
-        }
-
         static string Choice(int i) => "mouse 960 " + (490 - 40 * i);
 
         static void Choose(int i) => Type(Choice(i), "click", "frames 2");
-
-        static T Get<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.gameObject.name == name);
 
         static string Text(string name) => Get<TextMeshProUGUI>(name).text;
 
