@@ -91,11 +91,7 @@ public static partial class JaldaTroLevel
         door.doorName = "Arena Gate";
         door.door = Gate = Cube("Gate", new Vector3(0f, 1.5f, -7.5f), new Vector3(4f, 3f, 0.5f), "Metal");
 
-        GameObject titlePanel = Ui("Arena Title Panel", Canvas.transform, new Vector2(0f, 300f), new Vector2(600f, 120f));
-        ArenaUi arenaUi = Canvas.AddComponent<ArenaUi>();
-        arenaUi.titlePanel = titlePanel;
-        arenaUi.titleText = Ui("Arena Title", titlePanel.transform, Vector2.zero, new Vector2(600f, 120f)).AddComponent<TextMeshProUGUI>();
-        titlePanel.SetActive(false);
+        ArenaTitle();
 
         Scoreboard();
         ScreenRecording();
@@ -116,12 +112,17 @@ public static partial class JaldaTroLevel
             new ArenaActionSpawnCharacter { characterRandom = Grunt = Unit("Grunt"), spawner = 0, quantity = 2 }));
         ArenaV1.arenaData.rounds.Add(Round("Round 2", new ArenaActionShowTitle { title = "ROUND 2" },
             new ArenaActionSpawnCharacter { characterData = Asset("bandit", "boss", EnemyFaction, 1, 0), spawner = 1 }));
+        ArenaTitle();
+        Scoreboard();
+    }
+
+    static void ArenaTitle()
+    {
         GameObject titlePanel = Ui("Arena Title Panel", Canvas.transform, new Vector2(0f, 300f), new Vector2(600f, 120f));
         ArenaUi arenaUi = Canvas.AddComponent<ArenaUi>();
         arenaUi.titlePanel = titlePanel;
         arenaUi.titleText = Ui("Arena Title", titlePanel.transform, Vector2.zero, new Vector2(600f, 120f)).AddComponent<TextMeshProUGUI>();
         titlePanel.SetActive(false);
-        Scoreboard();
     }
 
     /// Base(), the statistics the arena code reads and their counters, and the hero at the south with a loaded pistol.

@@ -13,12 +13,7 @@ public static class SydetecDowntown
         scene.sceneLinks.Add(Child(scene.gameObject, "Link0", Vector3.zero).transform);
         scene.sceneLinks.Add(Child(scene.gameObject, "Link1", new Vector3(-10f, 0f, 4f)).transform);
 
-        GameObject floor = new GameObject("Floor");
-        floor.tag = "Floor";
-        BoxCollider box = floor.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, -0.5f, 0f);
-        box.size = new Vector3(40f, 1f, 24f);
-        floor.AddComponent<MeshRenderer>();
+        Floor();
 
         Exit("ToSandbox", new Vector3(-17f, 0f, -4f), "sandbox", 1);
 

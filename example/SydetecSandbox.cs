@@ -15,12 +15,7 @@ public static partial class SydetecSandbox
         link1.rotation = Quaternion.Euler(0f, 180f, 0f);
         scene.sceneLinks.Add(link1);
 
-        GameObject floor = new GameObject("Floor");
-        floor.tag = "Floor";
-        BoxCollider box = floor.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, -0.5f, 0f);
-        box.size = new Vector3(40f, 1f, 24f);
-        floor.AddComponent<MeshRenderer>();
+        Floor();
 
         SelectableObject civilian = Npc(null, "Civilian", Factions.Civilians, 20, new Vector3(-6f, 0f, 5f), 90f, 5f).GetComponent<SelectableObject>();
         civilian.flowchart = Blocks(civilian.gameObject,
