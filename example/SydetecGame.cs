@@ -100,13 +100,10 @@ public static partial class SydetecGame
 
     static GameObject HeldPistolPrefab()
     {
-        GameObject prefab = Prefab.Get("Sydetec/PistolInHand");
-        if (prefab != null)
+        if (MadeBefore("PistolInHand", out GameObject prefab))
         {
             return prefab;
         }
-        prefab = Prefab.Create("Sydetec/PistolInHand");
-        prefab.name = "PistolInHand";
         prefab.AddComponent<MeshRenderer>();
         HoldableItem holdable = prefab.AddComponent<HoldableItem>();
         holdable.itemName = "Pistol";
@@ -121,13 +118,10 @@ public static partial class SydetecGame
 
     static GameObject BulletPrefab()
     {
-        GameObject prefab = Prefab.Get("Sydetec/Bullet");
-        if (prefab != null)
+        if (MadeBefore("Bullet", out GameObject prefab))
         {
             return prefab;
         }
-        prefab = Prefab.Create("Sydetec/Bullet");
-        prefab.name = "Bullet";
         prefab.tag = "Bullet";
         prefab.layer = IgnoreRaycastLayer;
         prefab.AddComponent<Rigidbody>().useGravity = false;
@@ -138,13 +132,10 @@ public static partial class SydetecGame
 
     static GameObject SoundTriggerPrefab()
     {
-        GameObject prefab = Prefab.Get("Sydetec/SoundTrigger");
-        if (prefab != null)
+        if (MadeBefore("SoundTrigger", out GameObject prefab))
         {
             return prefab;
         }
-        prefab = Prefab.Create("Sydetec/SoundTrigger");
-        prefab.name = "SoundTrigger";
         prefab.tag = "Sound";
         prefab.layer = IgnoreRaycastLayer;
         prefab.AddComponent<SphereCollider>().isTrigger = true;
@@ -295,13 +286,10 @@ public static partial class SydetecGame
 
     static GameObject ActivityMessagePrefab()
     {
-        GameObject prefab = Prefab.Get("Sydetec/ActivityMessage");
-        if (prefab != null)
+        if (MadeBefore("ActivityMessage", out GameObject prefab))
         {
             return prefab;
         }
-        prefab = Prefab.Create("Sydetec/ActivityMessage");
-        prefab.name = "ActivityMessage";
         prefab.AddComponent<RectTransform>().sizeDelta = new Vector2(600f, 50f);
         ActivityMessageUi message = prefab.AddComponent<ActivityMessageUi>();
         message.buttonImage = Img(prefab, true);
@@ -312,13 +300,10 @@ public static partial class SydetecGame
 
     static GameObject BarChartPrefab()
     {
-        GameObject prefab = Prefab.Get("Sydetec/BarChart");
-        if (prefab != null)
+        if (MadeBefore("BarChart", out GameObject prefab))
         {
             return prefab;
         }
-        prefab = Prefab.Create("Sydetec/BarChart");
-        prefab.name = "BarChart";
         UiBarChart bar = prefab.AddComponent<UiBarChart>();
         bar.rectTransform = prefab.AddComponent<RectTransform>();
         bar.rectTransform.sizeDelta = new Vector2(100f, 12f);

@@ -206,13 +206,10 @@ public static partial class SydetecGame
     /// A buy slot: background button (selects it), icon, price; the slot reference the barter code reads.
     static GameObject BuySlotPrefab()
     {
-        GameObject prefab = Prefab.Get("Sydetec/BuySlot");
-        if (prefab != null)
+        if (MadeBefore("BuySlot", out GameObject prefab))
         {
             return prefab;
         }
-        prefab = Prefab.Create("Sydetec/BuySlot");
-        prefab.name = "BuySlot";
         prefab.AddComponent<RectTransform>().sizeDelta = new Vector2(280f, 50f);
         BarterItemUi slot = prefab.AddComponent<BarterItemUi>();
         slot.buySlot = true;
