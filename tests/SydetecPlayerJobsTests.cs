@@ -73,6 +73,17 @@ namespace Game.Tests
             Assert.Equal("Civilian: Evening, detective. Mind the man by the crates.", Messages().Last());
         }
 
+        [Fact]
+        public void ClickingATalkerThatOffersNothingLeavesItAlone()
+        {
+            GameManager gm = Start();
+            Type("mouse 510 590", "click", "wait 6");
+            Assert.Equal(Vector3.zero, gm.playerCharacter.transform.position);
+            Assert.False(gm.playerController.behavior.hasAction);
+            Type("click right");
+            Assert.Empty(Object.FindObjectsOfType<ContextMenuButton>());
+        }
+
         static string[] Messages() => GameManager.instance.activityMessageController.messages.Select(m => m.text.Substring(m.text.IndexOf("</size> ") + 8)).ToArray();
 
         [Fact]
@@ -131,6 +142,8 @@ namespace Game.Tests
             CharacterController criminal = Get<CharacterController>("Criminal");
             Type("button Equip 1", Criminal, "click", "anim Player Shoot", "wait 0.5");
             Assert.Equal(5, criminal.hitpoints);
+            // The shot was heard: the criminal walks toward it, and the mouse follows it.
+            Mouse(criminal.transform.position, F);
             Assert.Equal(5f, Object.FindObjectsOfType<UiBarChart>().Single(b => b.target == criminal.transform).valueForeground);
             Type("click", "anim Player Shoot", "wait 0.5");
             Assert.True(criminal.isDead);
@@ -139,7 +152,8 @@ namespace Game.Tests
             Assert.True(criminal.animator.GetBool("Death"));
             Assert.DoesNotContain(Object.FindObjectsOfType<UiBarChart>(), b => b.target == criminal.transform);
             // The dead are objects to loot.
-            Type(Photo, Criminal, "frames 1");
+            Type(Photo);
+            Mouse(criminal.transform.position, F);
             SelectableObject body = criminal.GetComponent<SelectableObject>();
             Assert.Equal(new[] { CharacterActions.PickupItem }, body.availableActions);
             Assert.Equal(gm.objectColor, body.currentHighlightColor);
@@ -158,6 +172,19 @@ namespace Game.Tests
             Assert.Equal(2, criminal.soundsHeard.Count);
             Assert.Equal(4f, GameObject.Find("SoundTrigger(Clone)").GetComponent<SphereCollider>().radius);
             Assert.Empty(civilian.soundsHeard);
+        }
+
+        [Fact]
+        public void AnNpcWalksTowardTheShotItHeard()
+        {
+            Start();
+            PickUpPistol();
+            CharacterController criminal = Get<CharacterController>("Criminal");
+            Type("button Equip 1", Criminal, "click", "anim Player Shoot", "frames 2");
+            Vector3 shot = Get<Sensor>("CriminalSensor").soundsHeard.Single();
+            float before = Vector3.Distance(criminal.transform.position, shot);
+            Type("wait 1");
+            Assert.True(Vector3.Distance(criminal.transform.position, shot) < before - 1f);
         }
 
         // ---- rules ----

@@ -307,7 +307,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CarZoneOffersTheCarAndActionEntersIt()
+        public void CarZoneOffersTheCarAndActionEntersItAndClickingItAgainListsTheDriverOnce()
         {
             GameManager gm = Start("downtown");
             Vehicle car = Get<Vehicle>("Car");
@@ -317,6 +317,8 @@ namespace Game.Tests
             Assert.True(gm.playerCharacter.inVehicle);
             Assert.Equal(new List<GameObject> { gm.playerCharacter.gameObject }, car.characters);
             Assert.Equal(car.transform.position, gm.playerCharacter.transform.position);
+            Type("mouse 1360 740", "click", "wait 1");
+            Assert.Equal(new List<GameObject> { gm.playerCharacter.gameObject }, car.characters);
         }
 
         // ---- rules ----

@@ -20,6 +20,12 @@ namespace Sydetec
 
         public void ExecuteAction(CharacterActions newAction, SelectableObject newTarget, GameObject newTargetObject)
         {
+            // The player does only what the target offers (its default action on an object that
+            // offers nothing is the enum's first value); NPCs choose their own actions.
+            if (character == GameManager.instance.playerCharacter && !newTarget.availableActions.Contains(newAction))
+            {
+                return;
+            }
             action = newAction;
             target = newTarget;
             targetObject = newTargetObject;

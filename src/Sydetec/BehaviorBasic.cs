@@ -24,7 +24,8 @@ namespace Sydetec
                     return;
                 }
             }
-            if (sensor.soundsHeard.Count > 0 && character.navMeshAgent.isStopped)
+            // Idle: stopped, or a fresh agent with no path yet (not stopped).
+            if (sensor.soundsHeard.Count > 0 && (character.navMeshAgent.isStopped || !character.navMeshAgent.hasPath))
             {
                 character.MoveToPosition(sensor.soundsHeard[0], walkSpeed);
             }
