@@ -97,7 +97,7 @@ public static partial class JaldaTroLevel
         generator.modelList.Add(model);
         generator.characterTemplatePrefab = CharacterTemplate = Template();
 
-        Cube("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(30f, 1f, 30f), "Concrete");
+        Cube("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(30f, 1f, 30f), "Concrete").tag = "Floor";
         Cube("Wall North", new Vector3(0f, 1.5f, 12f), new Vector3(24f, 3f, 1f), "Concrete");
         Cube("Wall South", new Vector3(0f, 1.5f, -12f), new Vector3(24f, 3f, 1f), "Concrete");
         Cube("Wall East", new Vector3(12f, 1.5f, 0f), new Vector3(1f, 3f, 24f), "Concrete");
@@ -302,6 +302,9 @@ public static partial class JaldaTroLevel
         body.AddComponent<ItemContainer>().title = "Toolbelt";
         body.AddComponent<StatusEffectsController>();
         body.AddComponent<Blackboard>();
+        Rigidbody rigidbody = body.AddComponent<Rigidbody>();
+        rigidbody.useGravity = false;
+        rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
         CapsuleCollider capsule = body.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0f, 0.8f, 0f);
         capsule.height = 1.6f;
@@ -318,6 +321,7 @@ public static partial class JaldaTroLevel
         SkinRig rig = new SkinRig { name = "Rig 1" };
         GameObject rigObject = Prefab.CreateChild(body, "Animator");
         rig.animator = rigObject.AddComponent<Animator>();
+        rig.animator.runtimeAnimatorController = HumanAnimations;
         rigObject.AddComponent<CharacterAnimator>();
         rig.rootBone = Prefab.CreateChild(rigObject, "Hips");
         rig.meshRenderer = Prefab.CreateChild(rigObject, "Mesh").AddComponent<SkinnedMeshRenderer>();
@@ -352,6 +356,13 @@ public static partial class JaldaTroLevel
         setAim.secondHandOnGun = ik.AddComponent<SecondHandOnGun>();
         return root;
     }
+
+    /// The human animator controller: a melee or unarmed swing on the Attack trigger, and the walk cycle of the hero
+    /// (Speed) and of the others (Forward).
+    static readonly RuntimeAnimatorController HumanAnimations = Scenes.Controller(
+        Scenes.Clip("Attack", 0.7f, false, (0.45f, "MeleeEnd")),
+        Scenes.Clip("Speed", 0.8f, true, (0.2f, "FootL"), (0.6f, "FootR")),
+        Scenes.Clip("Forward", 0.8f, true, (0.2f, "FootL"), (0.6f, "FootR")));
 
     static GameObject Part(GameObject parent, string name, Vector3 position)
     {
@@ -410,6 +421,9 @@ public static partial class JaldaTroLevel
         Mapper.objCameraVirtual = GameObject.Find("CM_vcam");
         Mapper.objCameraTargetGroup = GameObject.Find("CameraTargetGroup");
         Mapper.objCameraVirtual.GetComponent<CinemachineVirtualCamera>().Follow = hero.transform;
+        FootstepsController footsteps = hero.gameObject.AddComponent<FootstepsController>();
+        footsteps.character = hero;
+        footsteps.footsteps["Concrete"] = Sfx("Footstep Concrete", false);
         GameController game = Managers.GetComponent<GameController>();
         game.heroCharacter = hero;
         game.playerController = Mapper;

@@ -44,10 +44,17 @@ public static partial class JaldaTroLevel
             spawner.spawnPoints.Add(Point("Zombie Spawn", point));
     }
 
+    /// The zombie's animator controller: each claw (AttackL, AttackR, Attack) lands with its Hit event.
+    static readonly RuntimeAnimatorController ZombieAnimations = Scenes.Controller(
+        Scenes.Clip("AttackL", 1f, false, (0.5f, "Hit")),
+        Scenes.Clip("AttackR", 1f, false, (0.5f, "Hit")),
+        Scenes.Clip("Attack", 1f, false, (0.5f, "Hit")));
+
     /// A zombie: agent, eyes (SensorVision, 6 units), ears (trigger + kinematic body), BehaviorZombie and ZombieSounds.
     static CharacterController ZombieCharacter(CharacterData data, Vector3 position)
     {
         CharacterController zombie = Npc(data, position, Quaternion.Euler(0f, 180f, 0f), 1.5f);
+        zombie.animator.runtimeAnimatorController = ZombieAnimations;
         SensorVision vision = Eyes(zombie, 6f);
         GameObject ears = Part(zombie.animator.gameObject, "Ears", Vector3.up);
         ears.AddComponent<SphereCollider>().isTrigger = true;

@@ -21,4 +21,13 @@ public static class Scenes
         SceneManager.RegisterScene("sydetec-menu", SydetecMainMenu.Build);
         JaldaTroLevel.RegisterArenaScenes();
     }
+
+    /// An animator controller as the editor holds it: its clips, each with what plays it.
+    public static RuntimeAnimatorController Controller(params AnimationClip[] clips)
+        => new RuntimeAnimatorController { animationClips = clips };
+
+    /// A clip played by a trigger or a bool turning true (looping: while the float is above zero), its length in
+    /// seconds and its events as pairs of time and function name.
+    public static AnimationClip Clip(string parameter, float length, bool loop, params (float time, string function)[] events)
+        => new AnimationClip { parameter = parameter, length = length, isLooping = loop, events = System.Array.ConvertAll(events, e => new AnimationEvent { time = e.time, functionName = e.function }) };
 }

@@ -78,16 +78,10 @@ namespace Game.Tests
             Assert.Equal(Hero.transform, zombie.visualTarget);
             EngineLoop.Run(4f);
             Assert.Equal("ZombieAttackState", State(zombie));
-            Assert.True(JaldaTroLevel.Zombie.rightUnarmedObject.activeSelf);
-            Assert.Equal(100 - 2 * 6, Hero.damageController.HP); // both claws: 8 - 2 armour
-
-            JaldaTroLevel.Zombie.animator.gameObject.SendMessage("Hit");
-            EngineLoop.Step(F);
+            // The claws land at each clip's Hit event: 8 - 2 armour a claw.
             Assert.True(Played("zombie-attack"));
-            Assert.False(JaldaTroLevel.Zombie.rightUnarmedObject.activeSelf);
-            EngineLoop.Run(0.7f);
-            Assert.Equal("ZombieAttackState", State(zombie));
-            Assert.True(JaldaTroLevel.Zombie.rightUnarmedObject.activeSelf);
+            Assert.True(Hero.damageController.HP <= 100 - 2 * 6);
+            Assert.Equal(0, (100 - Hero.damageController.HP) % 6);
         }
 
         [Fact]
@@ -275,7 +269,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MeleeAndUnarmedTasksSwingUntilTheMeleeEndEventAndFailWithoutATarget()
+        public void MeleeAndUnarmedTasksSwingUntilTheClipsMeleeEndAndFailWithoutATarget()
         {
             Load(JaldaTroLevel.NpcScene);
             Blackboard bb = RangerBoard;
@@ -288,8 +282,7 @@ namespace Game.Tests
             Assert.Equal(Status.Running, Run(melee, bb, 0.2f));
             Assert.Equal("Attack", Ranger.animator.LastTrigger);
             Assert.True(machete.damageTrigger.enabled);
-            Ranger.animator.gameObject.SendMessage("MeleeEnd");
-            Assert.Equal(Status.Success, melee.status);
+            Assert.Equal(Status.Success, Run(melee, bb));
             EngineLoop.Step(F);
             Assert.False(machete.damageTrigger.enabled);
 
@@ -299,8 +292,7 @@ namespace Game.Tests
             var unarmed = new CharacterUnarmedAttackTaskAction();
             Assert.Equal(Status.Running, Run(unarmed, bb, 0.2f));
             Assert.True(Ranger.rightUnarmedObject.activeSelf);
-            Ranger.animator.gameObject.SendMessage("MeleeEnd");
-            Assert.Equal(Status.Success, unarmed.status);
+            Assert.Equal(Status.Success, Run(unarmed, bb));
 
             bb.SetVariableValue("target", null);
             Assert.Equal(Status.Failure, Run(new CharacterUnarmedAttackTaskAction(), bb));

@@ -27,8 +27,6 @@ namespace Game.Tests
             Mouse(Bandit.transform.position);
         }
 
-        static void SendAnimationEvent(string name) => Hero.animator.gameObject.SendMessage(name);
-
         [Fact]
         public void MoveRunsOrWalksWithTheKeysTurnsToTheMouseAndTheCameraMarkerLeads()
         {
@@ -46,6 +44,16 @@ namespace Game.Tests
             Assert.Equal(hero.x + 8f, JaldaTroLevel.Mapper.pointerMaker.transform.position.x, 1);
             Assert.Equal(5f, Vector3.Distance(JaldaTroLevel.Mapper.cameraMaker.transform.position, Hero.transform.position), 1);
             Assert.Equal(1f, JaldaTroLevel.Mapper.aimController.weight, 1);
+        }
+
+        [Fact]
+        public void WalkingPlaysFootstepsOnTheFloorAndWallNorthStopsTheHero()
+        {
+            Load();
+            Hold("move-right", 1f);
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.Played.Any(c => c.name == "Footstep Concrete"));
+            Hold("move-up", 5f);
+            Assert.InRange(Hero.transform.position.z, 11f, 11.5f); // the wall's face is at 11.5
         }
 
         [Fact]
@@ -114,15 +122,15 @@ namespace Game.Tests
             Hold("move-up", 1.45f);
             Mouse(Bandit.transform.position, 0.3f);
 
-            Input.SetMouseButton(0, true);
-            EngineLoop.Run(0.5f);
-            Input.SetMouseButton(0, false);
+            Click(0.2f);
             Assert.Equal(100 - 9, Bandit.damageController.HP); // 15 - 6 armour
             float z = Hero.transform.position.z;
-            Hold("move-down", 0.3f);
+            Hold("move-down", 0.1f);
             Assert.Equal(z, Hero.transform.position.z);
 
-            SendAnimationEvent("MeleeEnd");
+            // The swing's clip ends it with MeleeEnd.
+            EngineLoop.Run(0.2f);
+            Assert.Equal(100 - 9, Bandit.damageController.HP);
             Hold("move-down", 0.3f);
             Assert.True(Hero.transform.position.z < z - 0.5f);
             Assert.False(Hero.GetEquipedGameObject().GetComponent<HandWeapon>().damageTrigger.enabled);
@@ -134,13 +142,12 @@ namespace Game.Tests
             Load();
             Hold("move-up", 1.6f);
             Mouse(Bandit.transform.position, 0.3f);
-            Click(0.3f);
-            Click(0.3f);
+            Click(0.1f);
+            Click(0.1f);
             Assert.Equal(100 - 2, Bandit.damageController.HP); // 8 - 6 armour, once
             Assert.True(Hero.rightUnarmedObject.activeSelf);
 
-            SendAnimationEvent("MeleeEnd");
-            EngineLoop.Step(F);
+            EngineLoop.Run(0.3f);
             Assert.False(Hero.rightUnarmedObject.activeSelf);
         }
 

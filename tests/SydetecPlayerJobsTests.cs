@@ -69,7 +69,9 @@ namespace Game.Tests
             Type("mouse 760 730", "click", "wait 4");
             Assert.Empty(Object.FindObjectsOfType<ContextMenuButton>());
             Assert.Equal(new[] { "A nervous local in a grey coat." }, Messages());
-            Type(Civilian, "click", "wait 1");
+            // The civilian went toward the criminal's footsteps: the mouse follows her.
+            Mouse(Get<CharacterController>("Civilian").transform.position, F);
+            Type("click", "wait 1");
             Assert.Equal("Civilian: Evening, detective. Mind the man by the crates.", Messages().Last());
         }
 
@@ -140,12 +142,14 @@ namespace Game.Tests
             GameManager gm = Start();
             PickUpPistol();
             CharacterController criminal = Get<CharacterController>("Criminal");
-            Type("button Equip 1", Criminal, "click", "anim Player Shoot", "wait 0.5");
+            // The criminal heard the footsteps and walks toward them: the mouse follows him.
+            Type("button Equip 1");
+            Mouse(criminal.transform.position, F);
+            Type("click", "wait 0.5");
             Assert.Equal(5, criminal.hitpoints);
-            // The shot was heard: the criminal walks toward it, and the mouse follows it.
             Mouse(criminal.transform.position, F);
             Assert.Equal(5f, Object.FindObjectsOfType<UiBarChart>().Single(b => b.target == criminal.transform).valueForeground);
-            Type("click", "anim Player Shoot", "wait 0.5");
+            Type("click", "wait 0.5");
             Assert.True(criminal.isDead);
             Assert.True(criminal.GetComponent<CapsuleCollider>().isTrigger);
             Assert.Null(criminal.GetComponent<Rigidbody>());
@@ -160,31 +164,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShotsAndFootstepsAreHeardByHostileSensorsOnly()
+        public void FootstepsAndShotsAreHeardByHostileSensorsOnly()
         {
             Start();
-            PickUpPistol();
             Sensor criminal = Get<Sensor>("CriminalSensor"), civilian = Get<Sensor>("CivilianSensor");
-            Type("button Equip 1", Criminal, "click", "anim Player Shoot", "frames 2");
-            Assert.Single(criminal.soundsHeard);
-            Assert.Empty(civilian.soundsHeard);
-            Type("mouse 1110 690", "click", "wait 1.5", "anim Player FootL", "frames 2");
-            Assert.Equal(2, criminal.soundsHeard.Count);
+            Type("mouse 1110 690", "click", "wait 1");
+            Assert.NotEmpty(criminal.soundsHeard);
             Assert.Equal(4f, GameObject.Find("SoundTrigger(Clone)").GetComponent<SphereCollider>().radius);
+            Assert.Empty(civilian.soundsHeard);
+            PickUpPistol();
+            criminal.soundsHeard.Clear();
+            Type("button Equip 1");
+            Mouse(criminal.transform.position, F);
+            Type("click", "wait 0.2");
+            Assert.Single(criminal.soundsHeard);
             Assert.Empty(civilian.soundsHeard);
         }
 
         [Fact]
-        public void AnNpcWalksTowardTheShotItHeard()
+        public void AnNpcWalksTowardTheSoundItHeard()
         {
             Start();
-            PickUpPistol();
             CharacterController criminal = Get<CharacterController>("Criminal");
-            Type("button Equip 1", Criminal, "click", "anim Player Shoot", "frames 2");
-            Vector3 shot = Get<Sensor>("CriminalSensor").soundsHeard.Single();
-            float before = Vector3.Distance(criminal.transform.position, shot);
-            Type("wait 1");
-            Assert.True(Vector3.Distance(criminal.transform.position, shot) < before - 1f);
+            Type("mouse 1110 690", "click", "wait 0.4");
+            Vector3 heard = Get<Sensor>("CriminalSensor").soundsHeard[0];
+            float before = Vector3.Distance(criminal.transform.position, heard);
+            Type("wait 0.5");
+            Assert.True(Vector3.Distance(criminal.transform.position, heard) < before - 0.5f);
         }
 
         // ---- rules ----

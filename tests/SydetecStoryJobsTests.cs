@@ -243,7 +243,13 @@ namespace Game.Tests
         public void DroppedItemsAndKilledCharactersAreRestoredOnReturn()
         {
             GameManager gm = Start();
-            Type("mouse 1060 440", "click", "wait 2", "button Equip 1", "mouse 1260 840", "click", "anim Player Shoot", "wait 0.5", "click", "anim Player Shoot", "wait 0.5");
+            CharacterController criminal = Get<CharacterController>("Criminal");
+            Type("mouse 1060 440", "click", "wait 2", "button Equip 1");
+            for (int shot = 0; shot < 2; shot++)
+            {
+                Mouse(criminal.transform.position, F);
+                Type("click", "wait 0.5");
+            }
             Type("mouse 860 410", "click", "wait 3", "key E", "frames 1", "key I", "mouse 910 60", "mousedown", "mouse 1600 200", "mouseup", "key I");
             Vector3 dropped = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Medkit").transform.position;
             Type("mouse 1785 340", "click", "wait 9", "mouse 135 340", "click", "wait 10");
@@ -251,7 +257,7 @@ namespace Game.Tests
             WorldItem medkit = Object.FindObjectsOfType<WorldItem>().Single(w => w.id == 5);
             Assert.Equal("Medkit", medkit.itemName);
             Assert.Equal(dropped, medkit.transform.position);
-            CharacterController criminal = Get<CharacterController>("Criminal");
+            criminal = Get<CharacterController>("Criminal");
             Assert.True(criminal.isDead);
             Assert.Equal("Dead", criminal.animator.LastTrigger);
             Assert.False(criminal.GetComponent<BehaviorBasic>().enabled);

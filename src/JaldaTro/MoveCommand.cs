@@ -3,7 +3,8 @@ using UnityEngine;
 namespace JaldaTro
 {
     /// <summary>
-    /// Moves the player one frame from the movement keys and sets the animator's locomotion values.
+    /// Moves the player one frame from the movement keys, through the body's Rigidbody so walls stop him, and sets the
+    /// animator's locomotion values.
     /// keys is -1..1 per axis (doubled when running) and zero while the character may not move;
     /// localDirection is the key vector in the animator's space, negated.
     /// </summary>
@@ -34,7 +35,8 @@ namespace JaldaTro
             {
                 Vector3 direction = animator.transform.TransformDirection(new Vector3(-localDirection.x, 0f, -localDirection.y));
                 direction.y = 0f;
-                character.transform.position += direction.normalized * speed * scale * Time.deltaTime;
+                Rigidbody body = character.GetComponent<Rigidbody>();
+                body.MovePosition(body.position + direction.normalized * speed * scale * Time.deltaTime);
             }
         }
     }

@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine: Animator keeping its parameters and current state (no clips are played), the data types
-// around it, and UnityEngine.Animations.Axis. Animation events and root motion are clip data: a host sends the events
-// with SendMessage and may name the float parameter that stands for the root motion (rootMotionSpeedParameter).
+// Stand-in for UnityEngine: Animator keeping its parameters and current state, playing the clips of its controller
+// (scene data: each clip names the parameter that plays it) and sending their animation events with SendMessage, the
+// data types around it, and UnityEngine.Animations.Axis. Root motion is clip data: a host may name the float parameter
+// that stands for it (rootMotionSpeedParameter).
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -8,7 +9,27 @@ namespace UnityEngine
 {
     public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
 
-    public class RuntimeAnimatorController : Object { }
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public bool isLooping;
+        public AnimationEvent[] events = new AnimationEvent[0];
+
+        /// Host side: what plays the clip, as the controller's transition would: a trigger set or a bool turning true
+        /// starts it once; a looping clip plays while this float is above zero.
+        public string parameter = "";
+    }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName = "";
+    }
 
     public class Avatar : Object { }
 
@@ -32,6 +53,11 @@ namespace UnityEngine
         float stateTime;
         Dictionary<string, object> values;
         int owner;
+        // The clips playing (time into each; a new one starts just before 0), the bools that turned true since the last
+        // update and the triggers set and not yet taken by a clip; a copy starts with none, like its values.
+        Dictionary<AnimationClip, float> playing;
+        HashSet<string> started;
+        HashSet<string> triggers;
 
         /// Host side: the last trigger set (a trigger reads as a bool until ResetTrigger, as in Unity's GetBool).
         public string LastTrigger { get; private set; }
@@ -45,12 +71,20 @@ namespace UnityEngine
         {
             get
             {
-                if (values == null || owner != RuntimeHelpers.GetHashCode(this))
-                {
-                    values = new Dictionary<string, object>();
-                    owner = RuntimeHelpers.GetHashCode(this);
-                }
+                Own();
                 return values;
+            }
+        }
+
+        void Own()
+        {
+            if (values == null || owner != RuntimeHelpers.GetHashCode(this))
+            {
+                values = new Dictionary<string, object>();
+                playing = new Dictionary<AnimationClip, float>();
+                started = new HashSet<string>();
+                triggers = new HashSet<string>();
+                owner = RuntimeHelpers.GetHashCode(this);
             }
         }
 
@@ -63,16 +97,28 @@ namespace UnityEngine
         public float GetFloat(string name) => Get<float>(name);
         public void SetInteger(string name, int value) { Values[name] = value; }
         public int GetInteger(string name) => Get<int>(name);
-        public void SetBool(string name, bool value) { Values[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            if (value && !GetBool(name))
+            {
+                started.Add(name);
+            }
+            Values[name] = value;
+        }
         public bool GetBool(string name) => Get<bool>(name);
 
         public void SetTrigger(string name)
         {
             Values[name] = true;
+            triggers.Add(name);
             LastTrigger = name;
         }
 
-        public void ResetTrigger(string name) { Values[name] = false; }
+        public void ResetTrigger(string name)
+        {
+            Values[name] = false;
+            triggers.Remove(name);
+        }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
@@ -97,6 +143,9 @@ namespace UnityEngine
         public void Rebind()
         {
             Values.Clear();
+            playing.Clear();
+            started.Clear();
+            triggers.Clear();
             state = "";
             stateTime = 0f;
         }
@@ -104,9 +153,62 @@ namespace UnityEngine
         private void Update()
         {
             stateTime += Time.deltaTime * speed;
+            PlayClips(Time.deltaTime * speed);
+            gameObject.SendMessage("OnAnimatorIK", 0, SendMessageOptions.DontRequireReceiver);
             if (applyRootMotion && rootMotionSpeedParameter != "")
             {
                 transform.position += transform.forward * GetFloat(rootMotionSpeedParameter) * Time.deltaTime * speed;
+            }
+        }
+
+        /// Starts the clips whose bool turned true (one already playing goes on) or whose trigger is set (a trigger waits
+        /// until its clip is free, and is taken by it), plays looping clips while their float is above zero, and sends
+        /// each event whose time (each cycle's, when looping) passes in this frame.
+        void PlayClips(float dt)
+        {
+            Own();
+            HashSet<string> starting = started;
+            started = new HashSet<string>();
+            if (runtimeAnimatorController == null)
+            {
+                return;
+            }
+            foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+            {
+                bool on = clip.isLooping ? GetFloat(clip.parameter) > 0f : starting.Contains(clip.parameter) || triggers.Contains(clip.parameter);
+                if (!playing.TryGetValue(clip, out float from))
+                {
+                    if (!on)
+                    {
+                        continue;
+                    }
+                    triggers.Remove(clip.parameter);
+                    from = -1e-6f;
+                }
+                else if (clip.isLooping && !on)
+                {
+                    playing.Remove(clip);
+                    continue;
+                }
+                float to = from + dt;
+                if (clip.isLooping || to < clip.length)
+                {
+                    playing[clip] = to;
+                }
+                else
+                {
+                    playing.Remove(clip);
+                }
+                foreach (AnimationEvent e in clip.events)
+                {
+                    bool passes = clip.isLooping
+                        ? Mathf.Floor((to - e.time) / clip.length) > Mathf.Floor((from - e.time) / clip.length)
+                        : e.time > from && e.time <= to;
+                    if (passes && isActiveAndEnabled)
+                    {
+                        gameObject.SendMessage(e.functionName);
+                    }
+                }
             }
         }
     }

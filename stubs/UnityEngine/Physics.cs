@@ -4,6 +4,7 @@
 // one side); colliders on the same GameObject or the same Rigidbody never touch. Collision messages need a non-kinematic
 // Rigidbody on one side, as in Unity. Movement by rb.position/MovePosition/velocity is swept; transform moves teleport.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -409,7 +410,8 @@ namespace UnityEngine
             }
             Dictionary<(Collider, Collider), Contact> collisions = new Dictionary<(Collider, Collider), Contact>();
             // Inactive bodies too: a body switched off after a move (a pooled bullet) must not keep that move's sweep.
-            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>(true))
+            // Moving bodies first, so a contact is found by the sweep of the body that moved into it.
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>(true).OrderBy(rb => !rb.swept && rb.velocity == Vector3.zero))
             {
                 Transform t = rb.transform;
                 Vector3 from = rb.swept ? rb.sweepFrom : t.position;
