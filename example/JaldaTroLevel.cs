@@ -51,6 +51,8 @@ public static partial class JaldaTroLevel
         WorldItem(Machete, 1, new Vector3(2f, 0f, 1f));
         WorldItem(Ammo, 8, new Vector3(-1f, 0f, -2f));
         LootBox = Box("Loot Box", new Vector3(-2f, 0f, 2f), new ItemRef(Medkit, 1, 1000), new ItemRef(Ammo, 16));
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        Object.FindObjectOfType<CursorController>().pointerImage.raycastTarget = false;
     }
 
     /// The managers, buttons, assets, pools, cameras and HUD every JaldaTro level holds; no characters yet.

@@ -194,7 +194,9 @@ namespace Game.Tests
             Console("item-get Pistol 5");
             Assert.Equal(5, ((ItemFirearmRef)Hero.itemContainer.GetItem(JaldaTroLevel.Pistol)).ammo);
             Assert.Equal("Item \"Rocket\" could not be found!", Console("item-get Rocket"));
-            Assert.StartsWith("9mm Rounds, Pistol, Machete", Console("item-list"));
+            string items = Console("item-list");
+            Assert.StartsWith("9mm Rounds, Pistol, Machete", items);
+            Assert.Equal(items, Console("item-list"));
             Assert.Contains("Runs - 1", Console("statistics-print"));
         }
 

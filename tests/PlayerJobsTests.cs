@@ -67,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShotAtAWallGivesAnImpactEffectAndCountsAMiss()
+        public void ShotAtAWallGivesAnImpactEffectAndCountsAMissAndTheEffectsGoBackToTheirPoolsEachTime()
         {
             Load();
             Press("Equip 1");
@@ -79,6 +79,14 @@ namespace Game.Tests
             Assert.Equal(100, Bandit.damageController.HP);
             Assert.Equal(1, Statistic("ShotsFired"));
             Assert.Equal(0, Statistic("ShotsHit"));
+
+            EngineLoop.Run(1f);
+            Assert.Empty(Object.FindObjectsOfType<FxController>());
+            Click(0.5f);
+            Assert.True(impact.activeSelf); // handed out again by its pool
+            EngineLoop.Run(1f);
+            Assert.Empty(Object.FindObjectsOfType<FxController>());
+            Assert.Equal(2, Object.FindObjectsOfType<FxController>(true).Length); // one muzzle flash, one impact
         }
 
         [Fact]
@@ -145,13 +153,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ToolbeltKeysEquipAndAnEmptySlotUnequips()
+        public void ToolbeltKeysEquipAClickOnTheToolbeltFiresNothingAndAnEmptySlotUnequips()
         {
             Load();
             Press("Equip 1");
             Assert.Same(Toolbelt.inventory[0], Hero.GetEquipedItem());
             Assert.NotNull(Hero.GetEquipedGameObject().GetComponent<Firearm>());
             Assert.Equal(1, Hero.animator.GetInteger("Mode"));
+            Input.SetMousePosition(Get<RectTransform>("Toolbelt Panel").position);
+            Click();
+            Assert.Equal(0, Statistic("ShotsFired"));
 
             Press("Equip 5");
             Assert.False(Hero.HasEquipedItem());

@@ -14,7 +14,7 @@ namespace JaldaTro
         public string fxName = "";
         public float removeTime = 3f;
 
-        void Awake()
+        void OnEnable()
         {
             List<ParticleSystem> particles = new List<ParticleSystem>();
             // The list overload of GetComponentsInChildren also includes components on this object

@@ -78,6 +78,7 @@ namespace JaldaTro
 
             // Builders are reused from a pool and released after ToString.
             StringBuilder builder = _builderPool.GetObject();
+            builder.Clear();
 
             for (int i = 0; i < ItemLibrary.itemList.Count; i++)
             {
