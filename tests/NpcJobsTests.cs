@@ -129,7 +129,7 @@ namespace Game.Tests
         // ---- C2: hand-written state machine ----
 
         [Fact]
-        public void GuardAimsShootsReloadsThenMovesAndMeleesWhenThePlayerIsOutOfRange()
+        public void GuardAimsAndShootsThenWalksTowardThePlayerOutOfRangeAndShootsAndReloadsOnceInRange()
         {
             Load(JaldaTroLevel.NpcScene);
             BehaviorCharacter guard = JaldaTroLevel.Guard.GetComponent<BehaviorCharacter>();
@@ -146,18 +146,19 @@ namespace Game.Tests
             Record(0.05f);
             Assert.Equal(Hero.transform, JaldaTroLevel.Guard.GetComponentInChildren<AimIK>().solver.target);
             Assert.Equal(16f, guard.attackDistance); // the pistol: (20 - 12) / 2 + 12
-            Record(4.5f);
-            var gun = (ItemFirearmRef)JaldaTroLevel.Guard.GetEquipedItem();
-            Assert.InRange(gun.ammo, 5, 8); // emptied, then reloaded from the 8 spare rounds
-            Assert.Null(JaldaTroLevel.Guard.itemContainer.GetItem(JaldaTroLevel.Ammo));
-            Assert.True(Hero.damageController.HP < 100);
 
             Input.SetButton("move-right", true);
             Record(2.7f);
             Input.SetButton("move-right", false);
-            Assert.Equal(new[] { "CharacterAimState", "CharacterShootState", "CharacterMoveState", "CharacterMeleeAttackState" }, states);
-            Assert.Equal("Attack", JaldaTroLevel.Guard.animator.LastTrigger);
-            Assert.True(JaldaTroLevel.Guard.rightUnarmedObject.activeSelf);
+            Assert.True(Vector3.Distance(JaldaTroLevel.Guard.transform.position, Hero.transform.position) > 16f);
+            Assert.Equal(Hero.transform.position, guard.currentTarget);
+            Record(4f);
+            Assert.Equal(new[] { "CharacterAimState", "CharacterShootState", "CharacterMoveState", "CharacterShootState" }, states);
+            Assert.InRange(Vector3.Distance(JaldaTroLevel.Guard.transform.position, Hero.transform.position), 15f, 16f);
+            var gun = (ItemFirearmRef)JaldaTroLevel.Guard.GetEquipedItem();
+            Assert.InRange(gun.ammo, 1, 7); // emptied, reloaded from the 8 spare rounds and shooting again
+            Assert.Null(JaldaTroLevel.Guard.itemContainer.GetItem(JaldaTroLevel.Ammo));
+            Assert.True(Hero.damageController.HP < 100);
         }
 
         [Fact]

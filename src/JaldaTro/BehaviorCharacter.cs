@@ -46,7 +46,8 @@ namespace JaldaTro
         }
 
         /// <summary>
-        /// The sensor keeps only living enemies; the first one seen is the target.
+        /// The sensor keeps only living enemies; the first one seen is the target, and its position
+        /// the one to walk to, kept when it is lost from sight.
         /// </summary>
         void CheckVisualSensor()
         {
@@ -60,6 +61,10 @@ namespace JaldaTro
                 }
             }
             visualTarget = newTarget;
+            if (visualTarget != null)
+            {
+                currentTarget = visualTarget.position;
+            }
         }
     }
 }

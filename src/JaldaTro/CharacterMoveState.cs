@@ -29,7 +29,7 @@ namespace JaldaTro {
             {
                 return;
             }
-            if(stateMachine.CheckForStateChange("CharacterMeleeAttackState"))
+            if(stateMachine.CheckForStateChange("CharacterShootState"))
             {
                 return;
             }
