@@ -2,10 +2,12 @@
 // Inventory, Buy Items and Sell Items windows with their slots, BarterControllerUi, drag and drop, the main menu and
 // options panels (tabs, GraphicsConfigurationUI), a Fungus flowchart behind the Bag button, a TransitionController,
 // an exit zone to the level, a house whose roof hides while the hero is inside, a random loot crate and a mailbox that
-// hands its items on by category. Only scene data: the game's own classes do the rest.
+// hands its items on by category. The trader (BehaviorSimple) has a dialogue tree in its data: Buy Items, then Sell Items.
+// Only scene data: the game's own classes do the rest.
 using Fungus;
 using JaldaTro;
 using JaldaTro.Utilities;
+using NodeCanvas.DialogueTrees;
 using NodeCanvas.Framework;
 using TMPro;
 using UnityEngine;
@@ -38,9 +40,14 @@ public static partial class JaldaTroLevel
         FocusPills.cooldownTime = 10f;
         toolbelt.AddItem(new ItemRef(FocusPills, 1, 4));
 
-        Trader = Character(Asset("trader", "01", PlayerFaction, 100, 0, new ItemRef(Medkit, 20, 1000), new ItemRef(Ammo, 50), new ItemRef(Machete, 1, 1000), new ItemRef(Pistol, 1, 1000)), new Vector3(3f, 0f, 2f), Quaternion.Euler(0f, 180f, 0f));
+        CharacterData trader = Asset("trader", "01", PlayerFaction, 100, 0, new ItemRef(Medkit, 20, 1000), new ItemRef(Ammo, 50), new ItemRef(Machete, 1, 1000), new ItemRef(Pistol, 1, 1000));
+        trader.dialogueTree = ScriptableObject.CreateInstance<DialogueTree>();
+        trader.dialogueTree.actions.Add(new DialogueTradeTaskAction { tradeType = TradeType.Buy });
+        trader.dialogueTree.actions.Add(new DialogueTradeTaskAction { tradeType = TradeType.Sell });
+        Trader = Character(trader, new Vector3(3f, 0f, 2f), Quaternion.Euler(0f, 180f, 0f));
         Trader.GetComponents<ItemContainer>()[1].title = "trader's Sell Box";
         Trader.GetComponent<Blackboard>().AddVariable<CharacterController>("character", Trader);
+        Trader.gameObject.AddComponent<BehaviorSimple>().character = Trader;
 
         WorldItem(Machete, 1, new Vector3(0f, 0f, 2f));
         GameObject shelf = new GameObject("Shelf");

@@ -1,6 +1,7 @@
 using System.Linq;
 using JaldaTro;
 using JaldaTro.MaxRaider;
+using NodeCanvas.DialogueTrees;
 using NodeCanvas.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -55,12 +56,17 @@ namespace Game.Tests
             EngineLoop.Step(F);
         }
 
+        /// A click on the trader: its dialogue tree opens Buy Items, then Sell Items once that closes (for a sale the Buy
+        /// window is cancelled first). The tree's trade task of that type. Each test closes the Sell window at its end, so
+        /// the tree's last task stops listening before the scene goes.
         static DialogueTradeTaskAction Trade(TradeType type)
         {
-            DialogueTradeTaskAction task = new DialogueTradeTaskAction { tradeType = type };
-            Assert.Equal(Status.Running, task.Execute(L.Trader, L.Trader.GetComponent<Blackboard>()));
-            EngineLoop.Run(0.3f);
-            return task;
+            Click(Camera.main.WorldToScreenPoint(L.Trader.transform.position));
+            if (type == TradeType.Sell)
+                Click(At("CancelButton"));
+            DialogueTree tree = L.Trader.GetComponent<Blackboard>().GetVariableValue<DialogueTree>("dialogueTree");
+            Assert.Equal(Status.Running, tree.actions[(int)type].status);
+            return (DialogueTradeTaskAction)tree.actions[(int)type];
         }
 
         [Fact]
@@ -177,7 +183,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuyingFillsTheCartWithinTheMoneyAndConfirmTradesClosesAndEndsTheTask()
+        public void TalkingToTheTraderOpensBuyingThatFillsTheCartWithinTheMoneyAndConfirmTradesClosesAndGoesOnToSelling()
         {
             Load();
             DialogueTradeTaskAction task = Trade(TradeType.Buy);
@@ -206,6 +212,8 @@ namespace Game.Tests
             Assert.Equal(41, Count(L.Trader.itemContainer, "9mm Rounds"));
             Assert.False(L.BuyUi.itemContainerPanel.activeSelf);
             Assert.Equal(Status.Success, task.status);
+            Assert.True(L.SellUi.itemContainerPanel.activeSelf);
+            Click(At("KeepButton"));
 
             task = Trade(TradeType.Buy);
             Click(medkit.transform.position);
@@ -213,6 +221,7 @@ namespace Game.Tests
             Assert.Equal(Status.Success, task.status);
             Assert.False(L.BuyUi.itemContainerPanel.activeSelf);
             Assert.Equal(16, Count(Backpack, "Old Dollars"));
+            Click(At("KeepButton"));
         }
 
         [Fact]
@@ -236,6 +245,7 @@ namespace Game.Tests
             Assert.Equal(0, L.BuyUi.itemSlots[0].quantityToBuy);
             Click(At("CancelButton"));
             Assert.Equal(Status.Success, task.status);
+            Click(At("KeepButton"));
         }
 
         [Fact]
