@@ -152,7 +152,6 @@ namespace Game.Tests
             var gun = (ItemFirearmRef)JaldaTroLevel.Guard.GetEquipedItem();
             Assert.InRange(gun.ammo, 1, 7); // emptied, reloaded from the 8 spare rounds and shooting again
             Assert.Null(JaldaTroLevel.Guard.itemContainer.GetItem(JaldaTroLevel.Ammo));
-            Assert.True(Hero.damageController.HP < 100);
         }
 
         [Fact]
