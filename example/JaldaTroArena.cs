@@ -128,14 +128,17 @@ public static partial class JaldaTroLevel
     /// Base(), the statistics the arena code reads and their counters, and the hero at the south with a loaded pistol.
     static void ArenaBase()
     {
-        Base();
+        bool first = Base();
         Stats();
-        Pistol.accuracy = 100f;
-        Pistol.criticalChanceModifier = -1;
-        Hero = Player(Asset("player-character", "", PlayerFaction, 70, 0, new ItemRef(Ammo, 32), new ItemRef(Money, 10)), new Vector3(0f, 0f, -10f));
-        Hero.gameObject.AddComponent<PlayerController>();
-        Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
-        Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemRef(Medkit, 1, 1000));
+        if (first)
+        {
+            Pistol.accuracy = 100f;
+            Pistol.criticalChanceModifier = -1;
+            Hero = Player(Asset("player-character", "", PlayerFaction, 70, 0, new ItemRef(Ammo, 32), new ItemRef(Money, 10)), new Vector3(0f, 0f, -10f));
+            Hero.gameObject.AddComponent<PlayerController>();
+            Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
+            Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemRef(Medkit, 1, 1000));
+        }
         var machete = WorldItem(Machete, 1, new Vector3(2f, 0f, -10f));
         StatisticChangeInteger picked = machete.gameObject.AddComponent<StatisticChangeInteger>();
         picked.statisticName = "ItemsPickedUp";
@@ -146,17 +149,17 @@ public static partial class JaldaTroLevel
     /// The statistics the code reads (plus runs and pick-ups kept across restarts) and their counters.
     static void Stats()
     {
-        Statistics statistics = Managers.GetComponent<Statistics>();
+        Statistics statistics = SceneStatistics.GetComponent<Statistics>();
         Stat(statistics, "GameRunElapsedTime", StatisticType.time, false);
         foreach (string title in new[] { "Rounds", "EnemiesKilled", "InocentsKilled", "DamageTaken", "HealedHitpoints", "RoundTriggersUsed" })
             Stat(statistics, title, StatisticType.integer, false);
         Stat(statistics, "Runs", StatisticType.integer, true);
         Stat(statistics, "ItemsPickedUp", StatisticType.integer, true);
         Stat(statistics, "LastTheme", StatisticType.text, true);
-        Managers.AddComponent<StatisticElapsedTime>().statisticName = "GameRunElapsedTime";
-        Managers.AddComponent<StatisticsDamage>();
-        Managers.AddComponent<StatisticsKills>();
-        StatisticChangeInteger runs = Managers.AddComponent<StatisticChangeInteger>();
+        SceneStatistics.AddComponent<StatisticElapsedTime>().statisticName = "GameRunElapsedTime";
+        SceneStatistics.AddComponent<StatisticsDamage>();
+        SceneStatistics.AddComponent<StatisticsKills>();
+        StatisticChangeInteger runs = SceneStatistics.AddComponent<StatisticChangeInteger>();
         runs.statisticName = "Runs";
         runs.trigger = StatisticChangeIntegerTrigger.OnStart;
         runs.number = 1;
@@ -277,14 +280,16 @@ public static partial class JaldaTroLevel
     public static void BuildOutpost()
     {
         Travel(new Vector3(0f, 0f, 0f));
+        Link(ProceduralName, new Vector3(8f, 0f, 0f), 270f);
+        Link(ProceduralV1Name, new Vector3(-8f, 0f, 0f), 90f);
         Spawner(Asset("bandit", "01", EnemyFaction, 1, 0), new Vector3(0f, 0f, 6f), Quaternion.Euler(0f, 180f, 0f));
         Spawner(Asset("drifter", "01", Faction("Drifters", "Bandits"), 1, 0), new Vector3(-4f, 0f, 6f), Quaternion.Euler(0f, 180f, 0f));
         WorldItem(Machete, 1, new Vector3(2f, 0f, 1f));
         WorldItem(Ammo, 8, new Vector3(-1f, 0f, -2f));
         LootBox = Box("Outpost Crate", new Vector3(-2f, 0f, 2f), new ItemRef(Medkit, 1, 1000), new ItemRef(Ammo, 16));
         LootBox.gameObject.AddComponent<SerializerWorldItemContainer>();
-        Exit("Exit East", new Vector3(10f, 1f, 0f), ProceduralName);
-        Exit("Exit West", new Vector3(-10f, 1f, 0f), ProceduralV1Name);
+        Exit("Exit East", new Vector3(10f, 1f, 0f), ProceduralName, OutpostName);
+        Exit("Exit West", new Vector3(-10f, 1f, 0f), ProceduralV1Name, OutpostName);
         Soundtrack(Vector3.zero);
     }
 
@@ -300,6 +305,7 @@ public static partial class JaldaTroLevel
         levels.navMeshSurface = dungeonObject.AddComponent<NavMeshSurface>();
         levels.postProcessVolume = dungeonObject.AddComponent<PostProcessVolume>();
         levels.playerSpawnPoint = new GameObject("Player Spawn Point").transform;
+        levels.playerSpawnPoint.gameObject.AddComponent<SceneLinkPoint>().sceneLink = OutpostName;
         string[] themes = { "Desert", "Ruins", "Desert" };
         for (int i = 0; i < themes.Length; i++)
         {
@@ -307,13 +313,13 @@ public static partial class JaldaTroLevel
             theme.name = themes[i];
             ProceduralLevel level = new ProceduralLevel { description = themes[i] + " " + i, theme = theme, seed = 1000 + i };
             level.playerStartPosition = new GameObject("Start " + i).transform;
-            level.playerStartPosition.position = new Vector3(-5f + 5f * i, 0f, -5f);
+            level.playerStartPosition.position = new Vector3(-4f + 4f * i, 0f, 0f);
             level.areas.Add(new GameObject("Area " + themes[i] + " " + i));
             level.postProcessProfile = ScriptableObject.CreateInstance<PostProcessProfile>();
             level.postProcessProfile.name = themes[i] + " Look";
             levels.levels.Add(level);
         }
-        Exit("Exit West", new Vector3(-10f, 1f, 0f), OutpostName);
+        Exit("Exit West", new Vector3(-10f, 1f, 0f), OutpostName, ProceduralName);
     }
 
     public static void BuildProceduralV1()
@@ -334,25 +340,19 @@ public static partial class JaldaTroLevel
             data.areas.Add(new ProceduralLevelArea { areaName = "Platform", areaGameObject = areaObject, position = new Vector3(3f * i, 0f, 4f), scale = new Vector3(2f + i, 1f, 2f + i) });
             levels.proceduralData.Add(data);
         }
-        Exit("Exit East", new Vector3(10f, 1f, 0f), OutpostName);
+        Link(OutpostName, new Vector3(7f, 0f, 0f), 270f);
+        Exit("Exit East", new Vector3(10f, 1f, 0f), OutpostName, ProceduralV1Name);
     }
 
-    /// Base(), the managers kept across loads (DataManager and CharacterManager under the GlobalManager), the
-    /// transition curtain, and the hero (no serializer); characters spawned after this one save themselves.
+    /// Base() and, in the lasting part, the DataManager under the GlobalManager and the hero (no serializer); characters
+    /// spawned after this one save themselves.
     static void Travel(Vector3 heroPosition)
     {
-        Base();
+        bool first = Base();
         Stats();
-        Object.DestroyImmediate(Managers.GetComponent<CharacterManager>());
-        GameObject global = new GameObject("GlobalManager");
-        global.AddComponent<GlobalManager>();
-        global.AddComponent<DataManager>();
-        global.AddComponent<CharacterManager>();
-        GameObject transition = Ui("Transition", Canvas.transform, Vector2.zero, new Vector2(1920f, 1080f));
-        TransitionController controller = transition.AddComponent<TransitionController>();
-        controller.curtain = Ui("Curtain", transition.transform, Vector2.zero, new Vector2(1920f, 1080f)).AddComponent<CanvasGroup>();
-        controller.curtain.alpha = 0f;
-        controller.curtain.gameObject.SetActive(false);
+        if (!first)
+            return;
+        Global.AddComponent<DataManager>();
         Hero = Player(Asset("player-character", "", PlayerFaction, 100, 0, new ItemRef(Money, 10)), heroPosition);
         Hero.gameObject.AddComponent<PlayerController>();
         Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
@@ -361,13 +361,14 @@ public static partial class JaldaTroLevel
             item.prefab.AddComponent<SerializerWorldItem>();
     }
 
-    static void Exit(string name, Vector3 position, string scene)
+    /// An exit zone to the scene, arriving there by the link.
+    static void Exit(string name, Vector3 position, string scene, string sceneLink)
     {
         GameObject exit = new GameObject(name);
         exit.transform.position = position;
         BoxCollider box = exit.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(1f, 2f, 4f);
-        exit.AddComponent<TriggerSceneChange>().goToScene = new SceneChangeData { sceneName = scene };
+        exit.AddComponent<TriggerSceneChange>().goToScene = new SceneChangeData { sceneName = scene, sceneLink = sceneLink };
     }
 }

@@ -1,9 +1,11 @@
 // Scene builder: a JaldaTro level as the editor would hold it. Managers, the hero built by CharacterGenerator from the
 // "player-character" asset with its KeyboardMapper, markers and cameras, an enemy "bandit", item assets in an ItemLibrary,
 // MOP2 pools, the HUD (toolbelt and loot windows, health bars, floating values, cursor, pause menu), world items, a loot
-// box, and the floor and walls. Only scene data: the game's own classes do the rest.
-// Other builder files extend it: call Base() for the managers, assets, cameras and HUD, then Hero()/Character()/
-// Spawner()/WorldItem()/Box()/ItemWindow()/Menu()/Ui() to add what that scene holds (Build below is the level of issue 6).
+// box, the floor and walls, and the arrival point of the town's exit. Only scene data: the game's own classes do the rest.
+// The managers, assets, cameras, HUD and hero are the lasting part, built once by the first JaldaTro scene loaded and
+// kept by the GlobalManager's object (the hero's root by its JaldaTro component); later scenes add only their own content.
+// Other builder files extend it: call Base() for the floor and the lasting part (and Player() when Base() built it),
+// then Character()/Spawner()/WorldItem()/Box()/ItemWindow()/Menu()/Ui() to add what that scene holds.
 using System.Collections.Generic;
 using Cinemachine;
 using JaldaTro;
@@ -26,7 +28,7 @@ public static partial class JaldaTroLevel
     public const int IgnoreRaycast = 2, BulletLayer = 8;
 
     // What Base() and Build() made, for tests and for builders that extend the scene.
-    public static GameObject Managers, Canvas, CharacterTemplate;
+    public static GameObject Global, Managers, Canvas, CharacterTemplate, SceneStatistics;
     public static ItemLibrary Library;
     public static Faction PlayerFaction, EnemyFaction;
     public static ItemBaseFirearm Pistol;
@@ -41,23 +43,42 @@ public static partial class JaldaTroLevel
 
     public static void Build()
     {
-        Base();
-        Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 10)), Vector3.zero);
-        ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
-        toolbelt.AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
-        toolbelt.AddItem(new ItemRef(Medkit, 2, 1000));
-        toolbelt.AddItem(new ItemRef(FocusPills, 1, 1000));
+        if (Base())
+        {
+            Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 10)), Vector3.zero);
+            ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
+            toolbelt.AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
+            toolbelt.AddItem(new ItemRef(Medkit, 2, 1000));
+            toolbelt.AddItem(new ItemRef(FocusPills, 1, 1000));
+        }
+        Link("town", new Vector3(-9f, 0f, 0f), 90f);
         Spawner(Asset("bandit", "01", EnemyFaction, 100, 6, new ItemRef(Money, 25), new ItemRef(Ammo, 8)), new Vector3(0f, 0f, 6f), Quaternion.Euler(0f, 180f, 0f));
         WorldItem(Machete, 1, new Vector3(2f, 0f, 1f));
         WorldItem(Ammo, 8, new Vector3(-1f, 0f, -2f));
         LootBox = Box("Loot Box", new Vector3(-2f, 0f, 2f), new ItemRef(Medkit, 1, 1000), new ItemRef(Ammo, 16));
-        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Object.FindObjectOfType<CursorController>().pointerImage.raycastTarget = false;
     }
 
-    /// The managers, buttons, assets, pools, cameras and HUD every JaldaTro level holds; no characters yet.
-    public static void Base()
+    /// The floor and walls of a JaldaTro level and, built by the first JaldaTro scene loaded, the lasting part under the
+    /// GlobalManager's object, which keeps it across loads: managers, buttons, assets, pools, cameras, markers, HUD,
+    /// event system and transition curtain (the hero is added by the scene, see Player). True when it built the lasting
+    /// part: the scene then adds the hero and what else it keeps.
+    public static bool Base()
     {
+        foreach (string m in new[] { "Concrete", "Flesh", "Wood", "Metal" })
+            Materials[m] = new PhysicMaterial(m);
+        Cube("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(30f, 1f, 30f), "Concrete").tag = "Floor";
+        Cube("Wall North", new Vector3(0f, 1.5f, 12f), new Vector3(24f, 3f, 1f), "Concrete");
+        Cube("Wall South", new Vector3(0f, 1.5f, -12f), new Vector3(24f, 3f, 1f), "Concrete");
+        Cube("Wall East", new Vector3(12f, 1.5f, 0f), new Vector3(1f, 3f, 24f), "Concrete");
+        Cube("Wall West", new Vector3(-12f, 1.5f, 0f), new Vector3(1f, 3f, 24f), "Concrete");
+        // The statistics are the scene's: their persistent ones are saved when it unloads and loaded with the next.
+        SceneStatistics = new GameObject("Statistics");
+        Statistics statistics = SceneStatistics.AddComponent<Statistics>();
+        foreach (string title in new[] { "ShotsFired", "ShotsHit" })
+            statistics.data.Add(new StatisticData { title = title, category = StatisticType.integer });
+        if (Object.FindObjectOfType<GlobalManager>() != null)
+            return false;
+
         Input.MapButton("move-up", KeyCode.W, KeyCode.UpArrow);
         Input.MapButton("move-down", KeyCode.S, KeyCode.DownArrow);
         Input.MapButton("move-left", KeyCode.A, KeyCode.LeftArrow);
@@ -67,18 +88,15 @@ public static partial class JaldaTroLevel
         for (int i = 1; i <= 5; i++)
             Input.MapButton("Equip " + i, KeyCode.Alpha0 + i);
 
-        new GameObject("Quantum Console").AddComponent<QuantumConsole>();
-        Managers = new GameObject("Game");
+        Global = new GameObject("GlobalManager");
+        Global.AddComponent<GlobalManager>();
+        Keep(new GameObject("Quantum Console")).AddComponent<QuantumConsole>();
+        Managers = Keep(new GameObject("Game"));
         Managers.AddComponent<GameController>();
         Managers.AddComponent<CommandInvoker>();
         Managers.AddComponent<CharacterManager>();
         Library = Managers.AddComponent<ItemLibrary>();
-        Statistics statistics = Managers.AddComponent<Statistics>();
-        foreach (string title in new[] { "ShotsFired", "ShotsHit" })
-            statistics.data.Add(new StatisticData { title = title, category = StatisticType.integer });
 
-        foreach (string m in new[] { "Concrete", "Flesh", "Wood", "Metal" })
-            Materials[m] = new PhysicMaterial(m);
         Items();
 
         FactionsManager factions = Managers.AddComponent<FactionsManager>();
@@ -91,7 +109,7 @@ public static partial class JaldaTroLevel
             pooler.AddPool(ObjectPool.Create(Fx(fx), fx));
         pooler.AddPool(ObjectPool.Create(BulletPrefab(), Ammo.bulletPrefabPool));
 
-        CharacterGenerator generator = new GameObject("Character Generator").AddComponent<CharacterGenerator>();
+        CharacterGenerator generator = Keep(new GameObject("Character Generator")).AddComponent<CharacterGenerator>();
         ModelData model = ScriptableObject.CreateInstance<ModelData>();
         model.name = "Body A";
         model.mesh = new Mesh { name = "Body A" };
@@ -99,30 +117,56 @@ public static partial class JaldaTroLevel
         generator.modelList.Add(model);
         generator.characterTemplatePrefab = CharacterTemplate = Template();
 
-        Cube("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(30f, 1f, 30f), "Concrete").tag = "Floor";
-        Cube("Wall North", new Vector3(0f, 1.5f, 12f), new Vector3(24f, 3f, 1f), "Concrete");
-        Cube("Wall South", new Vector3(0f, 1.5f, -12f), new Vector3(24f, 3f, 1f), "Concrete");
-        Cube("Wall East", new Vector3(12f, 1.5f, 0f), new Vector3(1f, 3f, 24f), "Concrete");
-        Cube("Wall West", new Vector3(-12f, 1.5f, 0f), new Vector3(1f, 3f, 24f), "Concrete");
-
         Vector3 vcamPosition = new Vector3(0f, 15f, 0f);
-        GameObject camera = new GameObject("MainCamera");
+        GameObject camera = Keep(new GameObject("MainCamera"));
         camera.tag = "MainCamera";
         camera.transform.position = vcamPosition;
         camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         camera.AddComponent<Camera>();
         camera.AddComponent<CinemachineBrain>();
-        GameObject vcam = new GameObject("CM_vcam");
+        GameObject vcam = Keep(new GameObject("CM_vcam"));
         vcam.transform.position = vcamPosition;
         vcam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         vcam.AddComponent<CinemachineVirtualCamera>();
         vcam.AddComponent<CinemachineFramingTransposer>().m_CameraDistance = 15f;
         vcam.AddComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain = 0f;
         vcam.AddComponent<CameraShake>();
-        new GameObject("CameraTargetGroup");
+        Keep(new GameObject("CameraTargetGroup"));
         new GameObject("PointerMarker");
         new GameObject("CameraMarker");
         Hud();
+        Keep(new GameObject("EventSystem")).AddComponent<UnityEngine.EventSystems.EventSystem>();
+        Object.FindObjectOfType<CursorController>().pointerImage.raycastTarget = false;
+        Transition();
+        return true;
+    }
+
+    /// A lasting object goes under the GlobalManager's object.
+    static GameObject Keep(GameObject go)
+    {
+        go.transform.SetParent(Global.transform);
+        return go;
+    }
+
+    /// The transition curtain: TransitionController fades it over everything while the scene changes.
+    static void Transition()
+    {
+        GameObject fade = Keep(Ui("Transition", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
+        fade.AddComponent<Canvas>().sortingOrder = 20;
+        TransitionController transition = fade.AddComponent<TransitionController>();
+        transition.curtain = Ui("Curtain", fade.transform, Vector2.zero, new Vector2(1920f, 1080f)).AddComponent<CanvasGroup>();
+        transition.curtain.alpha = 0f;
+        transition.curtain.gameObject.AddComponent<Image>().sprite = Sprite.Create(new Texture2D(8, 8) { name = "curtain" }, new Rect(0, 0, 8, 8), Vector2.zero);
+        transition.curtain.gameObject.SetActive(false);
+    }
+
+    /// The arrival point of a scene change by the given link.
+    static void Link(string sceneLink, Vector3 position, float yaw)
+    {
+        GameObject point = new GameObject("Link " + sceneLink);
+        point.transform.position = position;
+        point.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+        point.AddComponent<SceneLinkPoint>().sceneLink = sceneLink;
     }
 
     // ---- assets ----
@@ -409,11 +453,13 @@ public static partial class JaldaTroLevel
         return spawner;
     }
 
-    /// The hero with its KeyboardMapper (markers, cameras, toolbelt); GameController owns both.
+    /// The hero, his root kept across loads by the JaldaTro component, with its KeyboardMapper (markers, cameras,
+    /// toolbelt); GameController owns both. Part of the lasting part: a scene calls it when Base() built that.
     public static CharacterController Player(CharacterData data, Vector3 position)
     {
         CharacterController hero = Character(data, position, Quaternion.identity);
-        Mapper = new GameObject("Player Input").AddComponent<KeyboardMapper>();
+        hero.transform.root.gameObject.AddComponent<global::JaldaTro.JaldaTro>();
+        Mapper = Keep(new GameObject("Player Input")).AddComponent<KeyboardMapper>();
         Mapper.character = hero;
         Mapper.toolbeltItemContainer = hero.GetComponents<ItemContainer>()[1];
         Mapper.pointerMaker = GameObject.Find("PointerMarker");
@@ -464,7 +510,7 @@ public static partial class JaldaTroLevel
 
     static void Hud()
     {
-        Canvas = Ui("HUD", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
+        Canvas = Keep(Ui("HUD", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
         Canvas.AddComponent<Canvas>();
         Canvas.AddComponent<GraphicRaycaster>();
         ItemWindow("Toolbelt", 5, true, new Vector2(0f, -480f));
@@ -504,7 +550,7 @@ public static partial class JaldaTroLevel
     public static MenuController Menu(string panelName, GameObject panel, params IMenuItem[] items)
     {
         MenuManager manager = Object.FindObjectOfType<MenuManager>() ?? Canvas.AddComponent<MenuManager>();
-        MenuController menu = new GameObject(panelName).AddComponent<MenuController>();
+        MenuController menu = Keep(new GameObject(panelName)).AddComponent<MenuController>();
         menu.panelName = panelName;
         menu.panel = panel;
         menu.menuItems.AddRange(items);

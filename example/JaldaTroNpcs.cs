@@ -29,9 +29,11 @@ public static partial class JaldaTroLevel
 
     public static void BuildZombie()
     {
-        Base();
-        Hero = Player(Asset("player-character", "", PlayerFaction, 100, 2, new ItemRef(Ammo, 16)), new Vector3(0f, 0f, -8f));
-        Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
+        if (Base())
+        {
+            Hero = Player(Asset("player-character", "", PlayerFaction, 100, 2, new ItemRef(Ammo, 16)), new Vector3(0f, 0f, -8f));
+            Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
+        }
         Zombie = ZombieCharacter(Asset("zombie", "01", EnemyFaction, 40, 0), new Vector3(0f, 0f, 1f));
 
         // The zombie the spawner copies, saved inactive in the scene.
@@ -75,8 +77,8 @@ public static partial class JaldaTroLevel
 
     public static void BuildNpcs()
     {
-        Base();
-        Hero = Player(Asset("player-character", "", PlayerFaction, 100, 20, new ItemRef(Ammo, 16)), new Vector3(0f, 0f, -4f));
+        if (Base())
+            Hero = Player(Asset("player-character", "", PlayerFaction, 100, 20, new ItemRef(Ammo, 16)), new Vector3(0f, 0f, -4f));
 
         // The guard is saved holding its pistol (equipped in the editor with the game's own command).
         Guard = Npc(Asset("guard", "01", EnemyFaction, 100, 2, new ItemRef(Pistol, 1), new ItemRef(Ammo, 8)), new Vector3(-8f, 0f, 4f), Quaternion.Euler(0f, 135f, 0f), 1.25f);

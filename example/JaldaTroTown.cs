@@ -1,7 +1,7 @@
 // Scene builder: a JaldaTro town (Base() plus the hero, a trader, loot and HUD windows) as the editor would hold it: the
 // Inventory, Buy Items and Sell Items windows with their slots, BarterControllerUi, drag and drop, the main menu and
-// options panels (tabs, GraphicsConfigurationUI), a Fungus flowchart behind the Bag button, a TransitionController,
-// an exit zone to the level, a house whose roof hides while the hero is inside, a random loot crate and a mailbox that
+// options panels (tabs, GraphicsConfigurationUI), a Fungus flowchart behind the Bag button (kept with the HUD when the
+// town is the first JaldaTro scene), an exit zone to the level (link "town"), a house whose roof hides while the hero is inside, a random loot crate and a mailbox that
 // hands its items on by category. The trader (BehaviorSimple) has a dialogue tree in its data: Buy Items, then Sell Items.
 // Only scene data: the game's own classes do the rest.
 using Fungus;
@@ -29,16 +29,19 @@ public static partial class JaldaTroLevel
 
     public static void BuildTown()
     {
-        Base();
-        Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 100)), Vector3.zero);
-        Hero.gameObject.AddComponent<PlayerController>();
-        Hero.GetComponent<ItemContainer>().title = "Backpack";
-        ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
-        toolbelt.AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
-        toolbelt.AddItem(new ItemRef(Medkit, 2, 1000));
-        FocusPills.hasCooldown = true;
-        FocusPills.cooldownTime = 10f;
-        toolbelt.AddItem(new ItemRef(FocusPills, 1, 4));
+        if (Base())
+        {
+            Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 100)), Vector3.zero);
+            Hero.gameObject.AddComponent<PlayerController>();
+            Hero.GetComponent<ItemContainer>().title = "Backpack";
+            ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
+            toolbelt.AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
+            toolbelt.AddItem(new ItemRef(Medkit, 2, 1000));
+            FocusPills.hasCooldown = true;
+            FocusPills.cooldownTime = 10f;
+            toolbelt.AddItem(new ItemRef(FocusPills, 1, 4));
+            TownUi();
+        }
 
         CharacterData trader = Asset("trader", "01", PlayerFaction, 100, 0, new ItemRef(Medkit, 20, 1000), new ItemRef(Ammo, 50), new ItemRef(Machete, 1, 1000), new ItemRef(Pistol, 1, 1000));
         trader.dialogueTree = ScriptableObject.CreateInstance<DialogueTree>();
@@ -77,16 +80,14 @@ public static partial class JaldaTroLevel
         exit.GetComponent<BoxCollider>().isTrigger = true;
         TriggerSceneChange change = exit.AddComponent<TriggerSceneChange>();
         change.goToScene.sceneName = Name;
+        change.goToScene.sceneLink = "town";
         change.fadeOutTime = 0.5f;
-        TownUi();
     }
 
+    /// The hero's windows and menus, kept with the HUD.
     static void TownUi()
     {
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        Object.FindObjectOfType<CursorController>().pointerImage.raycastTarget = false;
-
-        GameObject drag = Ui("Drag Canvas", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
+        GameObject drag = Keep(Ui("Drag Canvas", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
         drag.AddComponent<Canvas>().sortingOrder = 10;
         drag.AddComponent<GraphicRaycaster>();
         drag.AddComponent<MouseInputUIBlocker>();
@@ -96,17 +97,9 @@ public static partial class JaldaTroLevel
         dnd.itemCursorImage = Ui("Item Cursor", drag.transform, Vector2.zero, new Vector2(64f, 64f)).AddComponent<Image>();
         dnd.itemCursorImage.gameObject.SetActive(false);
 
-        GameObject fade = Ui("Transition", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
-        fade.AddComponent<Canvas>().sortingOrder = 20;
-        TransitionController transition = fade.AddComponent<TransitionController>();
-        transition.curtain = Ui("Curtain", fade.transform, Vector2.zero, new Vector2(1920f, 1080f)).AddComponent<CanvasGroup>();
-        transition.curtain.alpha = 0f;
-        transition.curtain.gameObject.AddComponent<Image>().sprite = Sprite.Create(new Texture2D(8, 8) { name = "curtain" }, new Rect(0, 0, 8, 8), Vector2.zero);
-        transition.curtain.gameObject.SetActive(false);
-
         GameObject itemSlot = ShopSlot("Item Slot", false);
         InventoryUi = Window("Inventory", 6, false, new Vector2(-600f, 100f), itemSlot);
-        Flow = new GameObject("Flowchart").AddComponent<Flowchart>();
+        Flow = Keep(new GameObject("Flowchart")).AddComponent<Flowchart>();
         Fungus(Flow.AddBlock("Open Inventory").AddCommand<OpenItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
         Fungus(Flow.AddBlock("Close Inventory").AddCommand<CloseItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
         UiButton("Close", InventoryUi.itemContainerPanel.transform, new Vector2(0f, -70f), () => Flow.ExecuteBlock("Close Inventory"));

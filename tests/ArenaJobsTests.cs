@@ -280,9 +280,10 @@ namespace Game.Tests
             Assert.True(music.isPlaying);
             Assert.InRange(music.volume, 0.4f, 0.6f);
             Statistics.GetData("LastTheme").SetText("Desert");
-            Travel("move-right");
+            Travel("move-right", 3.2f);
             Assert.Equal(0f, music.volume);
             ProceduralLevelControllerV2 levels = Object.FindObjectOfType<ProceduralLevelControllerV2>();
+            Assert.Equal(levels.playerSpawnPoint.position, Hero.transform.root.position); // the level's start, (0, 0, 0)
             Dungeon dungeon = levels.levelGenerator;
             Assert.Equal(1, levels.currentLevel); // the only level not themed Desert
             Assert.Equal("Ruins", dungeon.BuiltThemes[0].name);
@@ -291,7 +292,8 @@ namespace Game.Tests
             Assert.Equal("Ruins Look", levels.postProcessVolume.profile.name);
             Assert.Equal("Ruins", Statistics.GetData("LastTheme").GetText());
 
-            Travel("move-left");
+            Travel("move-left", 3.2f);
+            Assert.Equal(new Vector3(8f, 0f, 0f), Hero.transform.root.position); // the outpost's point for this link
             Travel("move-right");
             Assert.Equal(1001u, Object.FindObjectOfType<Dungeon>().BuiltSeed);
         }

@@ -351,7 +351,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WalkingUnderTheRoofHidesItTheRoofsButtonFlipsItAndTheExitZoneChangesScene()
+        public void WalkingUnderTheRoofHidesItTheRoofsButtonFlipsItAndTheExitZoneTakesTheHeroToTheLevel()
         {
             Load();
             Walk(KeyCode.A, KeyCode.S, 2.5f);
@@ -363,9 +363,17 @@ namespace Game.Tests
             Click(At("RoofsButton"));
             Assert.False(L.Roof.activeSelf);
 
+            ItemContainer backpack = Backpack;
+            int rounds = Count(backpack, "9mm Rounds");
             Walk(KeyCode.D, KeyCode.RightArrow, 3f);
             EngineLoop.Run(1f);
             Assert.Equal(L.Name, SceneManager.GetActiveScene().name);
+            // The same hero, with what he carried, at the level's point for the town's link; the markers once each.
+            Assert.Same(backpack, Backpack);
+            Assert.Equal(rounds, Count(Backpack, "9mm Rounds"));
+            Assert.Equal(new Vector3(-9f, 0f, 0f), L.Hero.transform.root.position);
+            Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "PointerMarker");
+            Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "CameraMarker");
         }
 
         [Fact]
