@@ -57,8 +57,7 @@ namespace Game.Tests
         }
 
         /// A click on the trader: its dialogue tree opens Buy Items, then Sell Items once that closes (for a sale the Buy
-        /// window is cancelled first). The tree's trade task of that type. Each test closes the Sell window at its end, so
-        /// the tree's last task stops listening before the scene goes.
+        /// window is cancelled first). The tree's trade task of that type.
         static DialogueTradeTaskAction Trade(TradeType type)
         {
             Click(Camera.main.WorldToScreenPoint(L.Trader.transform.position));
@@ -365,9 +364,11 @@ namespace Game.Tests
 
             ItemContainer backpack = Backpack;
             int rounds = Count(backpack, "9mm Rounds");
+            Trade(TradeType.Sell);
             Walk(KeyCode.D, KeyCode.RightArrow, 3f);
             EngineLoop.Run(1f);
             Assert.Equal(L.Name, SceneManager.GetActiveScene().name);
+            Assert.False(L.SellUi.itemContainerPanel.activeSelf); // the trader's tree stopped with him
             // The same hero, with what he carried, at the level's point for the town's link; the markers once each.
             Assert.Same(backpack, Backpack);
             Assert.Equal(rounds, Count(Backpack, "9mm Rounds"));
