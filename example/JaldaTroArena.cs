@@ -25,7 +25,7 @@ public static partial class JaldaTroLevel
 
     public static ArenaControllerV2 ArenaV2;
     public static ArenaController ArenaV1;
-    public static CharacterRandom Grunt, Brute, Rat, Boss;
+    public static CharacterRandom Grunt, Brute;
     public static CharacterController Store;
     public static GameObject RoundTrigger, Gate;
     public static Soundtrack Track;
@@ -63,8 +63,8 @@ public static partial class JaldaTroLevel
         ArenaV2.startRoundSFX = Sfx("Round Start", false);
         ArenaV2.startRoundSFX.clip = AudioClip.Create("Round Start", 44100 * 3, 1, 44100, false);
         ArenaV2.endRoundSFX = Sfx("Round End", false);
-        foreach (CharacterRandom unit in new[] { Grunt = Unit("Grunt"), Brute = Unit("Brute"), Rat = Unit("Rat"), Boss = Unit("Boss") })
-            ArenaV2.enemyData.Add(new ArenaEnemyData { template = unit, score = unit == Grunt ? 45 : unit == Brute ? 60 : unit == Rat ? 10 : 100 });
+        foreach (CharacterRandom unit in new[] { Grunt = Unit("Grunt"), Brute = Unit("Brute"), Unit("Rat"), Unit("Boss") })
+            ArenaV2.enemyData.Add(new ArenaEnemyData { template = unit, score = unit == Grunt ? 45 : unit == Brute ? 60 : unit.name == "Rat" ? 10 : 100 });
         ArenaV2.storeConfigurations.Add(null);
         ArenaV2.storeConfigurations.Add(StoreConfig(Pistol, Ammo, Medkit));
         ArenaV2.storeConfigurations.Add(StoreConfig(Machete, FocusPills));

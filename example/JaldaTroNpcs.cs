@@ -23,7 +23,7 @@ public static partial class JaldaTroLevel
 
     public static CharacterController Zombie, Guard, Villager, Ranger;
     public static GameObject ZombiePrefab;
-    public static CharacterData MerchantData, CorpseData, AmbushData;
+    public static CharacterData MerchantData;
     public static CharacterRandom RaiderTemplate;
     public static BehaviorDebugerUi DebugOverlay;
 
@@ -126,10 +126,10 @@ public static partial class JaldaTroLevel
         MerchantData.faceAttachmentPrefab = generator.attachmentList[1];
         Spawner(MerchantData, new Vector3(4f, 0f, 10f), Quaternion.Euler(0f, 180f, 0f));
 
-        CorpseData = Asset("corpse", "01", EnemyFaction, 0, 0);
-        CorpseData.isDead = true;
-        CorpseData.bones.Add(new DataBone("Head", new Vector3(-4f, 0.2f, 10.5f), Quaternion.Euler(90f, 0f, 0f)));
-        Spawner(CorpseData, new Vector3(-4f, 0f, 10f), Quaternion.identity);
+        CharacterData corpse = Asset("corpse", "01", EnemyFaction, 0, 0);
+        corpse.isDead = true;
+        corpse.bones.Add(new DataBone("Head", new Vector3(-4f, 0.2f, 10.5f), Quaternion.Euler(90f, 0f, 0f)));
+        Spawner(corpse, new Vector3(-4f, 0f, 10f), Quaternion.identity);
 
         RaiderTemplate = ScriptableObject.CreateInstance<CharacterRandom>();
         RaiderTemplate.name = "Raider";
@@ -149,8 +149,8 @@ public static partial class JaldaTroLevel
         CharacterData patrol = Asset("patrol", "01", EnemyFaction, 100, 2);
         GroupSpawner("Spawner Patrol", "patrol-1", true, "patrol", patrol, new Vector3(-10f, 0f, 10f), new Vector3(10f, 0f, 6f), new Vector3(10f, 0f, 2f), new Vector3(0f, 0f, 11f));
         GroupSpawner("Spawner Patrol Again", "patrol-1", true, "patrol", patrol, new Vector3(-10f, 0f, 8f), new Vector3(8f, 0f, 6f), new Vector3(8f, 0f, 2f), new Vector3(-2f, 0f, 11f));
-        AmbushData = Asset("ambusher", "01", EnemyFaction, 100, 2);
-        GroupSpawner("Spawner Ambush", "ambush-1", false, "ambush", AmbushData, new Vector3(11f, 0f, -11f));
+        CharacterData ambush = Asset("ambusher", "01", EnemyFaction, 100, 2);
+        GroupSpawner("Spawner Ambush", "ambush-1", false, "ambush", ambush, new Vector3(11f, 0f, -11f));
     }
 
     /// A SpawnerV2 (useId) with one group: the data's character at the first point, two random raiders at the others.

@@ -24,7 +24,6 @@ public static partial class JaldaTroLevel
     public static ItemContainerUi InventoryUi, BuyUi, SellUi;
     public static BarterControllerUi Barter;
     public static WorldItemContainer Crate, Mailbox;
-    public static Flowchart Flow;
     public static GameObject Roof;
 
     public static void BuildTown()
@@ -48,7 +47,7 @@ public static partial class JaldaTroLevel
         trader.dialogueTree.actions.Add(new DialogueTradeTaskAction { tradeType = TradeType.Buy });
         trader.dialogueTree.actions.Add(new DialogueTradeTaskAction { tradeType = TradeType.Sell });
         Trader = Character(trader, new Vector3(3f, 0f, 2f), Quaternion.Euler(0f, 180f, 0f));
-        Trader.GetComponents<ItemContainer>()[1].title = "trader's Sell Box";
+        Trader.GetComponents<ItemContainer>()[1].title = "Sell Items";
         Trader.GetComponent<Blackboard>().AddVariable<CharacterController>("character", Trader);
         Trader.gameObject.AddComponent<BehaviorSimple>().character = Trader;
 
@@ -99,11 +98,11 @@ public static partial class JaldaTroLevel
 
         GameObject itemSlot = ShopSlot("Item Slot", false);
         InventoryUi = Window("Inventory", 6, false, new Vector2(-600f, 100f), itemSlot);
-        Flow = Keep(new GameObject("Flowchart")).AddComponent<Flowchart>();
-        Fungus(Flow.AddBlock("Open Inventory").AddCommand<OpenItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
-        Fungus(Flow.AddBlock("Close Inventory").AddCommand<CloseItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
-        UiButton("Close", InventoryUi.itemContainerPanel.transform, new Vector2(0f, -70f), () => Flow.ExecuteBlock("Close Inventory"));
-        UiButton("Bag", Canvas.transform, new Vector2(-740f, 500f), () => Flow.ExecuteBlock("Open Inventory"));
+        Flowchart flow = Keep(new GameObject("Flowchart")).AddComponent<Flowchart>();
+        Fungus(flow.AddBlock("Open Inventory").AddCommand<OpenItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
+        Fungus(flow.AddBlock("Close Inventory").AddCommand<CloseItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
+        UiButton("Close", InventoryUi.itemContainerPanel.transform, new Vector2(0f, -70f), () => flow.ExecuteBlock("Close Inventory"));
+        UiButton("Bag", Canvas.transform, new Vector2(-740f, 500f), () => flow.ExecuteBlock("Open Inventory"));
         BroadcastEvent roofs = Canvas.AddComponent<BroadcastEvent>();
         roofs.eventName = "Toogle Roofs";
         roofs.triggerType = ComponentTriggerType.Timer;

@@ -10,10 +10,6 @@ public static class Program
 {
     const float Frame = 1f / 60f;
 
-    /// Lines that are not engine input go to the scene's Quantum Console; its answer is printed.
-    public static Func<string, string> ConsoleHook = line => QFSW.QC.QuantumConsole.Instance != null
-        ? QFSW.QC.QuantumConsole.Instance.InvokeCommand(line) : "console: no Quantum Console in this scene";
-
     public static int Main(string[] args)
     {
         Scenes.Register();
@@ -99,6 +95,8 @@ public static class Program
                 TMPro.TMP_Dropdown dropdown = list != null ? list.GetComponent<TMPro.TMP_Dropdown>() : null;
                 if (dropdown == null)
                     Console.WriteLine("no dropdown " + arg);
+                else if (dropdown.options.FindIndex(o => o.text == string.Join(" ", w, 2, w.Length - 2)) < 0)
+                    Console.WriteLine("no option " + string.Join(" ", w, 2, w.Length - 2) + " in " + arg);
                 else
                     dropdown.value = dropdown.options.FindIndex(o => o.text == string.Join(" ", w, 2, w.Length - 2));
                 return false;
@@ -108,14 +106,17 @@ public static class Program
                         Console.WriteLine(go.name);
                 return false;
         }
-        string answer = ConsoleHook != null ? ConsoleHook(line) : "console: " + line;
+        // Lines that are not engine input go to the scene's Quantum Console; its answer is printed.
+        string answer = QFSW.QC.QuantumConsole.Instance != null
+            ? QFSW.QC.QuantumConsole.Instance.InvokeCommand(line) : "console: no Quantum Console in this scene";
         if (!string.IsNullOrEmpty(answer))
             Console.WriteLine(answer);
         return false;
     }
 
-    /// The NodeCanvas graph's part: makes the named action task, sets its fields from name/value pairs, and runs it on
-    /// the object's blackboard once a frame until it ends.
+    /// The NodeCanvas graph's part: makes the named action task, sets its fields from name/value pairs (a blackboard
+    /// parameter's own value, no longer bound to a variable), and runs it on the object's blackboard once a frame until it
+    /// ends; an exception is logged, as the engine logs one from game code, and ends the task.
     static void RunTask(string[] w)
     {
         Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == w[1] && typeof(NodeCanvas.Framework.ActionTask).IsAssignableFrom(t));
@@ -129,10 +130,18 @@ public static class Program
         for (int i = 3; i + 1 < w.Length; i += 2)
         {
             System.Reflection.FieldInfo f = type.GetField(w[i]);
-            f.SetValue(task, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, w[i + 1]) : Convert.ChangeType(w[i + 1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            if (f.GetValue(task) is NodeCanvas.Framework.BBParameter parameter)
+            {
+                parameter.name = "";
+                f.FieldType.GetProperty("value").SetValue(parameter, Parse(w[i + 1], parameter.varType));
+            }
+            else
+                f.SetValue(task, Parse(w[i + 1], f.FieldType));
         }
         new GameObject("Task " + w[1]).AddComponent<TaskRunner>().Run(task, agent.transform, agent.GetComponentInParent<NodeCanvas.Framework.Blackboard>());
     }
+
+    static object Parse(string s, Type type) => type.IsEnum ? Enum.Parse(type, s) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
 
     class TaskRunner : MonoBehaviour
     {
@@ -145,7 +154,15 @@ public static class Program
             task = t;
             agent = a;
             blackboard = b;
-            Console.WriteLine("task " + task.name + " " + task.Execute(agent, blackboard));
+            try
+            {
+                Console.WriteLine("task " + task.name + " " + task.Execute(agent, blackboard));
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                Destroy(gameObject);
+            }
         }
 
         void Update()

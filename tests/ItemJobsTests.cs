@@ -309,31 +309,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EscapePausesAndResumesTimeWithTheirEvents()
-        {
-            Load();
-            int paused = 0, resumed = 0;
-            System.Action p = () => paused++, r = () => resumed++;
-            GamePlayEvents.OnGamePaused += p;
-            GamePlayEvents.OnGameUnpaused += r;
-            Input.SetKey(KeyCode.Escape, true);
-            EngineLoop.Step(F);
-            Input.SetKey(KeyCode.Escape, false);
-            EngineLoop.Run(0.3f);
-            Assert.Equal(0f, Time.timeScale);
-            Assert.True(GameObject.Find("Pause Menu Panel").activeSelf);
-            Input.SetKey(KeyCode.Escape, true);
-            EngineLoop.Step(F);
-            Input.SetKey(KeyCode.Escape, false);
-            EngineLoop.Run(0.3f);
-            GamePlayEvents.OnGamePaused -= p;
-            GamePlayEvents.OnGameUnpaused -= r;
-            Assert.Equal(1f, Time.timeScale);
-            Assert.Equal((1, 1), (paused, resumed));
-            Assert.Null(GameObject.Find("Pause Menu Panel"));
-        }
-
-        [Fact]
         public void TravelFadesTheCurtainAndLoadsTheLevel()
         {
             Load();

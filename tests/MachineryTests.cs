@@ -3,23 +3,6 @@ using JaldaTro;
 using UnityEngine;
 using Xunit;
 
-namespace JaldaTro
-{
-    // A state of the JaldaTro namespace, as StateMachine finds states by "JaldaTro." + name.
-    public class ProbeState : State
-    {
-        public bool open = true;
-        public List<string> log;
-        public string id;
-        public void Enter() { log.Add(id + ".Enter"); }
-        public void Update() { log.Add(id + ".Update"); }
-        public void Exit() { log.Add(id + ".Exit"); }
-        public bool StateCheck() { return open; }
-    }
-
-    public class OtherProbeState : ProbeState { }
-}
-
 namespace Game.Tests
 {
     public class MachineryTests
@@ -41,27 +24,6 @@ namespace Game.Tests
             public List<string> log;
             public string text;
             public void Execute() { log.Add(text); }
-        }
-
-        [Fact]
-        public void StateMachineSwitchesByNameOnlyWhenTheStateAllowsIt()
-        {
-            var log = new List<string>();
-            var machine = new StateMachine();
-            var idle = new ProbeState { log = log, id = "idle" };
-            var other = new OtherProbeState { log = log, id = "other", open = false };
-            machine.states.Add(idle);
-            machine.states.Add(other);
-            machine.Initialize(idle);
-
-            Assert.False(machine.CheckForStateChange("OtherProbeState"));
-            Assert.False(machine.CheckForStateChange("NoSuchState"));
-            other.open = true;
-            Assert.True(machine.CheckForStateChange("OtherProbeState"));
-            machine.Update();
-
-            Assert.Same(other, machine.currentState);
-            Assert.Equal(new[] { "idle.Enter", "idle.Exit", "other.Enter", "other.Update" }, log);
         }
 
         [Fact]

@@ -65,7 +65,8 @@ namespace Game.Tests
             GameManager gm = Start();
             TalkToInformant();
             Flowchart talk = Get<Flowchart>("InformantFlowchart");
-            Assert.True(talk.HasExecutingBlocks() || gm.uiManager.menuDialog.OptionTexts.Count == 6);
+            Assert.Equal(6, gm.uiManager.menuDialog.OptionTexts.Count);
+            Assert.True(gm.uiManager.sayDialog.gameObject.activeSelf);
             Type(AwayFromInformant, "click", "wait 2");
             Assert.Empty(gm.uiManager.menuDialog.OptionTexts);
             Assert.False(talk.HasExecutingBlocks());

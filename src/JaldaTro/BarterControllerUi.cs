@@ -128,7 +128,7 @@ namespace JaldaTro
 
             GameController.instance.heroCharacter.GetComponent<ItemContainer>().AddItem(totalValueRef);
 
-            CommandInvoker.AddCommand(new CloseItemContainerCommand(sellUi.containerTitle));
+            CommandInvoker.AddCommand(new CloseItemContainerCommand(sellUi.targetItemContainer.title));
 
             EmmitEvent(sellUi.targetItemContainer, TradeType.Sell, totalValue);
             initialized = false;
@@ -207,7 +207,7 @@ namespace JaldaTro
             }
             sellUi.targetItemContainer.inventory.Clear();
 
-            CommandInvoker.AddCommand(new CloseItemContainerCommand(sellUi.containerTitle));
+            CommandInvoker.AddCommand(new CloseItemContainerCommand(sellUi.targetItemContainer.title));
 
             EmmitEvent(sellUi.targetItemContainer, TradeType.Sell, 0);
             initialized = false;

@@ -56,8 +56,9 @@ namespace NodeCanvas.Framework
         }
 
         /// <summary>
-        /// Binds the task to its agent and blackboard. A BBParameter with no name takes its field's name when the field
-        /// is [BlackboardOnly] or the blackboard has a variable of that name; named ones then read and write that variable.
+        /// Binds the task to its agent and blackboard. A BBParameter with no name (null) takes its field's name when the
+        /// field is [BlackboardOnly] or the blackboard has a variable of that name; named ones then read and write that
+        /// variable; an empty name keeps the parameter's own value.
         /// </summary>
         protected bool Set(Component newAgent, Blackboard newBlackboard)
         {
@@ -72,7 +73,7 @@ namespace NodeCanvas.Framework
                     {
                         continue;
                     }
-                    if (string.IsNullOrEmpty(parameter.name) && newBlackboard != null
+                    if (parameter.name == null && newBlackboard != null
                         && (field.IsDefined(typeof(BlackboardOnlyAttribute)) || newBlackboard.GetVariable(field.Name) != null))
                     {
                         parameter.name = field.Name;
