@@ -1,13 +1,13 @@
-// Stand-in for UnityEngine: Animator keeping its parameters and current state, playing the clips of its controller
-// (scene data: each clip names the parameter that plays it) and sending their animation events with SendMessage, the
-// data types around it, and UnityEngine.Animations.Axis. Root motion is clip data: a host may name the float parameter
-// that stands for it (rootMotionSpeedParameter).
+// Stand-in for UnityEngine: Animator keeping its parameters, playing the clips of its controller (scene data: each clip
+// names the parameter that plays it) and sending their animation events with SendMessage, the data types around it, and
+// UnityEngine.Animations.Axis. Root motion is clip data: a host may name the float parameter that stands for it
+// (rootMotionSpeedParameter).
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
+    public enum AvatarIKGoal { LeftHand = 2 }
 
     public class RuntimeAnimatorController : Object
     {
@@ -31,26 +31,11 @@ namespace UnityEngine
         public string functionName = "";
     }
 
-    public class Avatar : Object { }
-
-    public struct AnimatorStateInfo
-    {
-        internal string name;
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public int shortNameHash => Animator.StringToHash(name);
-        public bool IsName(string name) => this.name == name;
-    }
-
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public Avatar avatar;
         public bool applyRootMotion = true;
         public float speed = 1f;
-        public int layerCount = 1;
-        string state = "";
-        float stateTime;
         Dictionary<string, object> values;
         int owner;
         // The clips playing (time into each; a new one starts just before 0), the bools that turned true since the last
@@ -59,7 +44,7 @@ namespace UnityEngine
         HashSet<string> started;
         HashSet<string> triggers;
 
-        /// Host side: the last trigger set (a trigger reads as a bool until ResetTrigger, as in Unity's GetBool).
+        /// Host side: the last trigger set (a trigger set also reads true in GetBool).
         public string LastTrigger { get; private set; }
 
         /// Host side: the float parameter that holds the clips' root motion as forward units a second; while
@@ -90,10 +75,7 @@ namespace UnityEngine
 
         T Get<T>(string name) => Values.TryGetValue(name, out object v) && v is T t ? t : default;
 
-        public static int StringToHash(string name) => name == null ? 0 : name.GetHashCode();
-
         public void SetFloat(string name, float value) { Values[name] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { Values[name] = value; }
         public float GetFloat(string name) => Get<float>(name);
         public void SetInteger(string name, int value) { Values[name] = value; }
         public int GetInteger(string name) => Get<int>(name);
@@ -114,30 +96,9 @@ namespace UnityEngine
             LastTrigger = name;
         }
 
-        public void ResetTrigger(string name)
-        {
-            Values[name] = false;
-            triggers.Remove(name);
-        }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            state = stateName;
-            stateTime = normalizedTime;
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f)
-            => Play(stateName, layer, normalizedTimeOffset);
-
-        /// The state last started with Play/CrossFade; normalizedTime counts seconds (clip length 1).
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-            => new AnimatorStateInfo { name = state, normalizedTime = stateTime, length = 1f };
-
-        public void SetLayerWeight(int layerIndex, float weight) { }
-
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { Values["IK:" + goal] = goalPosition; }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
 
         /// Back to the default state with default parameter values.
         public void Rebind()
@@ -146,13 +107,10 @@ namespace UnityEngine
             playing.Clear();
             started.Clear();
             triggers.Clear();
-            state = "";
-            stateTime = 0f;
         }
 
         private void Update()
         {
-            stateTime += Time.deltaTime * speed;
             PlayClips(Time.deltaTime * speed);
             gameObject.SendMessage("OnAnimatorIK", 0, SendMessageOptions.DontRequireReceiver);
             if (applyRootMotion && rootMotionSpeedParameter != "")
@@ -216,6 +174,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Animations
 {
+    // The namespace's one type here, for the scripts' `using UnityEngine.Animations;`.
     [System.Flags]
     public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
 }

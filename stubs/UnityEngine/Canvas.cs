@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             foreach (Canvas c in FindObjectsOfType<Canvas>())
                 c.Drive();
-            foreach (LayoutGroup g in FindObjectsOfType<LayoutGroup>())
+            foreach (VerticalLayoutGroup g in FindObjectsOfType<VerticalLayoutGroup>())
                 if (g.isActiveAndEnabled)
                     g.Arrange();
         }

@@ -3,49 +3,16 @@
 // stoppingDistance.
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-
     public class NavMeshPath
     {
         public Vector3[] corners { get; internal set; } = new Vector3[0];
-        public NavMeshPathStatus status { get; internal set; }
 
         public void ClearCorners() { corners = new Vector3[0]; }
-    }
-
-    public struct NavMeshHit
-    {
-        public Vector3 position;
-        public Vector3 normal;
-        public float distance;
-        public int mask;
-        public bool hit;
-    }
-
-    public static class NavMesh
-    {
-        public const int AllAreas = -1;
-
-        /// Every point is on the mesh.
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, mask = 1, hit = true };
-            return true;
-        }
-
-        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
-        {
-            path.corners = new[] { sourcePosition, targetPosition };
-            path.status = NavMeshPathStatus.PathComplete;
-            return true;
-        }
     }
 
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool updatePosition = true;
         public bool updateRotation = true;
@@ -56,9 +23,7 @@ namespace UnityEngine.AI
 
         public bool hasPath { get; private set; }
         public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public Vector3 velocity { get; set; }
-        public Vector3 desiredVelocity => hasPath && !isStopped && remainingDistance > stoppingDistance ? (steeringTarget - nextPosition).normalized * speed : Vector3.zero;
         public float remainingDistance => hasPath ? Vector3.Distance(nextPosition, steeringTarget) : 0f;
         /// The ground is flat: the agent walks at its own height toward the destination.
         public Vector3 steeringTarget => hasPath ? new Vector3(target.x, nextPosition.y, target.z) : nextPosition;
@@ -107,8 +72,6 @@ namespace UnityEngine.AI
             }
             return SetDestination(path.corners[path.corners.Length - 1]);
         }
-
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(nextPosition, targetPosition, NavMesh.AllAreas, path);
 
         public void ResetPath()
         {

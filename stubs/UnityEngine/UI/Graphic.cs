@@ -1,14 +1,9 @@
-// Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Image, Text (with UnityEngine.TextAnchor) and GraphicRaycaster.
+// Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Image and GraphicRaycaster.
 // Nothing is drawn; a Graphic is "on screen" while active and enabled. GraphicRaycaster.Raycast returns the active,
 // enabled, raycastTarget Graphics whose nearest Canvas is its own, whose RectTransform screen rect holds the point and that
 // no CanvasGroup with blocksRaycasts=false covers; the later one in depth-first hierarchy order (drawn on top) comes first.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-}
 
 namespace UnityEngine.UI
 {
@@ -40,15 +35,6 @@ namespace UnityEngine.UI
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 
         public void SetNativeSize() { }
-    }
-
-    public class Text : MaskableGraphic
-    {
-        [SerializeField] protected string m_Text = "";
-        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
-        public TextAnchor alignment;
-        public bool supportRichText = true;
     }
 
     public class GraphicRaycaster : BaseRaycaster

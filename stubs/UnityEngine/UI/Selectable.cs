@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState; takes the pointer down, which selects it), Button (a left
-// click invokes onClick), Toggle (a left click flips isOn; setting isOn invokes onValueChanged when it changes), Slider
-// (value clamped to min..max, onValueChanged) and Dropdown (options, value clamped to the options, caption text).
+// click invokes onClick) and Toggle (a left click flips isOn; setting isOn invokes onValueChanged when it changes).
 // Nothing is drawn, so transitions are kept as data; clicks arrive from the EventSystem.
 using System;
 using System.Collections.Generic;
@@ -81,34 +80,5 @@ namespace UnityEngine.UI
             if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
                 isOn = !isOn;
         }
-    }
-
-    public class Slider : Selectable
-    {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue;
-        public float maxValue = 1f;
-        public bool wholeNumbers;
-        [SerializeField] float m_Value;
-
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers)
-                    v = Mathf.Round(v);
-                if (m_Value == v)
-                    return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-
-        public void SetValueWithoutNotify(float input) { m_Value = Mathf.Clamp(input, minValue, maxValue); }
     }
 }
