@@ -12,7 +12,6 @@ namespace Cinemachine
     public class CinemachineVirtualCamera : MonoBehaviour
     {
         public Transform Follow;
-        public Transform LookAt;
         public int Priority = 10;
 
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase
@@ -24,7 +23,6 @@ namespace Cinemachine
     public class CinemachineBasicMultiChannelPerlin : CinemachineComponentBase
     {
         public float m_AmplitudeGain = 1f;
-        public float m_FrequencyGain = 1f;
     }
 
     public class CinemachineFramingTransposer : CinemachineComponentBase

@@ -11,12 +11,7 @@ namespace DungeonArchitect.Builders.CircularCity
 {
     public enum CircularCityCellType
     {
-        Road,
-        House,
-        Park,
-        CityWallPadding,
-        UserDefined,
-        Empty
+        Road
     }
 }
 
@@ -24,10 +19,8 @@ namespace DungeonArchitect.Landscaping
 {
     public enum CircularCityLandscapeTextureType
     {
-        Fill,
-        Road,
-        Park,
-        CityWallPadding
+        Fill = 0,
+        Park = 2
     }
 }
 

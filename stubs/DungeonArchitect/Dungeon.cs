@@ -8,9 +8,6 @@ namespace DungeonArchitect
 {
     public struct IntVector
     {
-        public int x;
-        public int y;
-        public int z;
     }
 
     public class DungeonConfig : MonoBehaviour

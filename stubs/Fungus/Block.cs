@@ -20,7 +20,6 @@ namespace Fungus
 
         public virtual string BlockName { get { return blockName; } set { blockName = value; } }
         public virtual List<Command> CommandList { get { return commandList; } }
-        public virtual Command ActiveCommand { get { return activeCommand; } }
 
         /// <summary>Set by Command.Continue: the index to run next; resumes the block when it was waiting.</summary>
         public virtual int JumpToCommandIndex
@@ -59,11 +58,6 @@ namespace Fungus
             command.CommandIndex = commandList.Count;
             commandList.Add(command);
             return command;
-        }
-
-        public virtual void StartExecution()
-        {
-            Execute();
         }
 
         public virtual bool Execute(int commandIndex = 0, Action onComplete = null)

@@ -36,7 +36,6 @@ namespace Fungus
         [SerializeField] protected int itemId = -1;
         [SerializeField] protected int indentLevel;
 
-        public virtual int ItemId { get { return itemId; } set { itemId = value; } }
         public virtual int IndentLevel { get { return indentLevel; } set { indentLevel = value; } }
         public virtual int CommandIndex { get; set; }
         public virtual bool IsExecuting { get; set; }
@@ -69,15 +68,6 @@ namespace Fungus
             if (ParentBlock != null && IsExecuting)
             {
                 ParentBlock.JumpToCommandIndex = nextCommandIndex;
-            }
-        }
-
-        public virtual void StopParentBlock()
-        {
-            OnExit();
-            if (ParentBlock != null)
-            {
-                ParentBlock.Stop();
             }
         }
 

@@ -32,11 +32,6 @@ namespace Fungus
             return null;
         }
 
-        public virtual bool HasBlock(string blockName)
-        {
-            return FindBlock(blockName) != null;
-        }
-
         public virtual bool ExecuteBlock(string blockName)
         {
             var block = FindBlock(blockName);

@@ -42,9 +42,6 @@ namespace Fungus
             }
         }
 
-        /// <summary>How many options are shown.</summary>
-        public virtual int DisplayedOptionsCount { get { return options.Count; } }
-
         /// <summary>Host side: the texts of the shown options, in order.</summary>
         public virtual List<string> OptionTexts
         {

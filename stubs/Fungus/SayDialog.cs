@@ -54,8 +54,6 @@ namespace Fungus
 
         public virtual bool IsWriting { get { return IsWaitingForInput; } }
 
-        public virtual string Text { get { return TextAdapter.Text; } }
-
         protected TextAdapter TextAdapter
         {
             get
@@ -123,7 +121,6 @@ namespace Fungus
         [SerializeField] protected bool fadeWhenDone = true;
         [SerializeField] protected float fadeDuration = 0.25f;
 
-        protected TextAdapter storyTextAdapter;
         protected float idleTime;
 
         public static SayDialog GetSayDialog()
@@ -136,19 +133,6 @@ namespace Fungus
         }
 
         public virtual bool FadeWhenDone { get { return fadeWhenDone; } set { fadeWhenDone = value; } }
-
-        /// <summary>The text now shown in storyTextGO.</summary>
-        public virtual string StoryText
-        {
-            get
-            {
-                if (storyTextAdapter == null)
-                {
-                    SetupTextObj();
-                }
-                return storyTextAdapter.Text;
-            }
-        }
 
         public virtual Writer GetWriter()
         {
@@ -163,12 +147,10 @@ namespace Fungus
             return writer;
         }
 
-        /// <summary>Re-reads storyTextGO as the story text object (after it was changed); also makes sure of the writer.</summary>
+        /// <summary>Makes sure of the writer (which writes to its targetTextObject).</summary>
         public virtual void SetupTextObj()
         {
             GetWriter();
-            storyTextAdapter = new TextAdapter();
-            storyTextAdapter.InitFromGameObject(storyTextGO != null ? storyTextGO : gameObject);
         }
 
         public virtual void SetActive(bool state)

@@ -136,10 +136,6 @@ namespace NodeCanvas.Framework
 
         public bool useBlackboard { get { return !string.IsNullOrEmpty(name); } }
 
-        public bool isNone { get { return name == string.Empty; } }
-
-        public abstract bool isNull { get; }
-
         protected Variable varRef
         {
             get { return bb != null && useBlackboard ? bb.GetVariable(name, varType) : null; }
@@ -188,7 +184,7 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public override bool isNull
+        public bool isNull
         {
             get { return value == null || (value is UnityEngine.Object o && o == null); }
         }

@@ -13,9 +13,7 @@ namespace NodeCanvas.Framework
         Failure = 0,
         Success = 1,
         Running = 2,
-        Resting = 3,
-        Error = 4,
-        Optional = 5
+        Resting = 3
     }
 
     /// <summary>On a BBParameter field: the parameter is always a blackboard variable.</summary>
@@ -40,8 +38,6 @@ namespace NodeCanvas.Framework
         }
 
         public Component agent { get; private set; }
-
-        public Blackboard blackboard { get { return boundBlackboard; } }
 
         public string name { get { return GetType().Name; } }
 
@@ -97,14 +93,9 @@ namespace NodeCanvas.Framework
 
     public abstract class ActionTask : Task
     {
-        private float timeStarted;
         private bool executing, latch;
 
         public Status status { get; private set; } = Status.Resting;
-
-        public bool isRunning { get { return status == Status.Running; } }
-
-        public float elapsedTime { get { return isRunning ? Time.time - timeStarted : 0f; } }
 
         /// <summary>
         /// One tick: when not running, binds, starts (OnExecute) and, if still running, updates in the same tick;
@@ -141,7 +132,6 @@ namespace NodeCanvas.Framework
                 status = Status.Failure;
                 return status;
             }
-            timeStarted = Time.time;
             status = Status.Running;
             OnExecute();
             if (status == Status.Running)
@@ -163,11 +153,6 @@ namespace NodeCanvas.Framework
             OnStop();
         }
 
-        public void EndAction()
-        {
-            EndAction(true);
-        }
-
         /// <summary>Ends a running action with success or failure and calls OnStop; does nothing when not running.</summary>
         public void EndAction(bool success)
         {
@@ -187,11 +172,6 @@ namespace NodeCanvas.Framework
         protected virtual void OnStop() { }
     }
 
-    public abstract class ActionTask<T> : ActionTask where T : class
-    {
-        public new T agent { get { return base.agent as T; } }
-    }
-
     public abstract class ConditionTask : Task
     {
         /// <summary>Binds like an action, then returns OnCheck().</summary>
@@ -204,10 +184,5 @@ namespace NodeCanvas.Framework
         {
             return true;
         }
-    }
-
-    public abstract class ConditionTask<T> : ConditionTask where T : class
-    {
-        public new T agent { get { return base.agent as T; } }
     }
 }

@@ -71,11 +71,6 @@ namespace QFSW.QC
             return _theme;
         }
 
-        public void ApplyTheme(QuantumTheme theme)
-        {
-            _theme = theme;
-        }
-
         /// <summary>Every static [Command] method of the loaded assemblies, under its alias or else its method name.</summary>
         private static List<KeyValuePair<string, MethodInfo>> Commands()
         {

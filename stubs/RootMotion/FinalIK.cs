@@ -10,8 +10,6 @@ namespace RootMotion.FinalIK
         {
             public Transform transform;
         }
-
-        public float IKPositionWeight = 1f;
     }
 
     [System.Serializable]

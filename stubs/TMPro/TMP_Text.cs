@@ -1,6 +1,6 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_Text / TextMeshProUGUI keep their text (rich-text tags such as
-// <sprite=0> stay in it as written), colour, size and alignment; TMP_Dropdown keeps options and value like the UI
-// Dropdown (value ignored when unchanged or with no options, clamped, caption updated, onValueChanged invoked).
+// <sprite=0> stay in it as written) and colour; TMP_Dropdown keeps options and value like the UI Dropdown (value
+// ignored when unchanged or with no options, clamped, caption updated, onValueChanged invoked).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,23 +9,10 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions
-    {
-        TopLeft = 257, Top = 258, TopRight = 260, TopJustified = 264,
-        Left = 513, Center = 514, Right = 516, Justified = 520,
-        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028,
-        MidlineLeft = 4097, Midline = 4098, MidlineRight = 4100
-    }
-
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public float fontSize = 36f;
-        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
-        public bool richText = true;
-
-        public void SetText(string sourceText) { text = sourceText; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -1,33 +1,16 @@
-// Stand-in for UnityEngine: Application, Screen, Resolution, QualitySettings and PlayerPrefs (in memory; Save writes a file).
+// Stand-in for UnityEngine: Application, Screen, Resolution, QualitySettings and PlayerPrefs (in memory).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
     public static class Application
     {
-        static readonly string s_Root = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
-
-        public static string dataPath => Dir("Data");
-        public static string persistentDataPath => Dir("Persistent");
-        public static bool isPlaying => true;
-        public static int targetFrameRate = -1;
-        public static string version = "1.0";
         public static event Action quitting;
 
         /// Host side: set by Quit; every url given to OpenURL, in order.
         public static bool HasQuit { get; internal set; }
         public static readonly List<string> OpenedURLs = new List<string>();
-
-        static string Dir(string name)
-        {
-            string p = Path.Combine(s_Root, name);
-            Directory.CreateDirectory(p);
-            return p;
-        }
 
         public static void OpenURL(string url)
         {
@@ -78,8 +61,6 @@ namespace UnityEngine
             new Resolution { width = 2560, height = 1440, refreshRate = 60 },
         };
 
-        public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, s_Current.refreshRate); }
-
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
             s_Current = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate > 0 ? preferredRefreshRate : 60 };
@@ -94,11 +75,9 @@ namespace UnityEngine
         static int s_Level = 5;
 
         public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        public static int vSyncCount = 1;
 
         public static int GetQualityLevel() => s_Level;
         public static void SetQualityLevel(int index) { s_Level = Mathf.Clamp(index, 0, names.Length - 1); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 
         internal static void Reset() { s_Level = 5; }
     }
@@ -109,24 +88,12 @@ namespace UnityEngine
 
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) { s_Values[key] = value; }
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
         public static void SetString(string key, string value) { s_Values[key] = value; }
-        public static bool HasKey(string key) => s_Values.ContainsKey(key);
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void DeleteAll() { s_Values.Clear(); }
-
-        /// Writes key, type and value a line under Application.persistentDataPath.
-        public static void Save()
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, object> kv in s_Values)
-                sb.Append(kv.Key).Append('\t').Append(kv.Value.GetType().Name).Append('\t').Append(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)).Append('\n');
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"), sb.ToString());
-        }
     }
 }

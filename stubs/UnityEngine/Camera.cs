@@ -10,8 +10,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public int cullingMask = -1;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -81,9 +79,6 @@ namespace UnityEngine
             Vector3 l = new Vector3((position.x * 2f - 1f) * h.x * k, (position.y * 2f - 1f) * h.y * k, position.z);
             return transform.position + transform.rotation * l;
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-            => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
 
         public Ray ViewportPointToRay(Vector3 position)
         {

@@ -8,25 +8,18 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, WorldSpace = 2 }
 
     public class Canvas : Behaviour
     {
         public RenderMode renderMode;
         public int sortingOrder;
-        public int sortingLayerID;
         public bool overrideSorting;
-        public bool pixelPerfect;
-        public Camera worldCamera;
-        public float planeDistance = 100f;
         public float scaleFactor = 1f;
 
         Canvas parentCanvas => transform.parent != null ? transform.parent.GetComponentInParent<Canvas>() : null;
         public bool isRootCanvas => parentCanvas == null;
-        public Canvas rootCanvas => isRootCanvas ? this : parentCanvas.rootCanvas;
         internal int effectiveSortingOrder => overrideSorting || isRootCanvas ? sortingOrder : parentCanvas.effectiveSortingOrder;
-
-        public static void ForceUpdateCanvases() { UpdateCanvases(); }
 
         void Awake() { Drive(); }
 

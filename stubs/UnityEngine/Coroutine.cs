@@ -30,9 +30,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0.9f;
         public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

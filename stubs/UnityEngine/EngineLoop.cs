@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<Component> s_Components = new List<Component>();
         internal static int s_Deferring;
-        internal static float s_LevelLoadTime;
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -79,7 +78,6 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_Coroutines.Clear();
             s_FixedAccumulator = 0f;
-            s_LevelLoadTime = 0f;
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();

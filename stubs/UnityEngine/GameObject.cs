@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public Transform transform => (Transform)m_Components[0];
         public GameObject gameObject => this;
-        public Scene scene => new Scene(transform.root.gameObject.m_Scene);
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
         internal bool IsPrefab => transform.root.gameObject.m_IsPrefab;
@@ -44,8 +43,6 @@ namespace UnityEngine
             get { return m_Tag; }
             set { m_Tag = value; }
         }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
 
         public void SetActive(bool value)
         {
@@ -79,14 +76,6 @@ namespace UnityEngine
                 if (c is T t)
                     return t;
             return default;
-        }
-
-        public Component GetComponent(Type type) => m_Components.Find(type.IsInstanceOfType);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -157,8 +146,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// Calls the named method (private too, with no parameter or one that takes value) on every component of an active object.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -188,15 +175,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects(false).FindAll(go => go.m_Tag == tag).ToArray();
     }
 }

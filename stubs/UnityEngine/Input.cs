@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_KeysUp.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
@@ -44,8 +43,6 @@ namespace UnityEngine
             }
             return 0f;
         }
-
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         static float KeyAxis(KeyCode a, KeyCode b) => s_Keys.Contains(a) || s_Keys.Contains(b) ? 1f : 0f;
 

@@ -20,8 +20,6 @@ namespace UnityEngine
         internal virtual string GetName() => m_Name;
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() => m_InstanceID;
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
 
         public static implicit operator bool(Object exists) => !IsNull(exists);
@@ -40,19 +38,16 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => EngineLoop.Instantiate(original, null, true, false, default, default);
         public static Object Instantiate(Object original, Transform parent) => EngineLoop.Instantiate(original, parent, false, false, default, default);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => EngineLoop.Instantiate(original, parent, instantiateInWorldSpace, false, default, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineLoop.Instantiate(original, null, true, true, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => EngineLoop.Instantiate(original, parent, true, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         /// Destroyed at the end of the frame (or t seconds later).
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { EngineLoop.DestroyLater(obj, t); }
-        public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -76,6 +71,5 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => (T[])EngineLoop.FindAll(typeof(T), false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => (T[])EngineLoop.FindAll(typeof(T), includeInactive);
         public static Object[] FindObjectsOfType(Type type) => EngineLoop.FindAll(type, false);
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => EngineLoop.FindAll(type, includeInactive);
     }
 }

@@ -9,19 +9,14 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
     [System.Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -194,12 +189,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
         internal bool swept;
         internal Vector3 sweepFrom;
@@ -210,8 +203,6 @@ namespace UnityEngine
             set { MovePosition(value); }
         }
 
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-
         public void MovePosition(Vector3 position)
         {
             if (!swept)
@@ -221,8 +212,6 @@ namespace UnityEngine
             }
             transform.position = position;
         }
-
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -241,7 +230,6 @@ namespace UnityEngine
         public Vector3 normal;
         public Collider thisCollider;
         public Collider otherCollider;
-        public float separation;
     }
 
     public class Collision
@@ -251,9 +239,6 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; internal set; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 
     public struct RaycastHit
@@ -263,12 +248,10 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -282,9 +265,6 @@ namespace UnityEngine
         static Dictionary<(Collider, Collider), Contact> s_Collisions = new Dictionary<(Collider, Collider), Contact>();
         static HashSet<(Collider, Collider)> s_Triggers = new HashSet<(Collider, Collider)>();
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
@@ -292,14 +272,8 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
 
         /// Hits sorted nearest first. Triggers are hit unless QueryTriggerInteraction.Ignore.
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -315,19 +289,6 @@ namespace UnityEngine
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            List<Collider> found = new List<Collider>();
-            foreach (Collider c in Colliders(layerMask, queryTriggerInteraction))
-            {
-                if ((c.ClosestPoint(position) - position).magnitude <= radius)
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
         }
 
         static List<Collider> Colliders(int layerMask, QueryTriggerInteraction q)
@@ -553,7 +514,6 @@ namespace UnityEngine
             gravity = new Vector3(0f, -9.81f, 0f);
             s_Collisions.Clear();
             s_Triggers.Clear();
-            AudioSource.PlayedAtPoint.Clear();
         }
     }
 
@@ -563,7 +523,7 @@ namespace UnityEngine
 
         static partial void ResetExtras() { PhysicsReset(); }
 
-        /// Clears the static state of physics and audio (kept separate in case ResetExtras gets more callers).
+        /// Clears the static state of physics (kept separate in case ResetExtras gets more callers).
         internal static void PhysicsReset() { Physics.Reset(); }
     }
 }

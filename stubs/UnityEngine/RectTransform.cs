@@ -1,25 +1,17 @@
 // Stand-in for UnityEngine.RectTransform and RectTransformUtility, in screen pixels for screen-space canvases.
 // Geometry rule: rect = (-pivot * size, size) with size = sizeDelta, plus parent rect size * (anchorMax - anchorMin) when
 // the anchors stretch under a RectTransform parent. position (from Transform) is the pivot's point; localPosition is
-// relative to the parent's pivot and anchoredPosition is localPosition.xy (anchors do not offset it). The screen rect
-// is rect scaled by lossyScale and placed at position; rotation is ignored.
+// relative to the parent's pivot (anchors do not offset it). The screen rect is rect scaled by lossyScale and placed at
+// position; rotation is ignored.
 
 namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(localPosition.x, localPosition.y);
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
 
         Vector2 StretchSize()
         {
@@ -38,25 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 stretch = StretchSize();
-            if (axis == Axis.Horizontal)
-                sizeDelta = new Vector2(size - stretch.x, sizeDelta.y);
-            else
-                sizeDelta = new Vector2(sizeDelta.x, size - stretch.y);
-        }
-
-        /// <summary>Bottom-left, top-left, top-right, bottom-right, through TransformPoint.</summary>
-        public void GetWorldCorners(Vector3[] fourCorners)
-        {
-            Rect r = rect;
-            fourCorners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCorners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCorners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCorners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
-
         internal Rect ScreenRect()
         {
             Rect r = rect;
@@ -72,13 +45,5 @@ namespace UnityEngine
     public static class RectTransformUtility
     {
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => rect.ScreenRect().Contains(screenPoint);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) => rect.ScreenRect().Contains(screenPoint);
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            Vector3 p = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
-            localPoint = new Vector2(p.x, p.y);
-            return true;
-        }
     }
 }

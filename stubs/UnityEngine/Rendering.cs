@@ -1,13 +1,9 @@
 // Stand-in for UnityEngine: renderers, meshes, materials, textures, sprites and gizmos as plain data (nothing is drawn).
-using UnityEngine.Rendering;
-
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
-        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
 
         // No per-renderer copies: material and sharedMaterial are both the first slot.
         public Material sharedMaterial
@@ -24,9 +20,6 @@ namespace UnityEngine
         }
 
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class MeshRenderer : Renderer { }
@@ -51,8 +44,6 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh sharedMesh;
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 
     public class Mesh : Object
@@ -61,20 +52,11 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public BoneWeight[] boneWeights = new BoneWeight[0];
         public Matrix4x4[] bindposes = new Matrix4x4[0];
-        public int vertexCount => vertices.Length;
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            triangles = new int[0];
-            boneWeights = new BoneWeight[0];
-        }
     }
 
     public struct BoneWeight
     {
         public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-        public float weight0, weight1, weight2, weight3;
     }
 
     public class Shader : Object
@@ -85,31 +67,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        public Color color = Color.white;
-        public Texture mainTexture;
-        readonly System.Collections.Generic.Dictionary<string, object> properties = new System.Collections.Generic.Dictionary<string, object>();
-
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            properties = new System.Collections.Generic.Dictionary<string, object>(source.properties);
-        }
-
-        public void SetColor(string name, Color value) { properties[name] = value; }
-        public Color GetColor(string name) => properties.TryGetValue(name, out object v) ? (Color)v : default;
-        public void SetFloat(string name, float value) { properties[name] = value; }
-        public float GetFloat(string name) => properties.TryGetValue(name, out object v) ? (float)v : 0f;
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public Texture GetTexture(string name) => properties.TryGetValue(name, out object v) ? (Texture)v : null;
-        public void EnableKeyword(string keyword) { properties["keyword:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { properties.Remove("keyword:" + keyword); }
-        public bool IsKeywordEnabled(string keyword) => properties.ContainsKey("keyword:" + keyword);
+        public Material(Shader shader) { }
     }
 
     public class Texture : Object
@@ -143,15 +101,5 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (UnityEvent, UnityEvent<T0..T2>, UnityAction): listeners called in the order added.
+// Stand-in for UnityEngine.Events (UnityEvent, UnityEvent<T0>, UnityAction): listeners called in the order added.
 // There are no inspector-wired calls: the engine's Instantiate copies the listeners, re-pointed to the clone's objects,
 // so listeners added to a prefab act as calls wired in the editor.
 using System;
@@ -8,8 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -28,7 +26,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke()
         {
             foreach (UnityAction a in Snapshot())
@@ -45,30 +42,6 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction<T0> a in Snapshot())
                 a(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (UnityAction<T0, T1> a in Snapshot())
-                a(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (UnityAction<T0, T1, T2> a in Snapshot())
-                a(arg0, arg1, arg2);
         }
     }
 }

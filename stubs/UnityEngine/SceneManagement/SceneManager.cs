@@ -10,11 +10,9 @@ namespace UnityEngine.SceneManagement
     {
         static int s_NextHandle;
         internal readonly string name;
-        internal readonly int buildIndex;
         internal readonly int handle = ++s_NextHandle;
-        internal bool loaded = true;
 
-        internal SceneData(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        internal SceneData(string name) { this.name = name; }
     }
 
     public struct Scene : IEquatable<Scene>
@@ -24,10 +22,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_Data = data; }
 
         public string name => m_Data != null ? m_Data.name : null;
-        public int buildIndex => m_Data != null ? m_Data.buildIndex : -1;
         public int handle => m_Data != null ? m_Data.handle : 0;
-        public bool isLoaded => m_Data != null && m_Data.loaded;
-        public bool IsValid() => m_Data != null;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -35,8 +30,6 @@ namespace UnityEngine.SceneManagement
             return EngineLoop.SceneObjects(true).FindAll(go => go.transform.m_Parent == null && go.m_Scene == d).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
-        public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
         public bool Equals(Scene other) => m_Data == other.m_Data;
         public override bool Equals(object other) => other is Scene s && Equals(s);
         public override int GetHashCode() => handle;
@@ -49,7 +42,6 @@ namespace UnityEngine.SceneManagement
             public string name;
             public LoadSceneMode mode;
             public AsyncOperation op;
-            public SceneData unload;
         }
 
         static readonly List<KeyValuePair<string, Action>> s_Builders = new List<KeyValuePair<string, Action>>();
@@ -58,14 +50,14 @@ namespace UnityEngine.SceneManagement
         static SceneData s_Active;
         static SceneData s_Building;
         static bool s_RanInitializers;
-        internal static readonly SceneData s_DontDestroy = new SceneData("DontDestroyOnLoad", -1);
+        internal static readonly SceneData s_DontDestroy = new SceneData("DontDestroyOnLoad");
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
 
         static SceneManager() { Reset(); }
 
-        /// Host side: the builder runs when the scene is loaded; build index = registration order.
+        /// Host side: the builder runs when the scene is loaded.
         public static void RegisterScene(string name, Action build)
         {
             int i = s_Builders.FindIndex(b => b.Key == name);
@@ -77,32 +69,10 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneData SceneForNew => s_Building ?? s_Active;
 
-        public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => s_Builders.Count;
-
         public static Scene GetActiveScene() => new Scene(s_Active);
-        public static Scene GetSceneAt(int index) => new Scene(s_Loaded[index]);
-        public static Scene GetSceneByName(string name) => new Scene(s_Loaded.Find(s => s.name == name));
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.m_Data == null || !s_Loaded.Contains(scene.m_Data))
-                return false;
-            s_Active = scene.m_Data;
-            return true;
-        }
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadSceneAsync(sceneBuildIndex, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            return LoadSceneAsync(sceneBuildIndex >= 0 && sceneBuildIndex < s_Builders.Count ? s_Builders[sceneBuildIndex].Key : "#" + sceneBuildIndex, mode);
-        }
 
         /// The scene is built at the start of the next EngineLoop.Step.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -117,17 +87,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            if (scene.m_Data == null || !s_Loaded.Contains(scene.m_Data))
-                return null;
-            AsyncOperation op = new AsyncOperation();
-            s_Pending.Add(new Pending { unload = scene.m_Data, op = op });
-            return op;
-        }
-
         internal static void ProcessPending()
         {
             while (s_Pending.Count > 0)
@@ -137,10 +96,7 @@ namespace UnityEngine.SceneManagement
                     return;
                 Pending p = s_Pending[i];
                 s_Pending.RemoveAt(i);
-                if (p.unload != null)
-                    Unload(p.unload);
-                else
-                    Load(p.name, p.mode);
+                Load(p.name, p.mode);
                 p.op.Complete();
             }
         }
@@ -149,10 +105,9 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in new Scene(scene).GetRootGameObjects())
                 EngineLoop.DestroyNow(go);
-            scene.loaded = false;
             s_Loaded.Remove(scene);
             if (s_Active == scene)
-                s_Active = s_Loaded.Count > 0 ? s_Loaded[0] : new SceneData("", -1);
+                s_Active = s_Loaded.Count > 0 ? s_Loaded[0] : new SceneData("");
             sceneUnloaded?.Invoke(new Scene(scene));
         }
 
@@ -167,7 +122,7 @@ namespace UnityEngine.SceneManagement
                         EngineLoop.DestroyNow(go);
             }
             int index = s_Builders.FindIndex(b => b.Key == name);
-            SceneData scene = new SceneData(name, index);
+            SceneData scene = new SceneData(name);
             s_Loaded.Add(scene);
             if (mode == LoadSceneMode.Single)
                 s_Active = scene;
@@ -191,7 +146,6 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in EngineLoop.s_Objects.GetRange(first, EngineLoop.s_Objects.Count - first))
                 if (!go.m_Destroyed && EngineLoop.IsLive(go) && go.activeInHierarchy)
                     EngineLoop.Activate(new List<GameObject> { go });
-            EngineLoop.s_LevelLoadTime = Time.time;
             sceneLoaded?.Invoke(new Scene(scene), mode);
             if (!s_RanInitializers)
             {
@@ -204,7 +158,7 @@ namespace UnityEngine.SceneManagement
         {
             s_Loaded.Clear();
             s_Pending.Clear();
-            s_Active = new SceneData("", -1);
+            s_Active = new SceneData("");
             s_Loaded.Add(s_Active);
             s_Building = null;
             s_RanInitializers = false;

@@ -6,8 +6,6 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) { oldName_ = oldName; }
-        readonly string oldName_;
-        public string oldName => oldName_;
+        public FormerlySerializedAsAttribute(string oldName) { }
     }
 }

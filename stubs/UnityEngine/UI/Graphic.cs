@@ -18,29 +18,15 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         public Sprite sprite;
-        public Sprite overrideSprite;
-        public Type type;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect;
-        float m_FillAmount = 1f;
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-
-        public void SetNativeSize() { }
     }
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        public bool ignoreReversedGraphics = true;
-
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             Canvas canvas = GetComponent<Canvas>();

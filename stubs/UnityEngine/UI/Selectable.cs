@@ -22,7 +22,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public SpriteState spriteState;
-        public Graphic targetGraphic;
 
         /// <summary>interactable, and no parent CanvasGroup makes it non-interactable.</summary>
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
@@ -58,7 +57,6 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
         [SerializeField] bool m_IsOn;
 
         public bool isOn
@@ -72,8 +70,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(m_IsOn);
             }
         }
-
-        public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
