@@ -42,8 +42,7 @@ namespace UnityEngine.UI
                     continue;
                 resultAppendList.Add(new RaycastResult
                 {
-                    gameObject = g.gameObject, module = this, distance = 0f, index = resultAppendList.Count, depth = i,
-                    sortingOrder = canvas.effectiveSortingOrder, worldPosition = g.transform.position, screenPosition = eventData.position
+                    gameObject = g.gameObject, depth = i, sortingOrder = canvas.effectiveSortingOrder
                 });
             }
         }

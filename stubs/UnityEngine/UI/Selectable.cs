@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState; takes the pointer down, which selects it), Button (a left
+// Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState), Button (a left
 // click invokes onClick) and Toggle (a left click flips isOn; setting isOn invokes onValueChanged when it changes).
 // Nothing is drawn, so transitions are kept as data; clicks arrive from the EventSystem.
 using System;
@@ -17,7 +17,7 @@ namespace UnityEngine.UI
         public Sprite disabledSprite;
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler
+    public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
@@ -25,15 +25,6 @@ namespace UnityEngine.UI
 
         /// <summary>interactable, and no parent CanvasGroup makes it non-interactable.</summary>
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
-
-        /// <summary>Like Unity, a Selectable takes the press itself (so a parent's handler does not), and a left press selects it.</summary>
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable() && EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-        }
-
-        public virtual void OnSelect(BaseEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
