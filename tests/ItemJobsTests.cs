@@ -389,7 +389,7 @@ namespace Game.Tests
             Click(At("Fullscreen"));
             settings.resolutionDropdown.value = settings.resolutionDropdown.options.FindIndex(o => o.text == "1280 x 720 @ 60Hz");
             Assert.Equal((2, false, 1280), (QualitySettings.GetQualityLevel(), Screen.fullScreen, Screen.width));
-            Assert.Equal((2, 0, "1280 x 720 @ 60Hz"), (PlayerPrefs.GetInt("GraphicsQualityLevel"), PlayerPrefs.GetInt("Fullscreen"), PlayerPrefs.GetString("GraphicsResolution")));
+            Assert.Equal((2, 0, "1280 x 720 @ 60Hz"), (PlayerPrefs.GetInt("GraphicsQualityLevel", -1), PlayerPrefs.GetInt("Fullscreen", -1), PlayerPrefs.GetString("GraphicsResolution", "")));
 
             EngineLoop.Reset();
             PlayerPrefs.SetInt("GraphicsQualityLevel", 1);

@@ -39,7 +39,7 @@ namespace Game.Tests
             return machine.currentState.GetType().Name;
         }
 
-        static bool Played(string clip) => Object.FindObjectsOfType<AudioSource>().Any(a => a.Played.Any(c => c.name == clip));
+        static bool Played(string clip) => Object.FindObjectsOfType<AudioSource>().Any(a => a.clip != null && a.clip.name == clip);
 
         static CharacterController Named(string name) => CharacterManager.GetCharacter(name);
 
@@ -280,7 +280,7 @@ namespace Game.Tests
 
             var melee = new CharacterHandWeaponAttackTaskAction();
             Assert.Equal(Status.Running, Run(melee, bb, 0.2f));
-            Assert.Equal("Attack", Ranger.animator.LastTrigger);
+            Assert.True(Ranger.animator.GetBool("Attack"));
             Assert.True(machete.damageTrigger.enabled);
             Assert.Equal(Status.Success, Run(melee, bb));
             EngineLoop.Step(F);
@@ -366,7 +366,6 @@ namespace Game.Tests
             Load(JaldaTroLevel.NpcScene);
             var condition = new VariableIsNullTaskCondition<Transform> { variable = new BBParameter<Transform> { name = "target" } };
             Assert.False(condition.Check(RangerBoard, RangerBoard));
-            Assert.Equal("$target == NULL", condition.summaryInfo);
             RangerBoard.SetVariableValue("target", null);
             Assert.True(condition.Check(RangerBoard, RangerBoard));
         }

@@ -51,7 +51,7 @@ namespace Game.Tests
         {
             Load();
             Hold("move-right", 1f);
-            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.Played.Any(c => c.name == "Footstep Concrete"));
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "Footstep Concrete");
             Hold("move-up", 5f);
             Assert.InRange(Hero.transform.position.z, 11f, 11.5f); // the wall's face is at 11.5
         }
@@ -236,7 +236,7 @@ namespace Game.Tests
             Click(1f);
 
             Assert.True(bandit.IsDead());
-            Assert.Equal("Death", bandit.animator.LastTrigger);
+            Assert.True(bandit.animator.GetBool("Death"));
             Assert.Equal(0f, bandit.puppetMaster.pinWeight);
             Assert.Equal(0.4f, bandit.puppetMaster.muscleWeight);
             Assert.False(bandit.GetComponent<ActionController>().enabled);

@@ -43,8 +43,6 @@ namespace NodeCanvas.Framework
 
         protected virtual string info { get { return name; } }
 
-        public string summaryInfo { get { return info; } }
-
         /// <summary>Called once before the first run; a returned string is an error that fails the task.</summary>
         protected virtual string OnInit()
         {
