@@ -274,7 +274,7 @@ namespace Game.Tests
             Dungeon dungeon = levels.levelGenerator;
             Assert.Equal(1, levels.currentLevel); // the only level not themed Desert
             Assert.Equal("Ruins", dungeon.dungeonThemes[0].name);
-            Assert.Equal(1001u, dungeon.Config.Seed);
+            Assert.Equal(1001u, levels.generatorConfig.Seed);
             Assert.True(GameObject.Find("Area Ruins 1") != null && GameObject.Find("Area Desert 0") == null);
             Assert.Equal("Ruins Look", levels.postProcessVolume.profile.name);
             Assert.Equal("Ruins", Statistics.GetData("LastTheme").GetText());
@@ -282,7 +282,7 @@ namespace Game.Tests
             Travel("move-left", 3.2f);
             Assert.Equal(new Vector3(8f, 0f, 0f), Hero.transform.root.position); // the outpost's point for this link
             Travel("move-right");
-            Assert.Equal(1001u, Object.FindObjectOfType<Dungeon>().Config.Seed);
+            Assert.Equal(1001u, Object.FindObjectOfType<ProceduralLevelControllerV2>().generatorConfig.Seed);
         }
 
         [Fact]
@@ -292,7 +292,7 @@ namespace Game.Tests
             Travel("move-left");
             ProceduralLevelController levels = Object.FindObjectOfType<ProceduralLevelController>();
             int seed = levels.levelSeed;
-            Assert.Equal((uint)(500 + seed), levels.levelGenerator.Config.Seed);
+            Assert.Equal((uint)(500 + seed), levels.generatorConfig.Seed);
             Assert.Equal(new Vector3(2f + seed, 1f, 2f + seed), GameObject.Find("Platform " + seed).GetComponentInChildren<DungeonArchitect.Builders.Grid.PlatformVolume>().transform.localScale);
             Assert.True(DataManager.instance.currentSceneData.proceduralMapBuild);
             Travel("move-right");

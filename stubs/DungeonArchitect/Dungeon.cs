@@ -23,11 +23,6 @@ namespace DungeonArchitect
     {
         public List<Graph> dungeonThemes = new List<Graph>();
 
-        public DungeonConfig Config
-        {
-            get { return GetComponent<DungeonConfig>(); }
-        }
-
         public void Build() { }
 
         public void DestroyDungeon() { }

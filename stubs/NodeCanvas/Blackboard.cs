@@ -9,8 +9,6 @@ namespace NodeCanvas.Framework
 {
     public abstract class Variable
     {
-        public string name;
-
         public abstract Type varType { get; }
 
         public object value
@@ -78,7 +76,6 @@ namespace NodeCanvas.Framework
         public Variable AddVariable(string varName, Type type)
         {
             var variable = (Variable)Activator.CreateInstance(typeof(Variable<>).MakeGenericType(type));
-            variable.name = varName;
             variables[varName] = variable;
             return variable;
         }

@@ -37,8 +37,6 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public Component agent { get; private set; }
-
         public string name { get { return GetType().Name; } }
 
         protected virtual string info { get { return name; } }
@@ -55,7 +53,6 @@ namespace NodeCanvas.Framework
         /// </summary>
         protected bool Set(Component newAgent, Blackboard newBlackboard)
         {
-            agent = newAgent;
             if (!ReferenceEquals(newBlackboard, boundBlackboard))
             {
                 boundBlackboard = newBlackboard;

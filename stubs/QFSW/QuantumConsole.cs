@@ -13,17 +13,10 @@ namespace QFSW.QC
     public class CommandAttribute : Attribute
     {
         public readonly string Alias;
-        public readonly string Description;
 
-        public CommandAttribute() : this("", "") { }
+        public CommandAttribute() : this("") { }
 
-        public CommandAttribute(string aliasOverride) : this(aliasOverride, "") { }
-
-        public CommandAttribute(string aliasOverride, string description)
-        {
-            Alias = aliasOverride;
-            Description = description;
-        }
+        public CommandAttribute(string aliasOverride) { Alias = aliasOverride; }
     }
 
     public class QuantumTheme : ScriptableObject

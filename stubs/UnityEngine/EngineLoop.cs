@@ -42,7 +42,6 @@ namespace UnityEngine
             while (s_FixedAccumulator >= Time.fixedDeltaTime - 1E-06f)
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Broadcast("FixedUpdate", true);
                 PhysicsStep(Time.fixedDeltaTime);
@@ -374,7 +373,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
+            Coroutine co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);

@@ -115,11 +115,11 @@ namespace UnityEngine
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            if (!Hit(ray.origin, ray.direction, out float t, out Vector3 n) || t > maxDistance)
+            if (!Hit(ray.origin, ray.direction, out float t, out _) || t > maxDistance)
             {
                 return false;
             }
-            hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, normal = n, distance = t, collider = this };
+            hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = this };
             return true;
         }
 
@@ -228,14 +228,11 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
@@ -244,7 +241,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
@@ -259,7 +255,7 @@ namespace UnityEngine
         struct Contact
         {
             public Collider a, b;
-            public Vector3 point, normal, relativeVelocity;
+            public Vector3 point, normal;
         }
 
         static Dictionary<(Collider, Collider), Contact> s_Collisions = new Dictionary<(Collider, Collider), Contact>();
@@ -353,8 +349,8 @@ namespace UnityEngine
         static Collision Make(Collider self, Collider other, Contact k, bool withContacts)
         {
             bool flip = self != k.a;
-            ContactPoint cp = new ContactPoint { point = k.point, normal = flip ? -k.normal : k.normal, thisCollider = self, otherCollider = other };
-            return new Collision { collider = other, relativeVelocity = flip ? -k.relativeVelocity : k.relativeVelocity, contacts = withContacts ? new[] { cp } : new ContactPoint[0] };
+            ContactPoint cp = new ContactPoint { point = k.point, normal = flip ? -k.normal : k.normal };
+            return new Collision { collider = other, contacts = withContacts ? new[] { cp } : new ContactPoint[0] };
         }
 
         /// One fixed step: moves the rigidbodies, finds contacts along their swept paths and trigger overlaps, then sends
@@ -444,10 +440,8 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        Rigidbody orb = body[o];
                         rb.velocity -= normal * Mathf.Min(0f, Vector3.Dot(rb.velocity, normal));
-                        Vector3 rel = delta / dt - (orb != null ? orb.velocity : Vector3.zero);
-                        collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal, relativeVelocity = rel };
+                        collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal };
                         delta = t.position - from;
                         cc = c.Center;
                         swept = Swept(c, delta);

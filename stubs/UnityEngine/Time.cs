@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
@@ -18,7 +17,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             frameCount = 0;
