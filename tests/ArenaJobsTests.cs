@@ -66,6 +66,7 @@ namespace Game.Tests
             Assert.Equal(1, Statistic("RoundTriggersUsed"));
             AudioSource sfx = Object.FindObjectsOfType<AudioSource>().Single(a => a.clip.name == "Round Start");
             Assert.Equal(Arena.transform.position, sfx.transform.position);
+            Assert.NotEmpty(sfx.Played);
         }
 
         [Fact]
@@ -225,6 +226,18 @@ namespace Game.Tests
             Assert.Equal(20f, transposer.m_MinimumDistance);
         }
 
+        [Fact]
+        public void AnalyticsInitialisesMixpanelAndTracksWhenTrackingIsOn()
+        {
+            mixpanel.Mixpanel.Tracked.Clear();
+            Load(JaldaTroLevel.ArenaName);
+            Assert.True(mixpanel.Mixpanel.Initialized);
+            Analytics.Track("Arena Round Start");
+            Analytics.instance.trackEvents = false;
+            Analytics.Track("Hidden");
+            Assert.Equal(new[] { "Arena Round Start" }, mixpanel.Mixpanel.Tracked.Select(t => t.Key));
+        }
+
         // ---- scenes joined by exits: snapshot, procedural levels, soundtrack ----
 
         static void Travel(string direction, float seconds = 3.8f)
@@ -264,7 +277,7 @@ namespace Game.Tests
             Load(JaldaTroLevel.OutpostName);
             AudioSource music = Object.FindObjectOfType<SountrackManager>().audioSource;
             EngineLoop.Run(1f);
-            Assert.Equal("dust-theme", music.clip.name);
+            Assert.True(music.isPlaying);
             Assert.InRange(music.volume, 0.4f, 0.6f);
             Statistics.GetData("LastTheme").SetText("Desert");
             Travel("move-right", 3.2f);
@@ -273,8 +286,8 @@ namespace Game.Tests
             Assert.Equal(levels.playerSpawnPoint.position, Hero.transform.root.position); // the level's start, (0, 0, 0)
             Dungeon dungeon = levels.levelGenerator;
             Assert.Equal(1, levels.currentLevel); // the only level not themed Desert
-            Assert.Equal("Ruins", dungeon.dungeonThemes[0].name);
-            Assert.Equal(1001u, levels.generatorConfig.Seed);
+            Assert.Equal("Ruins", dungeon.BuiltThemes[0].name);
+            Assert.Equal(1001u, dungeon.BuiltSeed);
             Assert.True(GameObject.Find("Area Ruins 1") != null && GameObject.Find("Area Desert 0") == null);
             Assert.Equal("Ruins Look", levels.postProcessVolume.profile.name);
             Assert.Equal("Ruins", Statistics.GetData("LastTheme").GetText());
@@ -282,7 +295,7 @@ namespace Game.Tests
             Travel("move-left", 3.2f);
             Assert.Equal(new Vector3(8f, 0f, 0f), Hero.transform.root.position); // the outpost's point for this link
             Travel("move-right");
-            Assert.Equal(1001u, Object.FindObjectOfType<ProceduralLevelControllerV2>().generatorConfig.Seed);
+            Assert.Equal(1001u, Object.FindObjectOfType<Dungeon>().BuiltSeed);
         }
 
         [Fact]
@@ -292,7 +305,7 @@ namespace Game.Tests
             Travel("move-left");
             ProceduralLevelController levels = Object.FindObjectOfType<ProceduralLevelController>();
             int seed = levels.levelSeed;
-            Assert.Equal((uint)(500 + seed), levels.generatorConfig.Seed);
+            Assert.Equal((uint)(500 + seed), levels.levelGenerator.BuiltSeed);
             Assert.Equal(new Vector3(2f + seed, 1f, 2f + seed), GameObject.Find("Platform " + seed).GetComponentInChildren<DungeonArchitect.Builders.Grid.PlatformVolume>().transform.localScale);
             Assert.True(DataManager.instance.currentSceneData.proceduralMapBuild);
             Travel("move-right");

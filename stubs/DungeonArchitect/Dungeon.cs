@@ -1,5 +1,5 @@
-// Stand-in for Dungeon Architect: the dungeon component and its config/model bases. Build() and DestroyDungeon() do
-// nothing: the generator is not rebuilt.
+// Stand-in for Dungeon Architect: the dungeon component and its config/model bases. Build() records the seed and
+// themes it was asked to build with and marks the layout built; the generator itself is not rebuilt.
 using System.Collections.Generic;
 using UnityEngine;
 using DungeonArchitect.Graphs;
@@ -23,9 +23,28 @@ namespace DungeonArchitect
     {
         public List<Graph> dungeonThemes = new List<Graph>();
 
-        public void Build() { }
+        // Host side: what the last Build() used.
+        public uint BuiltSeed;
+        public List<Graph> BuiltThemes = new List<Graph>();
 
-        public void DestroyDungeon() { }
+        public bool IsLayoutBuilt { get; private set; }
+
+        public DungeonConfig Config
+        {
+            get { return GetComponent<DungeonConfig>(); }
+        }
+
+        public void Build()
+        {
+            BuiltSeed = Config.Seed;
+            BuiltThemes = new List<Graph>(dungeonThemes);
+            IsLayoutBuilt = true;
+        }
+
+        public void DestroyDungeon()
+        {
+            IsLayoutBuilt = false;
+        }
     }
 }
 

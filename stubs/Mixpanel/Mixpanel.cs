@@ -1,4 +1,4 @@
-// Stand-in for the Mixpanel Unity SDK (namespace mixpanel): the calls do nothing; nothing is sent.
+// Stand-in for the Mixpanel Unity SDK (namespace mixpanel): records every call in memory and sends nothing.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -22,6 +22,7 @@ namespace mixpanel
 
         public Value this[string key]
         {
+            get { return bag[key]; }
             set { bag[key] = value; }
         }
 
@@ -45,14 +46,28 @@ namespace mixpanel
 
     public static class Mixpanel
     {
-        public static void Init() { }
-        public static void Disable() { }
-        public static void ClearTimedEvents() { }
-        public static void Identify(string uniqueId) { }
-        public static void Register(string key, Value value) { }
-        public static void StartTimedEvent(string eventName) { }
-        public static void Flush() { }
-        public static void Track(string eventName) { }
-        public static void Track(string eventName, Value properties) { }
+        // Host side: what the game asked Mixpanel to do.
+        public static readonly List<KeyValuePair<string, Value>> Tracked = new List<KeyValuePair<string, Value>>();
+        public static readonly Dictionary<string, Value> SuperProperties = new Dictionary<string, Value>();
+        public static readonly List<string> TimedEvents = new List<string>();
+        public static string DistinctId;
+        public static bool Initialized;
+        public static bool Disabled;
+        public static int Flushes;
+
+        public static void Init() { Initialized = true; Disabled = false; }
+        public static void Disable() { Disabled = true; }
+        public static void ClearTimedEvents() { TimedEvents.Clear(); }
+        public static void Identify(string uniqueId) { DistinctId = uniqueId; }
+        public static void Register(string key, Value value) { SuperProperties[key] = value; }
+        public static void StartTimedEvent(string eventName) { TimedEvents.Add(eventName); }
+        public static void Flush() { Flushes++; }
+        public static void Track(string eventName) { Track(eventName, new Value()); }
+
+        public static void Track(string eventName, Value properties)
+        {
+            TimedEvents.Remove(eventName);
+            Tracked.Add(new KeyValuePair<string, Value>(eventName, properties));
+        }
     }
 }

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine and UnityEngine.Audio: AudioSource, AudioClip, AudioMixerGroup as plain data; nothing is heard.
+// Stand-in for UnityEngine and UnityEngine.Audio: AudioSource, AudioClip, AudioMixerGroup. Nothing is heard; a source
+// records what it plays (host side: Played) and counts its clip's time.
+using System.Collections.Generic;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -22,10 +24,49 @@ namespace UnityEngine
         public float minDistance = 1f;
         public float maxDistance = 500f;
         public AudioMixerGroup outputAudioMixerGroup;
+        public float time;
 
-        public void Play() { }
+        public bool isPlaying { get; private set; }
 
-        public void Stop() { }
+        /// Host side: every clip started on this source, in order.
+        public List<AudioClip> Played = new List<AudioClip>();
+
+        public void Play()
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            Played.Add(clip);
+            isPlaying = true;
+            time = 0f;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+            time = 0f;
+        }
+
+        private void Update()
+        {
+            if (!isPlaying)
+            {
+                return;
+            }
+            time += Time.unscaledDeltaTime * pitch;
+            if (clip == null || time >= clip.length)
+            {
+                if (loop && clip != null && clip.length > 0f)
+                {
+                    time %= clip.length;
+                }
+                else
+                {
+                    Stop();
+                }
+            }
+        }
     }
 }
 
