@@ -9,18 +9,7 @@ namespace Fungus
     [AttributeUsage(AttributeTargets.Class)]
     public class CommandInfoAttribute : Attribute
     {
-        public CommandInfoAttribute(string category, string commandName, string helpText, int priority = 0)
-        {
-            Category = category;
-            CommandName = commandName;
-            HelpText = helpText;
-            Priority = priority;
-        }
-
-        public string Category { get; set; }
-        public string CommandName { get; set; }
-        public string HelpText { get; set; }
-        public int Priority { get; set; }
+        public CommandInfoAttribute(string category, string commandName, string helpText, int priority = 0) { }
     }
 
     public interface ILocalizable
@@ -36,7 +25,6 @@ namespace Fungus
         [SerializeField] protected int itemId = -1;
         [SerializeField] protected int indentLevel;
 
-        public virtual int ItemId { get { return itemId; } set { itemId = value; } }
         public virtual int IndentLevel { get { return indentLevel; } set { indentLevel = value; } }
         public virtual int CommandIndex { get; set; }
         public virtual bool IsExecuting { get; set; }
@@ -69,15 +57,6 @@ namespace Fungus
             if (ParentBlock != null && IsExecuting)
             {
                 ParentBlock.JumpToCommandIndex = nextCommandIndex;
-            }
-        }
-
-        public virtual void StopParentBlock()
-        {
-            OnExit();
-            if (ParentBlock != null)
-            {
-                ParentBlock.Stop();
             }
         }
 

@@ -9,8 +9,6 @@ namespace NodeCanvas.Framework
 {
     public abstract class Variable
     {
-        public string name;
-
         public abstract Type varType { get; }
 
         public object value
@@ -78,7 +76,6 @@ namespace NodeCanvas.Framework
         public Variable AddVariable(string varName, Type type)
         {
             var variable = (Variable)Activator.CreateInstance(typeof(Variable<>).MakeGenericType(type));
-            variable.name = varName;
             variables[varName] = variable;
             return variable;
         }
@@ -136,10 +133,6 @@ namespace NodeCanvas.Framework
 
         public bool useBlackboard { get { return !string.IsNullOrEmpty(name); } }
 
-        public bool isNone { get { return name == string.Empty; } }
-
-        public abstract bool isNull { get; }
-
         protected Variable varRef
         {
             get { return bb != null && useBlackboard ? bb.GetVariable(name, varType) : null; }
@@ -188,7 +181,7 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public override bool isNull
+        public bool isNull
         {
             get { return value == null || (value is UnityEngine.Object o && o == null); }
         }

@@ -13,9 +13,7 @@ namespace NodeCanvas.Framework
         Failure = 0,
         Success = 1,
         Running = 2,
-        Resting = 3,
-        Error = 4,
-        Optional = 5
+        Resting = 3
     }
 
     /// <summary>On a BBParameter field: the parameter is always a blackboard variable.</summary>
@@ -39,15 +37,9 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public Component agent { get; private set; }
-
-        public Blackboard blackboard { get { return boundBlackboard; } }
-
         public string name { get { return GetType().Name; } }
 
         protected virtual string info { get { return name; } }
-
-        public string summaryInfo { get { return info; } }
 
         /// <summary>Called once before the first run; a returned string is an error that fails the task.</summary>
         protected virtual string OnInit()
@@ -62,7 +54,6 @@ namespace NodeCanvas.Framework
         /// </summary>
         protected bool Set(Component newAgent, Blackboard newBlackboard)
         {
-            agent = newAgent;
             if (!ReferenceEquals(newBlackboard, boundBlackboard))
             {
                 boundBlackboard = newBlackboard;
@@ -98,14 +89,9 @@ namespace NodeCanvas.Framework
 
     public abstract class ActionTask : Task
     {
-        private float timeStarted;
         private bool executing, latch;
 
         public Status status { get; private set; } = Status.Resting;
-
-        public bool isRunning { get { return status == Status.Running; } }
-
-        public float elapsedTime { get { return isRunning ? Time.time - timeStarted : 0f; } }
 
         /// <summary>
         /// One tick: when not running, binds, starts (OnExecute) and, if still running, updates in the same tick;
@@ -142,7 +128,6 @@ namespace NodeCanvas.Framework
                 status = Status.Failure;
                 return status;
             }
-            timeStarted = Time.time;
             status = Status.Running;
             OnExecute();
             if (status == Status.Running)
@@ -164,11 +149,6 @@ namespace NodeCanvas.Framework
             OnStop();
         }
 
-        public void EndAction()
-        {
-            EndAction(true);
-        }
-
         /// <summary>Ends a running action with success or failure and calls OnStop; does nothing when not running.</summary>
         public void EndAction(bool success)
         {
@@ -188,11 +168,6 @@ namespace NodeCanvas.Framework
         protected virtual void OnStop() { }
     }
 
-    public abstract class ActionTask<T> : ActionTask where T : class
-    {
-        public new T agent { get { return base.agent as T; } }
-    }
-
     public abstract class ConditionTask : Task
     {
         /// <summary>Binds like an action, then returns OnCheck().</summary>
@@ -205,10 +180,5 @@ namespace NodeCanvas.Framework
         {
             return true;
         }
-    }
-
-    public abstract class ConditionTask<T> : ConditionTask where T : class
-    {
-        public new T agent { get { return base.agent as T; } }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal float m_ResumeTime;
@@ -30,9 +29,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0.9f;
         public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<Component> s_Components = new List<Component>();
         internal static int s_Deferring;
-        internal static float s_LevelLoadTime;
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -43,7 +42,6 @@ namespace UnityEngine
             while (s_FixedAccumulator >= Time.fixedDeltaTime - 1E-06f)
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Broadcast("FixedUpdate", true);
                 PhysicsStep(Time.fixedDeltaTime);
@@ -79,7 +77,6 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_Coroutines.Clear();
             s_FixedAccumulator = 0f;
-            s_LevelLoadTime = 0f;
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
@@ -376,7 +373,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
+            Coroutine co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);

@@ -9,19 +9,14 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
     [System.Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
@@ -120,11 +115,11 @@ namespace UnityEngine
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            if (!Hit(ray.origin, ray.direction, out float t, out Vector3 n) || t > maxDistance)
+            if (!Hit(ray.origin, ray.direction, out float t, out _) || t > maxDistance)
             {
                 return false;
             }
-            hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, normal = n, distance = t, collider = this };
+            hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = this };
             return true;
         }
 
@@ -194,12 +189,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
         internal bool swept;
         internal Vector3 sweepFrom;
@@ -210,8 +203,6 @@ namespace UnityEngine
             set { MovePosition(value); }
         }
 
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-
         public void MovePosition(Vector3 position)
         {
             if (!swept)
@@ -221,8 +212,6 @@ namespace UnityEngine
             }
             transform.position = position;
         }
-
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -239,36 +228,26 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
-        public float separation;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -276,14 +255,11 @@ namespace UnityEngine
         struct Contact
         {
             public Collider a, b;
-            public Vector3 point, normal, relativeVelocity;
+            public Vector3 point, normal;
         }
 
         static Dictionary<(Collider, Collider), Contact> s_Collisions = new Dictionary<(Collider, Collider), Contact>();
         static HashSet<(Collider, Collider)> s_Triggers = new HashSet<(Collider, Collider)>();
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -292,14 +268,8 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
 
         /// Hits sorted nearest first. Triggers are hit unless QueryTriggerInteraction.Ignore.
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -315,19 +285,6 @@ namespace UnityEngine
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            List<Collider> found = new List<Collider>();
-            foreach (Collider c in Colliders(layerMask, queryTriggerInteraction))
-            {
-                if ((c.ClosestPoint(position) - position).magnitude <= radius)
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
         }
 
         static List<Collider> Colliders(int layerMask, QueryTriggerInteraction q)
@@ -392,8 +349,8 @@ namespace UnityEngine
         static Collision Make(Collider self, Collider other, Contact k, bool withContacts)
         {
             bool flip = self != k.a;
-            ContactPoint cp = new ContactPoint { point = k.point, normal = flip ? -k.normal : k.normal, thisCollider = self, otherCollider = other };
-            return new Collision { collider = other, relativeVelocity = flip ? -k.relativeVelocity : k.relativeVelocity, contacts = withContacts ? new[] { cp } : new ContactPoint[0] };
+            ContactPoint cp = new ContactPoint { point = k.point, normal = flip ? -k.normal : k.normal };
+            return new Collision { collider = other, contacts = withContacts ? new[] { cp } : new ContactPoint[0] };
         }
 
         /// One fixed step: moves the rigidbodies, finds contacts along their swept paths and trigger overlaps, then sends
@@ -483,10 +440,8 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        Rigidbody orb = body[o];
                         rb.velocity -= normal * Mathf.Min(0f, Vector3.Dot(rb.velocity, normal));
-                        Vector3 rel = delta / dt - (orb != null ? orb.velocity : Vector3.zero);
-                        collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal, relativeVelocity = rel };
+                        collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal };
                         delta = t.position - from;
                         cc = c.Center;
                         swept = Swept(c, delta);
@@ -553,7 +508,6 @@ namespace UnityEngine
             gravity = new Vector3(0f, -9.81f, 0f);
             s_Collisions.Clear();
             s_Triggers.Clear();
-            AudioSource.PlayedAtPoint.Clear();
         }
     }
 
@@ -563,7 +517,7 @@ namespace UnityEngine
 
         static partial void ResetExtras() { PhysicsReset(); }
 
-        /// Clears the static state of physics and audio (kept separate in case ResetExtras gets more callers).
+        /// Clears the static state of physics (kept separate in case ResetExtras gets more callers).
         internal static void PhysicsReset() { Physics.Reset(); }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState; takes the pointer down, which selects it), Button (a left
-// click invokes onClick), Toggle (a left click flips isOn; setting isOn invokes onValueChanged when it changes), Slider
-// (value clamped to min..max, onValueChanged) and Dropdown (options, value clamped to the options, caption text).
+// Stand-in for UnityEngine.UI selectables: Selectable (interactable, SpriteState), Button (a left
+// click invokes onClick) and Toggle (a left click flips isOn; setting isOn invokes onValueChanged when it changes).
 // Nothing is drawn, so transitions are kept as data; clicks arrive from the EventSystem.
 using System;
 using System.Collections.Generic;
@@ -18,24 +17,14 @@ namespace UnityEngine.UI
         public Sprite disabledSprite;
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler
+    public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public SpriteState spriteState;
-        public Graphic targetGraphic;
 
         /// <summary>interactable, and no parent CanvasGroup makes it non-interactable.</summary>
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
-
-        /// <summary>Like Unity, a Selectable takes the press itself (so a parent's handler does not), and a left press selects it.</summary>
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable() && EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-        }
-
-        public virtual void OnSelect(BaseEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -59,7 +48,6 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
         [SerializeField] bool m_IsOn;
 
         public bool isOn
@@ -74,41 +62,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
-
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
                 isOn = !isOn;
         }
-    }
-
-    public class Slider : Selectable
-    {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue;
-        public float maxValue = 1f;
-        public bool wholeNumbers;
-        [SerializeField] float m_Value;
-
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers)
-                    v = Mathf.Round(v);
-                if (m_Value == v)
-                    return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-
-        public void SetValueWithoutNotify(float input) { m_Value = Mathf.Clamp(input, minValue, maxValue); }
     }
 }
