@@ -260,7 +260,7 @@ namespace Game.Tests
             Assert.Equal(dropped, medkit.transform.position);
             criminal = Get<CharacterController>("Criminal");
             Assert.True(criminal.isDead);
-            Assert.Equal("Dead", criminal.animator.LastTrigger);
+            Assert.True(criminal.animator.GetBool("Dead"));
             Assert.False(criminal.GetComponent<BehaviorBasic>().enabled);
         }
 

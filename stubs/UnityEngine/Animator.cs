@@ -44,9 +44,6 @@ namespace UnityEngine
         HashSet<string> started;
         HashSet<string> triggers;
 
-        /// Host side: the last trigger set (a trigger set also reads true in GetBool).
-        public string LastTrigger { get; private set; }
-
         /// Host side: the float parameter that holds the clips' root motion as forward units a second; while
         /// applyRootMotion is on, each frame moves the transform forward by it.
         public string rootMotionSpeedParameter = "";
@@ -93,7 +90,6 @@ namespace UnityEngine
         {
             Values[name] = true;
             triggers.Add(name);
-            LastTrigger = name;
         }
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
