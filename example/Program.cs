@@ -93,12 +93,14 @@ public static class Program
             case "choose":
                 GameObject list = GameObject.Find(arg);
                 TMPro.TMP_Dropdown dropdown = list != null ? list.GetComponent<TMPro.TMP_Dropdown>() : null;
+                string option = string.Join(" ", w, 2, w.Length - 2);
+                int index = dropdown != null ? dropdown.options.FindIndex(o => o.text == option) : -1;
                 if (dropdown == null)
                     Console.WriteLine("no dropdown " + arg);
-                else if (dropdown.options.FindIndex(o => o.text == string.Join(" ", w, 2, w.Length - 2)) < 0)
-                    Console.WriteLine("no option " + string.Join(" ", w, 2, w.Length - 2) + " in " + arg);
+                else if (index < 0)
+                    Console.WriteLine("no option " + option + " in " + arg);
                 else
-                    dropdown.value = dropdown.options.FindIndex(o => o.text == string.Join(" ", w, 2, w.Length - 2));
+                    dropdown.value = index;
                 return false;
             case "objects":
                 foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
