@@ -2,7 +2,8 @@
 // budget, a store restocked at intermissions, doors and the round trigger, statistics, scoreboard, soundtrack, screen
 // recording tools, analytics), the arena V1 ("jaldatro-arena-v1": rounds from an ArenaData asset), and three scenes joined
 // by exits with a DataManager keeping each scene's snapshot ("jaldatro-outpost", "jaldatro-procedural" with the themed
-// ProceduralLevelControllerV2, "jaldatro-procedural-v1" with the older ProceduralLevelController). Only scene data.
+// ProceduralLevelControllerV2, "jaldatro-procedural-v1" with the older ProceduralLevelController). The arena's title,
+// scoreboard, recording tools and analytics are the scene's, on its own objects. Only scene data.
 using Cinemachine;
 using DungeonArchitect;
 using DungeonArchitect.Builders.Grid;
@@ -91,11 +92,11 @@ public static partial class JaldaTroLevel
         door.doorName = "Arena Gate";
         door.door = Gate = Cube("Gate", new Vector3(0f, 1.5f, -7.5f), new Vector3(4f, 3f, 0.5f), "Metal");
 
-        ArenaTitle();
+        GameObject canvas = SceneCanvas("Arena HUD");
+        ArenaTitle(canvas);
 
-        Scoreboard();
-        ScreenRecording();
-        Managers.AddComponent<Analytics>();
+        Scoreboard(canvas);
+        ScreenRecording(canvas).AddComponent<Analytics>();
         Soundtrack(new Vector3(0f, 0f, 0f));
     }
 
@@ -112,14 +113,15 @@ public static partial class JaldaTroLevel
             new ArenaActionSpawnCharacter { characterRandom = Grunt = Unit("Grunt"), spawner = 0, quantity = 2 }));
         ArenaV1.arenaData.rounds.Add(Round("Round 2", new ArenaActionShowTitle { title = "ROUND 2" },
             new ArenaActionSpawnCharacter { characterData = Asset("bandit", "boss", EnemyFaction, 1, 0), spawner = 1 }));
-        ArenaTitle();
-        Scoreboard();
+        GameObject canvas = SceneCanvas("Arena HUD");
+        ArenaTitle(canvas);
+        Scoreboard(canvas);
     }
 
-    static void ArenaTitle()
+    static void ArenaTitle(GameObject canvas)
     {
-        GameObject titlePanel = Ui("Arena Title Panel", Canvas.transform, new Vector2(0f, 300f), new Vector2(600f, 120f));
-        ArenaUi arenaUi = Canvas.AddComponent<ArenaUi>();
+        GameObject titlePanel = Ui("Arena Title Panel", canvas.transform, new Vector2(0f, 300f), new Vector2(600f, 120f));
+        ArenaUi arenaUi = canvas.AddComponent<ArenaUi>();
         arenaUi.titlePanel = titlePanel;
         arenaUi.titleText = Ui("Arena Title", titlePanel.transform, Vector2.zero, new Vector2(600f, 120f)).AddComponent<TextMeshProUGUI>();
         titlePanel.SetActive(false);
@@ -128,14 +130,11 @@ public static partial class JaldaTroLevel
     /// Base(), the statistics the arena code reads and their counters, and the hero at the south with a loaded pistol.
     static void ArenaBase()
     {
-        bool first = Base();
+        bool first = Base(new Vector3(0f, 0f, -10f));
         Stats();
         if (first)
         {
-            Pistol.accuracy = 100f;
-            Pistol.criticalChanceModifier = -1;
             Hero = Player(Asset("player-character", "", PlayerFaction, 70, 0, new ItemRef(Ammo, 32), new ItemRef(Money, 10)), new Vector3(0f, 0f, -10f));
-            Hero.gameObject.AddComponent<PlayerController>();
             Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
             Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemRef(Medkit, 1, 1000));
         }
@@ -210,29 +209,32 @@ public static partial class JaldaTroLevel
         return round;
     }
 
-    /// The "Scoreboard" panel (rows of title and value) and its controller.
-    static void Scoreboard()
+    /// The "Scoreboard" panel (rows of title and value), its menu under the scene's MenuManager, and its controller.
+    static void Scoreboard(GameObject canvas)
     {
-        GameObject panel = Ui("Scoreboard Panel", Canvas.transform, Vector2.zero, new Vector2(600f, 500f));
+        GameObject panel = Ui("Scoreboard Panel", canvas.transform, Vector2.zero, new Vector2(600f, 500f));
         panel.AddComponent<UiAnimator>();
         GameObject rows = Ui("Scoreboard Rows", panel.transform, Vector2.zero, new Vector2(600f, 480f));
         rows.AddComponent<VerticalLayoutGroup>();
         panel.SetActive(false);
-        Menu("Scoreboard", panel);
+        MenuController menu = canvas.AddComponent<MenuController>();
+        menu.panelName = "Scoreboard";
+        menu.panel = panel;
+        canvas.AddComponent<MenuManager>().menuControllers.Add(menu);
         GameObject row = UiPrefab("Scoreboard Row", 600f, 40f);
         ScoreboardDataUi rowUi = row.AddComponent<ScoreboardDataUi>();
         rowUi.titleText = UiChild(row, "Title").AddComponent<TextMeshProUGUI>();
         rowUi.valueText = UiChild(row, "Value").AddComponent<TextMeshProUGUI>();
-        ScoreboardController scoreboard = Canvas.AddComponent<ScoreboardController>();
+        ScoreboardController scoreboard = canvas.AddComponent<ScoreboardController>();
         scoreboard.scoreboardDataPrefab = row;
         scoreboard.scoreaboardUiContainer = rows.transform;
     }
 
     /// ScreenRecordingUtilities with its hotkeys (U hide UI, Z/X zoom in/out, F free camera, O roofs), a roof the
-    /// "Toogle Roofs" event flips, the tooltip and UI manager it hides.
-    static void ScreenRecording()
+    /// "Toogle Roofs" event flips, the tooltip and UI manager it hides (the HUD and the scene's canvas); their object.
+    static GameObject ScreenRecording(GameObject canvas)
     {
-        ScreenRecordingUtilities tools = Managers.AddComponent<ScreenRecordingUtilities>();
+        ScreenRecordingUtilities tools = new GameObject("Screen Recording").AddComponent<ScreenRecordingUtilities>();
         tools.toggleUiKey = KeyCode.U;
         tools.zoomInKey = KeyCode.Z;
         tools.zoomOutKey = KeyCode.X;
@@ -252,11 +254,12 @@ public static partial class JaldaTroLevel
         TriggerToogleObject roofToggle = new GameObject("Roof Trigger").AddComponent<TriggerToogleObject>();
         roofToggle.targetobject = roof;
 
-        GameObject tooltip = Ui("Tooltip", Canvas.transform, new Vector2(700f, 300f), new Vector2(300f, 200f));
+        GameObject tooltip = Ui("Tooltip", canvas.transform, new Vector2(700f, 300f), new Vector2(300f, 200f));
         tooltip.AddComponent<Sydetec.TooltipController>();
-        Sydetec.UiManager ui = Canvas.AddComponent<Sydetec.UiManager>();
+        Sydetec.UiManager ui = tools.gameObject.AddComponent<Sydetec.UiManager>();
         ui.enabled = false;
-        ui.uiCanvas = new[] { Canvas.GetComponent<Canvas>() };
+        ui.uiCanvas = new[] { Canvas.GetComponent<Canvas>(), canvas.GetComponent<Canvas>() };
+        return tools.gameObject;
     }
 
     static void Soundtrack(Vector3 position)
@@ -282,7 +285,7 @@ public static partial class JaldaTroLevel
         Travel(new Vector3(0f, 0f, 0f));
         Link(ProceduralName, new Vector3(8f, 0f, 0f), 270f);
         Link(ProceduralV1Name, new Vector3(-8f, 0f, 0f), 90f);
-        Spawner(Asset("bandit", "01", EnemyFaction, 1, 0), new Vector3(0f, 0f, 6f), Quaternion.Euler(0f, 180f, 0f));
+        Spawner(Asset("bandit", "02", EnemyFaction, 1, 0), new Vector3(0f, 0f, 6f), Quaternion.Euler(0f, 180f, 0f));
         Spawner(Asset("drifter", "01", Faction("Drifters", "Bandits"), 1, 0), new Vector3(-4f, 0f, 6f), Quaternion.Euler(0f, 180f, 0f));
         WorldItem(Machete, 1, new Vector3(2f, 0f, 1f));
         WorldItem(Ammo, 8, new Vector3(-1f, 0f, -2f));
@@ -344,18 +347,20 @@ public static partial class JaldaTroLevel
         Exit("Exit East", new Vector3(10f, 1f, 0f), OutpostName, ProceduralV1Name);
     }
 
-    /// Base() and, in the lasting part, the DataManager under the GlobalManager and the hero (no serializer); characters
-    /// spawned after this one save themselves.
+    /// Base() and, in the lasting part, the hero (no serializer); the characters and world items of these scenes, spawned
+    /// or dropped after him, save themselves: their template and prefabs get serializers when a scene of these is built
+    /// (once).
     static void Travel(Vector3 heroPosition)
     {
-        bool first = Base();
+        bool first = Base(heroPosition);
         Stats();
-        if (!first)
+        if (first)
+        {
+            Hero = Player(Asset("player-character", "", PlayerFaction, 100, 0, new ItemRef(Money, 10)), heroPosition);
+            Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
+        }
+        if (CharacterTemplate.GetComponentInChildren<SerializerCharacter>() != null)
             return;
-        Global.AddComponent<DataManager>();
-        Hero = Player(Asset("player-character", "", PlayerFaction, 100, 0, new ItemRef(Money, 10)), heroPosition);
-        Hero.gameObject.AddComponent<PlayerController>();
-        Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
         CharacterTemplate.transform.Find("Body").gameObject.AddComponent<SerializerCharacter>();
         foreach (ItemBase item in Library.availableItems)
             item.prefab.AddComponent<SerializerWorldItem>();

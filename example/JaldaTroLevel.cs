@@ -4,8 +4,12 @@
 // box, the floor and walls, and the arrival point of the town's exit. Only scene data: the game's own classes do the rest.
 // The managers, assets, cameras, HUD and hero are the lasting part, built once by the first JaldaTro scene loaded and
 // kept by the GlobalManager's object (the hero's root by its JaldaTro component); later scenes add only their own content.
-// Other builder files extend it: call Base() for the floor and the lasting part (and Player() when Base() built it),
-// then Character()/Spawner()/WorldItem()/Box()/ItemWindow()/Menu()/Ui() to add what that scene holds.
+// The lasting part is the same whichever JaldaTro scene builds it: managers (the DataManager among them), assets and
+// models, cameras, the HUD with the town's windows and menus (TownUi); what a scene shows of its own sits on its own
+// canvas (SceneCanvas) and goes with it.
+// Other builder files extend it: call Base(start) for the floor and the lasting part (and Player() when Base() built it;
+// else the kept hero is handed the start), then Character()/Spawner()/WorldItem()/Box()/ItemWindow()/Menu()/Ui() to add
+// what that scene holds.
 using System.Collections.Generic;
 using Cinemachine;
 using JaldaTro;
@@ -43,7 +47,7 @@ public static partial class JaldaTroLevel
 
     public static void Build()
     {
-        if (Base())
+        if (Base(Vector3.zero))
         {
             Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 10)), Vector3.zero);
             ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
@@ -61,8 +65,9 @@ public static partial class JaldaTroLevel
     /// The floor and walls of a JaldaTro level and, built by the first JaldaTro scene loaded, the lasting part under the
     /// GlobalManager's object, which keeps it across loads: managers, buttons, assets, pools, cameras, markers, HUD,
     /// event system and transition curtain (the hero is added by the scene, see Player). True when it built the lasting
-    /// part: the scene then adds the hero and what else it keeps.
-    public static bool Base()
+    /// part: the scene then adds the hero and what else it keeps. Else the kept hero is handed the scene's start, as an
+    /// arrival hands him its point (a link's point, if he arrives by one, comes after it).
+    public static bool Base(Vector3 start)
     {
         foreach (string m in new[] { "Concrete", "Flesh", "Wood", "Metal" })
             Materials[m] = new PhysicMaterial(m);
@@ -77,7 +82,10 @@ public static partial class JaldaTroLevel
         foreach (string title in new[] { "ShotsFired", "ShotsHit" })
             statistics.data.Add(new StatisticData { title = title, category = StatisticType.integer });
         if (Object.FindObjectOfType<GlobalManager>() != null)
+        {
+            PlayerEvents.SetPlayerPosition(start, Quaternion.identity);
             return false;
+        }
 
         Input.MapButton("move-up", KeyCode.W, KeyCode.UpArrow);
         Input.MapButton("move-down", KeyCode.S, KeyCode.DownArrow);
@@ -90,6 +98,7 @@ public static partial class JaldaTroLevel
 
         Global = new GameObject("GlobalManager");
         Global.AddComponent<GlobalManager>();
+        Global.AddComponent<DataManager>();
         Keep(new GameObject("Quantum Console")).AddComponent<QuantumConsole>();
         Managers = Keep(new GameObject("Game"));
         Managers.AddComponent<GameController>();
@@ -115,6 +124,14 @@ public static partial class JaldaTroLevel
         model.mesh = new Mesh { name = "Body A" };
         model.materials.Add(new Material(Shader.Find("Standard")) { name = "Skin A" });
         generator.modelList.Add(model);
+        ModelData bodyB = ScriptableObject.CreateInstance<ModelData>();
+        bodyB.name = "Body B";
+        bodyB.mesh = new Mesh { name = "Body B" };
+        bodyB.materials.Add(new Material(Shader.Find("Standard")) { name = "Skin B1" });
+        bodyB.materials.Add(new Material(Shader.Find("Standard")) { name = "Skin B2" });
+        generator.modelList.Add(bodyB);
+        generator.attachmentList.Add(Prefab.Create("Hat"));
+        generator.attachmentList.Add(Prefab.Create("Glasses"));
         generator.characterTemplatePrefab = CharacterTemplate = Template();
 
         Vector3 vcamPosition = new Vector3(0f, 15f, 0f);
@@ -199,6 +216,8 @@ public static partial class JaldaTroLevel
         Medkit = Item<ItemBaseInstantEffect>("Medkit", ItemType.instantEffect, 40, true);
         Medkit.statusEffect = new HealingStatusEffect { healPerSecond = 10, effectDuration = 3 };
         FocusPills = Item<ItemBaseInstantEffect>("Focus Pills", ItemType.instantEffect, 30, true);
+        FocusPills.hasCooldown = true;
+        FocusPills.cooldownTime = 10f;
         FocusPills.statusEffect = new AccuracyStatusEffect { accuracyModifier = 10, effectDuration = 5 };
         Money = Item<ItemBase>("Old Dollars", ItemType.misc, 1, true);
         foreach (ItemBase item in Library.availableItems)
@@ -434,12 +453,13 @@ public static partial class JaldaTroLevel
     // ---- scene objects ----
 
     /// A character CharacterGenerator makes from its asset while the scene is edited (the generator's editor use: the
-    /// generator's instance is the one of this scene); the character is saved in the scene.
+    /// generator's instance is the one of this scene, and it has the value it had after); the character is saved in the scene.
     public static CharacterController Character(CharacterData data, Vector3 position, Quaternion rotation)
     {
+        CharacterGenerator kept = CharacterGenerator.instance;
         CharacterGenerator.instance = Object.FindObjectOfType<CharacterGenerator>(true);
         CharacterController character = CharacterGenerator.Create(data, position, rotation);
-        CharacterGenerator.instance = null;
+        CharacterGenerator.instance = kept;
         return character;
     }
 
@@ -453,12 +473,15 @@ public static partial class JaldaTroLevel
         return spawner;
     }
 
-    /// The hero, his root kept across loads by the JaldaTro component, with its KeyboardMapper (markers, cameras,
-    /// toolbelt); GameController owns both. Part of the lasting part: a scene calls it when Base() built that.
+    /// The hero (his PlayerController marks him for the triggers, his inventory is the Backpack), his root kept across
+    /// loads by the JaldaTro component, with its KeyboardMapper (markers, cameras, toolbelt); GameController owns both; and the windows and menus of the HUD that act on his containers (TownUi).
+    /// Part of the lasting part: a scene calls it when Base() built that.
     public static CharacterController Player(CharacterData data, Vector3 position)
     {
         CharacterController hero = Character(data, position, Quaternion.identity);
         hero.transform.root.gameObject.AddComponent<global::JaldaTro.JaldaTro>();
+        hero.gameObject.AddComponent<PlayerController>();
+        hero.GetComponent<ItemContainer>().title = "Backpack";
         Mapper = Keep(new GameObject("Player Input")).AddComponent<KeyboardMapper>();
         Mapper.character = hero;
         Mapper.toolbeltItemContainer = hero.GetComponents<ItemContainer>()[1];
@@ -475,6 +498,7 @@ public static partial class JaldaTroLevel
         GameController game = Managers.GetComponent<GameController>();
         game.heroCharacter = hero;
         game.playerController = Mapper;
+        TownUi(hero);
         return hero;
     }
 
@@ -565,6 +589,15 @@ public static partial class JaldaTroLevel
         ItemContainerUi ui = Window(title, slots, false, position, ShopSlot(title + " Slot", false));
         ui.showValueText = numbered;
         return ui;
+    }
+
+    /// A scene's own canvas over the HUD: what it shows goes with the scene.
+    public static GameObject SceneCanvas(string name)
+    {
+        GameObject canvas = Ui(name, null, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
+        canvas.AddComponent<Canvas>().sortingOrder = 1;
+        canvas.AddComponent<GraphicRaycaster>();
+        return canvas;
     }
 
     public static GameObject Ui(string name, Transform parent, Vector2 position, Vector2 size)

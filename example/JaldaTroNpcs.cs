@@ -29,7 +29,7 @@ public static partial class JaldaTroLevel
 
     public static void BuildZombie()
     {
-        if (Base())
+        if (Base(new Vector3(0f, 0f, -8f)))
         {
             Hero = Player(Asset("player-character", "", PlayerFaction, 100, 2, new ItemRef(Ammo, 16)), new Vector3(0f, 0f, -8f));
             Hero.GetComponents<ItemContainer>()[1].AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
@@ -77,7 +77,7 @@ public static partial class JaldaTroLevel
 
     public static void BuildNpcs()
     {
-        if (Base())
+        if (Base(new Vector3(0f, 0f, -4f)))
             Hero = Player(Asset("player-character", "", PlayerFaction, 100, 20, new ItemRef(Ammo, 16)), new Vector3(0f, 0f, -4f));
 
         // The guard is saved holding its pistol (equipped in the editor with the game's own command).
@@ -105,18 +105,11 @@ public static partial class JaldaTroLevel
         bb.AddVariable<ItemRef>("itemRef", Ranger.itemContainer.GetItem(Pistol));
         bb.SetVariableValue("round", 0);
         bb.SetVariableValue("currentState", "Idle");
-        DebugOverlay = Overlay();
+        DebugOverlay = Overlay(SceneCanvas("AI Debug Canvas"));
         DebugOverlay.Initialize(Ranger);
 
         CharacterGenerator generator = Object.FindObjectOfType<CharacterGenerator>(true);
-        ModelData bodyB = ScriptableObject.CreateInstance<ModelData>();
-        bodyB.name = "Body B";
-        bodyB.mesh = new Mesh { name = "Body B" };
-        bodyB.materials.Add(new Material(Shader.Find("Standard")) { name = "Skin B1" });
-        bodyB.materials.Add(new Material(Shader.Find("Standard")) { name = "Skin B2" });
-        generator.modelList.Add(bodyB);
-        generator.attachmentList.Add(Prefab.Create("Hat"));
-        generator.attachmentList.Add(Prefab.Create("Glasses"));
+        ModelData bodyB = generator.modelList[1];
 
         MerchantData = Asset("merchant", "01", EnemyFaction, 80, 3, new ItemRef(Pistol, 1), new ItemRef(Money, 40));
         MerchantData.maxHitpoints = 120;
@@ -201,9 +194,9 @@ public static partial class JaldaTroLevel
     }
 
     /// The AI debug panel: a title and a column of rows (label, value) made from its row prefab.
-    static BehaviorDebugerUi Overlay()
+    static BehaviorDebugerUi Overlay(GameObject canvas)
     {
-        GameObject panel = Ui("AI Debug", Canvas.transform, Vector2.zero, new Vector2(260f, 140f));
+        GameObject panel = Ui("AI Debug", canvas.transform, Vector2.zero, new Vector2(260f, 140f));
         BehaviorDebugerUi debug = panel.AddComponent<BehaviorDebugerUi>();
         debug.windowTransform = panel.transform;
         debug.titleUi = Ui("AI Debug Title", panel.transform, new Vector2(0f, 55f), new Vector2(260f, 30f)).AddComponent<TextMeshProUGUI>();

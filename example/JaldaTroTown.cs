@@ -1,7 +1,7 @@
 // Scene builder: a JaldaTro town (Base() plus the hero, a trader, loot and HUD windows) as the editor would hold it: the
 // Inventory, Buy Items and Sell Items windows with their slots, BarterControllerUi, drag and drop, the main menu and
-// options panels (tabs, GraphicsConfigurationUI), a Fungus flowchart behind the Bag button (kept with the HUD when the
-// town is the first JaldaTro scene), an exit zone to the level (link "town"), a house whose roof hides while the hero is inside, a random loot crate and a mailbox that
+// options panels (tabs, GraphicsConfigurationUI), a Fungus flowchart behind the Bag button (kept with the HUD, which
+// every first JaldaTro scene builds), an exit zone to the level (link "town"), a house whose roof hides while the hero is inside, a random loot crate and a mailbox that
 // hands its items on by category. The trader (BehaviorSimple) has a dialogue tree in its data: Buy Items, then Sell Items.
 // Only scene data: the game's own classes do the rest.
 using Fungus;
@@ -28,18 +28,13 @@ public static partial class JaldaTroLevel
 
     public static void BuildTown()
     {
-        if (Base())
+        if (Base(Vector3.zero))
         {
             Hero = Player(Asset("player-character", "", PlayerFaction, 70, 2, new ItemRef(Ammo, 8), new ItemRef(Money, 100)), Vector3.zero);
-            Hero.gameObject.AddComponent<PlayerController>();
-            Hero.GetComponent<ItemContainer>().title = "Backpack";
             ItemContainer toolbelt = Hero.GetComponents<ItemContainer>()[1];
             toolbelt.AddItem(new ItemFirearmRef(Pistol, 1, Ammo, Pistol.ammoCapacity, 0, 1000));
             toolbelt.AddItem(new ItemRef(Medkit, 2, 1000));
-            FocusPills.hasCooldown = true;
-            FocusPills.cooldownTime = 10f;
             toolbelt.AddItem(new ItemRef(FocusPills, 1, 4));
-            TownUi();
         }
 
         CharacterData trader = Asset("trader", "01", PlayerFaction, 100, 0, new ItemRef(Medkit, 20, 1000), new ItemRef(Ammo, 50), new ItemRef(Machete, 1, 1000), new ItemRef(Pistol, 1, 1000));
@@ -84,7 +79,7 @@ public static partial class JaldaTroLevel
     }
 
     /// The hero's windows and menus, kept with the HUD.
-    static void TownUi()
+    static void TownUi(CharacterController hero)
     {
         GameObject drag = Keep(Ui("Drag Canvas", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
         drag.AddComponent<Canvas>().sortingOrder = 10;
@@ -99,8 +94,8 @@ public static partial class JaldaTroLevel
         GameObject itemSlot = ShopSlot("Item Slot", false);
         InventoryUi = Window("Inventory", 6, false, new Vector2(-600f, 100f), itemSlot);
         Flowchart flow = Keep(new GameObject("Flowchart")).AddComponent<Flowchart>();
-        Fungus(flow.AddBlock("Open Inventory").AddCommand<OpenItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
-        Fungus(flow.AddBlock("Close Inventory").AddCommand<CloseItemContainer>(), ItemContainerType.PlayerInventory, Hero.GetComponent<ItemContainer>());
+        Fungus(flow.AddBlock("Open Inventory").AddCommand<OpenItemContainer>(), ItemContainerType.PlayerInventory, hero.GetComponent<ItemContainer>());
+        Fungus(flow.AddBlock("Close Inventory").AddCommand<CloseItemContainer>(), ItemContainerType.PlayerInventory, hero.GetComponent<ItemContainer>());
         UiButton("Close", InventoryUi.itemContainerPanel.transform, new Vector2(0f, -70f), () => flow.ExecuteBlock("Close Inventory"));
         UiButton("Bag", Canvas.transform, new Vector2(-740f, 500f), () => flow.ExecuteBlock("Open Inventory"));
         BroadcastEvent roofs = Canvas.AddComponent<BroadcastEvent>();

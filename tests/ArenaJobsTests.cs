@@ -19,6 +19,14 @@ namespace Game.Tests
     {
         static ArenaControllerV2 Arena => JaldaTroLevel.ArenaV2;
 
+        /// The scene loaded, its pistol straight and without criticals, so each shot hits where it is aimed.
+        static void Load(string scene)
+        {
+            Drive.Load(scene);
+            JaldaTroLevel.Pistol.accuracy = 100f;
+            JaldaTroLevel.Pistol.criticalChanceModifier = -1;
+        }
+
         static void Key(KeyCode key)
         {
             Input.SetKey(key, true);
@@ -252,8 +260,8 @@ namespace Game.Tests
             Load(JaldaTroLevel.OutpostName);
             EngineLoop.Run(0.5f);
             Press("Equip 1");
-            Click(CharacterManager.GetCharacter("bandit_01").transform.position);
-            Assert.True(CharacterManager.GetCharacter("bandit_01").IsDead());
+            Click(CharacterManager.GetCharacter("bandit_02").transform.position);
+            Assert.True(CharacterManager.GetCharacter("bandit_02").IsDead());
             Click(Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Machete").transform.position);
             JaldaTroLevel.LootBox.itemContainer.RemoveItem(JaldaTroLevel.LootBox.itemContainer.inventory[0]);
             Travel("move-right");
@@ -263,9 +271,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "9mm Rounds" }, outpost.worldItemsData.Select(i => i.itemName));
             Assert.Empty(DataManager.instance.currentSceneData.characterDataList); // each scene its own
 
-            Travel("move-left");
+            Travel("move-left", 4.6f); // from the chosen level's start, 4 m east at most
             Assert.Equal(2, DataManager.instance.currentSceneData.visited);
-            Assert.True(CharacterManager.GetCharacter("bandit_01").IsDead());
+            Assert.True(CharacterManager.GetCharacter("bandit_02").IsDead());
             Assert.False(CharacterManager.GetCharacter("drifter_01").IsDead());
             Assert.Equal(new[] { "9mm Rounds" }, Object.FindObjectsOfType<WorldItem>().Select(w => w.itemName));
             Assert.Equal(new[] { "9mm Rounds" }, JaldaTroLevel.LootBox.itemContainer.inventory.Select(i => i.item.title));
@@ -311,6 +319,50 @@ namespace Game.Tests
             Travel("move-right");
             Travel("move-left");
             Assert.Equal(seed, Object.FindObjectOfType<ProceduralLevelController>().levelSeed);
+        }
+
+        /// Issue 21: the lasting part is built once, whichever scene comes first; a scene loaded after another does its
+        /// jobs on its own objects, and the kept hero starts at its start.
+        [Fact]
+        public void JaldaTroScenesLoadedAfterAnotherDoTheirJobsAndTheKeptHeroStartsAtTheirStart()
+        {
+            Load(JaldaTroLevel.Name);
+            Type("scene " + JaldaTroLevel.NpcScene, "wait 0.5");
+            foreach (string name in new[] { "merchant_01", "corpse_01", "_r1", "patrol_01" })
+                Assert.Contains(CharacterManager.instance.sceneCharacters, c => c.unique_name == name);
+            Assert.Equal(new Vector3(0f, 0f, -4f), Hero.transform.root.position);
+            Type("scene " + JaldaTroLevel.ZombieScene, "wait 0.2");
+            Assert.Equal(new Vector3(0f, 0f, -8f), Hero.transform.root.position);
+
+            Type("scene " + JaldaTroLevel.TownName, "wait 0.2");
+            Assert.All(new[] { "BagButton", "MenuButton", "RoofsButton" }, b => Assert.NotNull(GameObject.Find(b)));
+            Click(JaldaTroLevel.Trader.transform.position);
+            Assert.True(JaldaTroLevel.BuyUi.itemContainerPanel.activeSelf);
+
+            Type("scene " + JaldaTroLevel.ArenaV1Name, "scene " + JaldaTroLevel.ArenaName);
+            mixpanel.Mixpanel.Initialized = false;
+            Type("scene " + JaldaTroLevel.ArenaName, "wait 0.5");
+            Assert.True(mixpanel.Mixpanel.Initialized);
+            Assert.Equal(new[] { "Pistol", "9mm Rounds", "Medkit" }, Stock());
+            EnterArena();
+            Assert.Equal(3, Arena.spawnedCharacters.Count);
+            Assert.Contains("WAVE 1", Texts());
+            ShootAll(Arena.spawnedCharacters);
+            EngineLoop.Run(4.5f);
+            Hold("move-down", 1.5f);
+            EnterArena();
+            ShootAll(Arena.spawnedCharacters);
+            EngineLoop.Run(4f);
+            Assert.Equal(new[] { "Elapsed Time", "Rounds", "Enemies Killed", "Allies Killed", "Shots Fired", "Accuracy", "Damage Taken", "Healed Hitpoints" },
+                Object.FindObjectsOfType<ScoreboardDataUi>().Select(r => r.titleText.text));
+
+            Assert.Equal("Screen Recording Utilities has been activated", Console("ToggleScreenRecordingUtilities"));
+            Key(KeyCode.U);
+            Assert.False(JaldaTroLevel.Canvas.activeSelf);
+            Assert.False(GameObject.Find("Arena HUD") != null);
+            GameObject roof = GameObject.Find("Roof");
+            Key(KeyCode.O);
+            Assert.False(roof.activeSelf);
         }
     }
 }

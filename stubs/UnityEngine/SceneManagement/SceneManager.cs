@@ -126,7 +126,7 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Add(scene);
             if (mode == LoadSceneMode.Single)
                 s_Active = scene;
-            int first = EngineLoop.s_Objects.Count;
+            int first = EngineLoop.s_Objects.Count, firstComponent = EngineLoop.s_Components.Count;
             s_Building = scene;
             EngineLoop.s_Deferring++;
             try
@@ -146,6 +146,10 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in EngineLoop.s_Objects.GetRange(first, EngineLoop.s_Objects.Count - first))
                 if (!go.m_Destroyed && EngineLoop.IsLive(go) && go.activeInHierarchy)
                     EngineLoop.Activate(new List<GameObject> { go });
+            // So does each component the scene brings to an object that was already there.
+            foreach (Component c in EngineLoop.s_Components.GetRange(firstComponent, EngineLoop.s_Components.Count - firstComponent))
+                if (!c.m_Destroyed && EngineLoop.IsLive(c.m_GameObject) && c.m_GameObject.activeInHierarchy)
+                    EngineLoop.ActivateComponent(c);
             sceneLoaded?.Invoke(new Scene(scene), mode);
             if (!s_RanInitializers)
             {
