@@ -148,9 +148,7 @@ public static partial class JaldaTroLevel
         vcam.AddComponent<CinemachineFramingTransposer>().m_CameraDistance = 15f;
         vcam.AddComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain = 0f;
         vcam.AddComponent<CameraShake>();
-        Keep(new GameObject("CameraTargetGroup"));
-        new GameObject("PointerMarker");
-        new GameObject("CameraMarker");
+        Keep(new GameObject("CameraTargetGroup")).AddComponent<CinemachineTargetGroup>();
         Hud();
         Keep(new GameObject("EventSystem")).AddComponent<UnityEngine.EventSystems.EventSystem>();
         Object.FindObjectOfType<CursorController>().pointerImage.raycastTarget = false;
@@ -346,6 +344,7 @@ public static partial class JaldaTroLevel
         box.center = new Vector3(0f, 0.1f, 0f);
         box.size = new Vector3(0.6f, 0.2f, 0.6f);
         box.material = Materials["Metal"];
+        box.isTrigger = true; // walked over, while the pointer's ray still finds it
         prefab.AddComponent<WorldItem>().itemName = title;
         return prefab;
     }
@@ -482,16 +481,21 @@ public static partial class JaldaTroLevel
         hero.transform.root.gameObject.AddComponent<global::JaldaTro.JaldaTro>();
         hero.gameObject.AddComponent<PlayerController>();
         hero.GetComponent<ItemContainer>().title = "Backpack";
+        GameObject pointerMarker = Marker(hero, "PointerMarker"), cameraMarker = Marker(hero, "CameraMarker");
         Mapper = Keep(new GameObject("Player Input")).AddComponent<KeyboardMapper>();
         Mapper.character = hero;
         Mapper.toolbeltItemContainer = hero.GetComponents<ItemContainer>()[1];
-        Mapper.pointerMaker = GameObject.Find("PointerMarker");
-        Mapper.cameraMaker = GameObject.Find("CameraMarker");
+        Mapper.pointerMaker = pointerMarker;
+        Mapper.cameraMaker = cameraMarker;
         Mapper.raycastLayerMask = 1;
         Mapper.objCamera = GameObject.Find("MainCamera");
         Mapper.objCameraVirtual = GameObject.Find("CM_vcam");
         Mapper.objCameraTargetGroup = GameObject.Find("CameraTargetGroup");
-        Mapper.objCameraVirtual.GetComponent<CinemachineVirtualCamera>().Follow = hero.transform;
+        // The camera follows the group of the hero and the camera marker, so it looks ahead toward the cursor.
+        CinemachineTargetGroup group = Mapper.objCameraTargetGroup.GetComponent<CinemachineTargetGroup>();
+        group.AddMember(hero.transform, 1f, 0.5f);
+        group.AddMember(Mapper.cameraMaker.transform, 0.5f, 0.5f);
+        Mapper.objCameraVirtual.GetComponent<CinemachineVirtualCamera>().Follow = group.transform;
         FootstepsController footsteps = hero.gameObject.AddComponent<FootstepsController>();
         footsteps.character = hero;
         footsteps.footsteps["Concrete"] = Sfx("Footstep Concrete", false);
@@ -500,6 +504,15 @@ public static partial class JaldaTroLevel
         game.playerController = Mapper;
         TownUi(hero);
         return hero;
+    }
+
+    /// A marker built under the hero's root, which MoveToRoot makes a root object of its own at Start.
+    static GameObject Marker(CharacterController hero, string name)
+    {
+        GameObject marker = new GameObject(name);
+        marker.transform.SetParent(hero.transform.root, false);
+        marker.AddComponent<MoveToRoot>();
+        return marker;
     }
 
     public static WorldItem WorldItem(ItemBase item, int quantity, Vector3 position)
@@ -538,7 +551,10 @@ public static partial class JaldaTroLevel
         Canvas.AddComponent<Canvas>();
         Canvas.AddComponent<GraphicRaycaster>();
         ItemWindow("Toolbelt", 5, true, new Vector2(0f, -480f));
-        ItemWindow("GenericItemContainer", 8, false, new Vector2(0f, 100f));
+        ItemContainerUi loot = ItemWindow("GenericItemContainer", 8, false, new Vector2(0f, 100f));
+        FollowWorldPosition follow = loot.gameObject.AddComponent<FollowWorldPosition>();
+        follow.ItemContainerUi = loot;
+        follow.panel = loot.itemContainerPanel;
 
         GameObject bar = UiPrefab("HealthBar", 100f, 10f);
         HealthBarUi healthBar = bar.AddComponent<HealthBarUi>();

@@ -117,8 +117,9 @@ public static class Program
     }
 
     /// The NodeCanvas graph's part: makes the named action task, sets its fields from name/value pairs (a blackboard
-    /// parameter's own value, no longer bound to a variable), and runs it on the object's blackboard once a frame until it
-    /// ends; an exception is logged, as the engine logs one from game code, and ends the task.
+    /// parameter's own value, no longer bound to a variable; a GameObject is a prefab or an active object by that name), and
+    /// runs it on the object's blackboard once a frame until it ends; an exception is logged, as the engine logs one from
+    /// game code, and ends the task. A field the task lacks or a value that does not parse is told, and the task not run.
     static void RunTask(string[] w)
     {
         Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == w[1] && typeof(NodeCanvas.Framework.ActionTask).IsAssignableFrom(t));
@@ -132,18 +133,36 @@ public static class Program
         for (int i = 3; i + 1 < w.Length; i += 2)
         {
             System.Reflection.FieldInfo f = type.GetField(w[i]);
-            if (f.GetValue(task) is NodeCanvas.Framework.BBParameter parameter)
+            if (f == null)
+            {
+                Console.WriteLine("task: " + w[1] + " has no field " + w[i]);
+                return;
+            }
+            NodeCanvas.Framework.BBParameter parameter = f.GetValue(task) as NodeCanvas.Framework.BBParameter;
+            Type valueType = parameter != null ? parameter.varType : f.FieldType;
+            object value;
+            try
+            {
+                value = Parse(w[i + 1], valueType);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+            {
+                Console.WriteLine("task: " + w[i + 1] + " is no " + valueType.Name + " for " + w[i]);
+                return;
+            }
+            if (parameter != null)
             {
                 parameter.name = "";
-                f.FieldType.GetProperty("value").SetValue(parameter, Parse(w[i + 1], parameter.varType));
+                f.FieldType.GetProperty("value").SetValue(parameter, value);
             }
             else
-                f.SetValue(task, Parse(w[i + 1], f.FieldType));
+                f.SetValue(task, value);
         }
         new GameObject("Task " + w[1]).AddComponent<TaskRunner>().Run(task, agent.transform, agent.GetComponentInParent<NodeCanvas.Framework.Blackboard>());
     }
 
-    static object Parse(string s, Type type) => type.IsEnum ? Enum.Parse(type, s) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
+    static object Parse(string s, Type type) => type == typeof(GameObject) ? Prefab.Get(s) ?? GameObject.Find(s) ?? throw new ArgumentException(s)
+        : type.IsEnum ? Enum.Parse(type, s) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
 
     class TaskRunner : MonoBehaviour
     {
@@ -156,13 +175,20 @@ public static class Program
             task = t;
             agent = a;
             blackboard = b;
+            bool ended = true;
             try
             {
                 Console.WriteLine("task " + task.name + " " + task.Execute(agent, blackboard));
+                ended = task.status != NodeCanvas.Framework.Status.Running;
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
+            }
+            // A task that ended on its first tick has said its result.
+            if (ended)
+            {
+                enabled = false;
                 Destroy(gameObject);
             }
         }

@@ -59,11 +59,14 @@ namespace Game.Tests
             EngineLoop.Step(F);
         }
 
-        /// The mouse over a world position, then the given time run.
+        /// The mouse kept over a world position for the given time, as a player keeps it there while the camera leads.
         public static void Mouse(Vector3 world, float wait = 0.5f)
         {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-            EngineLoop.Run(wait);
+            for (int i = 0; i < System.Math.Max(1, (int)System.Math.Round(wait / F)); i++)
+            {
+                Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+                EngineLoop.Step(F);
+            }
         }
 
         /// The left mouse button down for one frame, then the given time run (none for 0).

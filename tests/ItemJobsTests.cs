@@ -20,7 +20,8 @@ namespace Game.Tests
         static ItemContainerUi Window(string title) => Object.FindObjectsOfType<ItemContainerUi>().First(w => w.containerTitle == title);
         static int Count(ItemContainer c, string title) => c.inventory.Where(i => i.item.title == title).Sum(i => i.quantity);
         static Vector3 At(string name) => GameObject.Find(name).transform.position;
-        static Vector3 At(ItemContainerUi window, int slot) => window.itemSlots[slot].transform.position;
+        /// Where a slot is on screen when the pointer gets there: a window that follows its container moves as the camera leads.
+        static System.Func<Vector3> At(ItemContainerUi window, int slot) => () => window.itemSlots[slot].transform.position;
 
         static void Load(string scene = L.TownName) => Drive.Load(scene);
 
@@ -34,14 +35,17 @@ namespace Game.Tests
             EngineLoop.Run(0.3f);
         }
 
-        static void Drag(Vector3 from, Vector3 to)
+        static void Drag(System.Func<Vector3> from, System.Func<Vector3> to)
         {
-            Input.SetMousePosition(from);
+            Input.SetMousePosition(from());
             EngineLoop.Step(F);
             Input.SetMouseButton(0, true);
             EngineLoop.Run(0.1f);
-            Input.SetMousePosition(to);
-            EngineLoop.Run(0.1f);
+            for (int i = 0; i < 6; i++)
+            {
+                Input.SetMousePosition(to());
+                EngineLoop.Step(F);
+            }
             Input.SetMouseButton(0, false);
             EngineLoop.Run(0.1f);
         }
@@ -60,7 +64,7 @@ namespace Game.Tests
         /// window is cancelled first). The tree's trade task of that type.
         static DialogueTradeTaskAction Trade(TradeType type)
         {
-            Click(Camera.main.WorldToScreenPoint(L.Trader.transform.position));
+            Drive.Click(L.Trader.transform.position);
             if (type == TradeType.Sell)
                 Click(At("CancelButton"));
             DialogueTree tree = L.Trader.GetComponent<Blackboard>().GetVariableValue<DialogueTree>("dialogueTree");
@@ -139,7 +143,7 @@ namespace Game.Tests
         public void DragMovesAnItemToAnEmptySlotSendsItBackElsewhereOnTheUiAndDropsItOutside()
         {
             Load();
-            Click(Camera.main.WorldToScreenPoint(L.Crate.transform.position + Vector3.up * 0.4f));
+            Drive.Click(L.Crate.transform.position + Vector3.up * 0.4f);
             ItemContainerUi loot = Window("GenericItemContainer");
             Assert.True(loot.itemContainerPanel.activeSelf);
             int medkits = Count(L.Crate.itemContainer, "Medkit");
@@ -152,7 +156,7 @@ namespace Game.Tests
             Assert.Equal(medkits + 2, Count(L.Crate.itemContainer, "Medkit"));
             Assert.Equal("Medkit", L.Crate.itemContainer.inventory.Last().item.title);
 
-            Drag(At(Window("Toolbelt"), 1), new Vector3(700f, 300f, 0f));
+            Drag(At(Window("Toolbelt"), 1), () => new Vector3(700f, 300f, 0f));
             Assert.Equal(0, Count(Toolbelt, "Focus Pills"));
             WorldItem dropped = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Focus Pills");
             Assert.Equal(1, dropped.quantity);
@@ -350,6 +354,20 @@ namespace Game.Tests
             Assert.Equal(new Vector3(-9f, 0f, 0f), L.Hero.transform.root.position);
             Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "PointerMarker");
             Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "CameraMarker");
+        }
+
+        /// Issue 22: the trader's tree runs the same trade tasks on every talk; each talk's window closes when he goes.
+        [Fact]
+        public void ASecondTalksTradeWindowClosesWhenTheHeroLeavesTheTown()
+        {
+            Load();
+            Trade(TradeType.Sell);
+            Click(At("KeepButton"));
+            Trade(TradeType.Buy);
+            Walk(KeyCode.D, KeyCode.RightArrow, 3f);
+            EngineLoop.Run(1f);
+            Assert.Equal(L.Name, SceneManager.GetActiveScene().name);
+            Assert.False(L.BuyUi.itemContainerPanel.activeSelf);
         }
 
         [Fact]

@@ -28,8 +28,7 @@ namespace Game.Tests
             JaldaTroLevel.Pistol.accuracy = 100f;
             JaldaTroLevel.Pistol.criticalChanceModifier = -1;
             Press("Equip 1");
-            Input.SetMousePosition(new Vector3(960f, 1079f, 0f));
-            EngineLoop.Run(0.5f);
+            Mouse(Hero.transform.position + new Vector3(0f, 0f, 9f));
         }
 
         /// The state a behaviour's state machine is in.

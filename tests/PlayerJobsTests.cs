@@ -44,16 +44,28 @@ namespace Game.Tests
             Assert.Equal(hero.x + 8f, JaldaTroLevel.Mapper.pointerMaker.transform.position.x, 1);
             Assert.Equal(5f, Vector3.Distance(JaldaTroLevel.Mapper.cameraMaker.transform.position, Hero.transform.position), 1);
             Assert.Equal(1f, JaldaTroLevel.Mapper.aimController.weight, 1);
+            // Issue 22: the camera follows the group of the hero (weight 1) and the camera marker (0.5), so it looks ahead.
+            Transform follow = GameObject.Find("CM_vcam").GetComponent<Cinemachine.CinemachineVirtualCamera>().Follow;
+            Assert.Equal(hero.x + 5f / 3f, follow.position.x, 1);
+            Assert.True(Camera.main.transform.position.x > hero.x + 0.5f); // on its way there, damped
         }
 
         [Fact]
-        public void WalkingPlaysFootstepsOnTheFloorAndWallNorthStopsTheHero()
+        public void WalkingPlaysFootstepsOnTheFloorAndWallNorthStopsTheHeroWhoSlidesAlongItButWalksOverItems()
         {
             Load();
-            Hold("move-right", 1f);
+            Hold("move-up", 0.33f);
+            Hold("move-right", 1f); // over the machete lying at (2, 0, 1)
+            Assert.InRange(Hero.transform.position.x, 2.8f, 3.4f);
             Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "Footstep Concrete");
             Hold("move-up", 5f);
             Assert.InRange(Hero.transform.position.z, 11f, 11.5f); // the wall's face is at 11.5
+            float x = Hero.transform.position.x;
+            Input.SetButton("move-right", true);
+            Hold("move-up", 1f); // issue 22: diagonally into the wall keeps the move along it
+            Input.SetButton("move-right", false);
+            Assert.True(Hero.transform.position.x > x + 1.5f);
+            Assert.InRange(Hero.transform.position.z, 11f, 11.5f);
         }
 
         [Fact]
@@ -315,6 +327,7 @@ namespace Game.Tests
         static int ShotDamage()
         {
             int hp = Bandit.damageController.HP;
+            Mouse(Bandit.transform.position, F);
             Click(0.4f);
             return hp - Bandit.damageController.HP;
         }

@@ -29,6 +29,7 @@ namespace JaldaTro
 
         protected override void OnExecute()
         {
+            closed = false;
             containerName = "";
             if(tradeType == TradeType.Buy)
             {

@@ -1,6 +1,7 @@
 // Stand-in for Cinemachine 2.x: plain data components; the brain puts its camera on the live virtual camera, which
 // sits m_CameraDistance (clamped to the minimum/maximum distance) behind its Follow target when it has a framing
-// transposer. Noise is not rendered.
+// transposer, reaching it over its damping time (per axis of the camera, 1 s by default; at once when it goes live); a
+// target group's transform stands at the weighted centre of its members. Noise is not rendered.
 using UnityEngine;
 
 namespace Cinemachine
@@ -30,10 +31,52 @@ namespace Cinemachine
         public float m_CameraDistance = 10f;
         public float m_MinimumDistance = 1f;
         public float m_MaximumDistance = 5000f;
+        public float m_XDamping = 1f;
+        public float m_YDamping = 1f;
+        public float m_ZDamping = 1f;
+    }
+
+    public class CinemachineTargetGroup : MonoBehaviour
+    {
+        [System.Serializable]
+        public struct Target
+        {
+            public Transform target;
+            public float weight;
+            public float radius;
+        }
+
+        public Target[] m_Targets = new Target[0];
+
+        public void AddMember(Transform t, float weight, float radius)
+        {
+            System.Array.Resize(ref m_Targets, m_Targets.Length + 1);
+            m_Targets[m_Targets.Length - 1] = new Target { target = t, weight = weight, radius = radius };
+        }
+
+        void LateUpdate()
+        {
+            Vector3 sum = Vector3.zero;
+            float weights = 0f;
+            foreach (Target t in m_Targets)
+            {
+                if (t.target != null && t.target.gameObject.activeInHierarchy)
+                {
+                    sum += t.target.position * t.weight;
+                    weights += t.weight;
+                }
+            }
+            if (weights > 0f)
+            {
+                transform.position = sum / weights;
+            }
+        }
     }
 
     public class CinemachineBrain : MonoBehaviour
     {
+        CinemachineVirtualCamera last;
+
         void LateUpdate()
         {
             CinemachineVirtualCamera live = null;
@@ -51,9 +94,18 @@ namespace Cinemachine
             CinemachineFramingTransposer body = live.GetCinemachineComponent<CinemachineFramingTransposer>();
             if (live.Follow != null && body != null)
             {
-                live.transform.position = live.Follow.position - live.transform.forward
+                Vector3 target = live.Follow.position - live.transform.forward
                     * Mathf.Clamp(body.m_CameraDistance, body.m_MinimumDistance, body.m_MaximumDistance);
+                Vector3 move = live.transform.InverseTransformDirection(target - live.transform.position);
+                float[] damping = { body.m_XDamping, body.m_YDamping, body.m_ZDamping };
+                for (int i = 0; i < 3 && live == last; i++)
+                {
+                    // 99% of the way in the damping time.
+                    move[i] *= damping[i] > 0f ? 1f - System.MathF.Exp(-4.6f * Time.deltaTime / damping[i]) : 1f;
+                }
+                live.transform.position += live.transform.TransformDirection(move);
             }
+            last = live;
             transform.position = live.transform.position;
             transform.rotation = live.transform.rotation;
         }

@@ -409,11 +409,12 @@ namespace UnityEngine
                         {
                             continue;
                         }
-                        float len = delta.magnitude;
+                        float len = delta.magnitude, kept;
                         if (len > 1e-6f && o.Hit(cc - delta, delta / len, out float hitT, out normal) && hitT <= len)
                         {
                             point = cc - delta + delta / len * hitT;
                             t.position = from + delta / len * hitT;
+                            kept = hitT / len;
                         }
                         else if (Overlaps(c, o))
                         {
@@ -435,11 +436,15 @@ namespace UnityEngine
                                 }
                             }
                             t.position = from + delta * hi;
+                            kept = hi;
                         }
                         else
                         {
                             continue;
                         }
+                        // The body keeps the part of the rest of its move that runs along the surface.
+                        Vector3 rest = delta * (1f - kept);
+                        t.position += rest - normal * Vector3.Dot(rest, normal);
                         rb.velocity -= normal * Mathf.Min(0f, Vector3.Dot(rb.velocity, normal));
                         collisions[Key(c, o)] = new Contact { a = c, b = o, point = point, normal = normal };
                         delta = t.position - from;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.EventSystems event data and handler interfaces: BaseEventData, PointerEventData,
 // RaycastResult, UIBehaviour, BaseRaycaster, the pointer enter/exit/click handlers, and ExecuteEvents (send to a
 // GameObject's handlers / find the first handler up the parent chain).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -61,8 +62,18 @@ namespace UnityEngine.EventSystems
             foreach (Component c in target.GetComponents<Component>())
                 if (c is T h && ShouldSend(c))
                     handlers.Add(h);
+            // As the engine does, an exception from a handler is logged and the event goes on to the next one.
             foreach (T h in handlers)
-                functor(h, eventData);
+            {
+                try
+                {
+                    functor(h, eventData);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             return handlers.Count > 0;
         }
 
