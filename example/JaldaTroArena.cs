@@ -92,7 +92,7 @@ public static partial class JaldaTroLevel
         door.doorName = "Arena Gate";
         door.door = Gate = Cube("Gate", new Vector3(0f, 1.5f, -7.5f), new Vector3(4f, 3f, 0.5f), "Metal");
 
-        GameObject canvas = SceneCanvas("Arena HUD");
+        GameObject canvas = ScreenCanvas("Arena HUD", 1);
         ArenaTitle(canvas);
 
         Scoreboard(canvas);
@@ -113,7 +113,7 @@ public static partial class JaldaTroLevel
             new ArenaActionSpawnCharacter { characterRandom = Grunt = Unit("Grunt"), spawner = 0, quantity = 2 }));
         ArenaV1.arenaData.rounds.Add(Round("Round 2", new ArenaActionShowTitle { title = "ROUND 2" },
             new ArenaActionSpawnCharacter { characterData = Asset("bandit", "boss", EnemyFaction, 1, 0), spawner = 1 }));
-        GameObject canvas = SceneCanvas("Arena HUD");
+        GameObject canvas = ScreenCanvas("Arena HUD", 1);
         ArenaTitle(canvas);
         Scoreboard(canvas);
     }

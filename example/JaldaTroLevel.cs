@@ -6,7 +6,7 @@
 // kept by the GlobalManager's object (the hero's root by its JaldaTro component); later scenes add only their own content.
 // The lasting part is the same whichever JaldaTro scene builds it: managers (the DataManager among them), assets and
 // models, cameras, the HUD with the town's windows and menus (TownUi); what a scene shows of its own sits on its own
-// canvas (SceneCanvas) and goes with it.
+// canvas (ScreenCanvas) and goes with it.
 // Other builder files extend it: call Base(start) for the floor and the lasting part (and Player() when Base() built it;
 // else the kept hero is handed the start), then Character()/Spawner()/WorldItem()/Box()/ItemWindow()/Menu()/Ui() to add
 // what that scene holds.
@@ -547,9 +547,7 @@ public static partial class JaldaTroLevel
 
     static void Hud()
     {
-        Canvas = Keep(Ui("HUD", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
-        Canvas.AddComponent<Canvas>();
-        Canvas.AddComponent<GraphicRaycaster>();
+        Canvas = Keep(ScreenCanvas("HUD", 0));
         ItemWindow("Toolbelt", 5, true, new Vector2(0f, -480f));
         ItemContainerUi loot = ItemWindow("GenericItemContainer", 8, false, new Vector2(0f, 100f));
         FollowWorldPosition follow = loot.gameObject.AddComponent<FollowWorldPosition>();
@@ -607,11 +605,12 @@ public static partial class JaldaTroLevel
         return ui;
     }
 
-    /// A scene's own canvas over the HUD: what it shows goes with the scene.
-    public static GameObject SceneCanvas(string name)
+    /// A canvas over the whole screen that catches the pointer: the HUD (0), a scene's own over it (1, going with the
+    /// scene), the drag canvas over both (10).
+    public static GameObject ScreenCanvas(string name, int sortingOrder)
     {
         GameObject canvas = Ui(name, null, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
-        canvas.AddComponent<Canvas>().sortingOrder = 1;
+        canvas.AddComponent<Canvas>().sortingOrder = sortingOrder;
         canvas.AddComponent<GraphicRaycaster>();
         return canvas;
     }

@@ -105,7 +105,7 @@ public static partial class JaldaTroLevel
         bb.AddVariable<ItemRef>("itemRef", Ranger.itemContainer.GetItem(Pistol));
         bb.SetVariableValue("round", 0);
         bb.SetVariableValue("currentState", "Idle");
-        DebugOverlay = Overlay(SceneCanvas("AI Debug Canvas"));
+        DebugOverlay = Overlay(ScreenCanvas("AI Debug Canvas", 1));
         DebugOverlay.Initialize(Ranger);
 
         CharacterGenerator generator = Object.FindObjectOfType<CharacterGenerator>(true);

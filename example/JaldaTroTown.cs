@@ -81,9 +81,7 @@ public static partial class JaldaTroLevel
     /// The hero's windows and menus, kept with the HUD.
     static void TownUi(CharacterController hero)
     {
-        GameObject drag = Keep(Ui("Drag Canvas", null, new Vector2(960f, 540f), new Vector2(1920f, 1080f)));
-        drag.AddComponent<Canvas>().sortingOrder = 10;
-        drag.AddComponent<GraphicRaycaster>();
+        GameObject drag = Keep(ScreenCanvas("Drag Canvas", 10));
         drag.AddComponent<MouseInputUIBlocker>();
         DragAndDropItem dnd = drag.AddComponent<DragAndDropItem>();
         dnd.m_Raycaster = Canvas.GetComponent<GraphicRaycaster>();
