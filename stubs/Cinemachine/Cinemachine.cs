@@ -97,11 +97,9 @@ namespace Cinemachine
                 Vector3 target = live.Follow.position - live.transform.forward
                     * Mathf.Clamp(body.m_CameraDistance, body.m_MinimumDistance, body.m_MaximumDistance);
                 Vector3 move = live.transform.InverseTransformDirection(target - live.transform.position);
-                float[] damping = { body.m_XDamping, body.m_YDamping, body.m_ZDamping };
-                for (int i = 0; i < 3 && live == last; i++)
+                if (live == last)
                 {
-                    // 99% of the way in the damping time.
-                    move[i] *= damping[i] > 0f ? 1f - System.MathF.Exp(-4.6f * Time.deltaTime / damping[i]) : 1f;
+                    move = new Vector3(move.x * Damped(body.m_XDamping), move.y * Damped(body.m_YDamping), move.z * Damped(body.m_ZDamping));
                 }
                 live.transform.position += live.transform.TransformDirection(move);
             }
@@ -109,5 +107,8 @@ namespace Cinemachine
             transform.position = live.transform.position;
             transform.rotation = live.transform.rotation;
         }
+
+        /// The part of the way covered this frame: 99% of it in the damping time; all of it without damping.
+        static float Damped(float damping) => damping > 0f ? 1f - System.MathF.Exp(-4.6f * Time.deltaTime / damping) : 1f;
     }
 }
