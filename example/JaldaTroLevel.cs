@@ -553,6 +553,7 @@ public static partial class JaldaTroLevel
         FollowWorldPosition follow = loot.gameObject.AddComponent<FollowWorldPosition>();
         follow.ItemContainerUi = loot;
         follow.panel = loot.itemContainerPanel;
+        UiButton("Close", loot.itemContainerPanel.transform, new Vector2(0f, -70f), loot.CloseWindow);
 
         GameObject bar = UiPrefab("HealthBar", 100f, 10f);
         HealthBarUi healthBar = bar.AddComponent<HealthBarUi>();

@@ -235,6 +235,19 @@ namespace Game.Tests
             Assert.True(window.itemContainerPanel.activeSelf);
             Assert.Contains("Loot Box", Texts());
             Assert.Equal(new[] { "Medkit", "9mm Rounds" }, window.itemSlots.Where(s => s.itemRef != null).Select(s => s.itemRef.item.title));
+
+            // Its Close button hides it; the box opens it again.
+            Transform close = window.itemContainerPanel.transform.Find("CloseButton");
+            for (int i = 0; i < 20; i++)
+            {
+                Input.SetMousePosition(close.position);
+                EngineLoop.Step(F);
+            }
+            Click();
+            Assert.False(window.itemContainerPanel.activeSelf);
+            Mouse(JaldaTroLevel.LootBox.transform.position, 0.1f);
+            Click();
+            Assert.True(window.itemContainerPanel.activeSelf);
         }
 
         [Fact]
