@@ -241,7 +241,7 @@ public static partial class JaldaTroLevel
         tools.freeCameraKey = KeyCode.F;
         tools.minZoom = 10f;
         tools.maxZoom = 20f;
-        CinemachineFramingTransposer transposer = GameObject.Find("CM_vcam").GetComponent<CinemachineFramingTransposer>();
+        CinemachineFramingTransposer transposer = Mapper.objCameraVirtual.GetComponent<CinemachineFramingTransposer>();
         transposer.m_MinimumDistance = transposer.m_MaximumDistance = 15f;
         GameObject free = Prefab.Create("Free Camera");
         FreeCameraController freeCamera = free.AddComponent<FreeCameraController>();

@@ -363,6 +363,13 @@ namespace Game.Tests
             GameObject roof = GameObject.Find("Roof");
             Key(KeyCode.O);
             Assert.False(roof.activeSelf);
+
+            // Loaded while the free camera has switched the kept virtual camera off, it is built whole.
+            Key(KeyCode.F);
+            mixpanel.Mixpanel.Initialized = false;
+            Type("scene " + JaldaTroLevel.ArenaName, "wait 0.5");
+            Assert.True(mixpanel.Mixpanel.Initialized);
+            Assert.Equal("Screen Recording Utilities has been activated", Console("ToggleScreenRecordingUtilities"));
         }
     }
 }
