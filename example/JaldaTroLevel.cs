@@ -606,12 +606,15 @@ public static partial class JaldaTroLevel
         return ui;
     }
 
-    /// A canvas over the whole screen that catches the pointer: the HUD (0), a scene's own over it (1, going with the
-    /// scene), the drag canvas over both (10).
+    /// A canvas over the whole screen that catches the pointer, scaled to the screen from 1920x1080: the HUD (0), a
+    /// scene's own over it (1, going with the scene), the drag canvas over both (10).
     public static GameObject ScreenCanvas(string name, int sortingOrder)
     {
         GameObject canvas = Ui(name, null, new Vector2(960f, 540f), new Vector2(1920f, 1080f));
         canvas.AddComponent<Canvas>().sortingOrder = sortingOrder;
+        CanvasScaler scaler = canvas.AddComponent<CanvasScaler>();
+        scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+        scaler.referenceResolution = new Vector2(1920f, 1080f);
         canvas.AddComponent<GraphicRaycaster>();
         return canvas;
     }

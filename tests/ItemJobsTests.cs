@@ -370,6 +370,27 @@ namespace Game.Tests
             Assert.False(L.BuyUi.itemContainerPanel.activeSelf);
         }
 
+        /// Issue 25: a smaller resolution scales the HUD to the screen, and its buttons still open the menus.
+        [Fact]
+        public void AtASmallerResolutionTheHudIsScaledToTheScreenAndItsButtonsStillWork()
+        {
+            Load();
+            Click(At("MenuButton"));
+            Click(At("OptionsButton"));
+            Type("choose Resolution 1280 x 720 @ 60Hz", "frames 2");
+            Assert.All(new[] { "MenuButton", "BagButton", "RoofsButton" }, b => Assert.True(At(b).x > 0f && At(b).x < 1280f && At(b).y > 0f && At(b).y < 720f, b + " " + At(b)));
+            Click(At("BackButton"));
+            Click(At("EndGameButton"));
+            Click(At("BagButton"));
+            Assert.True(L.InventoryUi.itemContainerPanel.activeSelf);
+            Click(At("MenuButton"));
+            Assert.NotNull(GameObject.Find("Main Menu Panel"));
+
+            Click(At("OptionsButton"));
+            Type("choose Resolution 1920 x 1080 @ 60Hz", "frames 2");
+            Assert.Equal(new Vector3(80f, 1040f, 0f), At("MenuButton"));
+        }
+
         [Fact]
         public void GraphicsSettingsApplyAreKeptInPlayerPrefsAndAreReappliedAtLoad()
         {
