@@ -60,11 +60,14 @@ namespace Game.Tests
         }
 
         /// The mouse kept over a world position for the given time, as a player keeps it there while the camera leads.
-        public static void Mouse(Vector3 world, float wait = 0.5f)
+        public static void Mouse(Vector3 world, float wait = 0.5f) => Pointer(() => Camera.main.WorldToScreenPoint(world), wait);
+
+        /// The mouse kept on a screen point that may move (a window following the world) for the given time, a frame at least.
+        public static void Pointer(System.Func<Vector3> screen, float wait)
         {
             for (int i = 0; i < System.Math.Max(1, (int)System.Math.Round(wait / F)); i++)
             {
-                Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+                Input.SetMousePosition(screen());
                 EngineLoop.Step(F);
             }
         }

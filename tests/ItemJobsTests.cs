@@ -41,11 +41,7 @@ namespace Game.Tests
             EngineLoop.Step(F);
             Input.SetMouseButton(0, true);
             EngineLoop.Run(0.1f);
-            for (int i = 0; i < 6; i++)
-            {
-                Input.SetMousePosition(to());
-                EngineLoop.Step(F);
-            }
+            Pointer(to, 6 * F);
             Input.SetMouseButton(0, false);
             EngineLoop.Run(0.1f);
         }

@@ -238,11 +238,7 @@ namespace Game.Tests
 
             // Its Close button hides it; the box opens it again.
             Transform close = window.itemContainerPanel.transform.Find("CloseButton");
-            for (int i = 0; i < 20; i++)
-            {
-                Input.SetMousePosition(close.position);
-                EngineLoop.Step(F);
-            }
+            Pointer(() => close.position, 20 * F);
             Click();
             Assert.False(window.itemContainerPanel.activeSelf);
             Mouse(JaldaTroLevel.LootBox.transform.position, 0.1f);
