@@ -102,6 +102,19 @@ namespace Game.Tests
             Type(Next, "click");
             Assert.True(gm.uiManager.toolbelt.activeSelf);
             Assert.False(Get<Flowchart>("InformantFlowchart").HasExecutingBlocks());
+
+            // A Break after a closed inner loop leaves the loop that holds it.
+            Flowchart flowchart = Get<Flowchart>("InformantFlowchart");
+            Block loop = flowchart.AddBlock("Loop");
+            SydetecParts.Cmd<While>(loop);
+            SydetecParts.Cmd<Say>(loop, "setSayDialog", DialogUiType.Slideshow, "storyText", "Case file, again.", "indentLevel", 1);
+            SydetecParts.Cmd<While>(loop, "condition", new BooleanData(false), "indentLevel", 1);
+            SydetecParts.Cmd<End>(loop, "indentLevel", 1);
+            SydetecParts.Cmd<Break>(loop, "indentLevel", 1);
+            SydetecParts.Cmd<End>(loop);
+            flowchart.ExecuteBlock("Loop");
+            Type("frames 2", Next, "click");
+            Assert.False(flowchart.HasExecutingBlocks());
         }
 
         [Fact]

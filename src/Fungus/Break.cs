@@ -7,7 +7,8 @@ namespace Fungus
     public class Break : Command
     {
         /// <summary>
-        /// Jumps past the End that closes the nearest While above this command. For example, with
+        /// Jumps past the End that closes the nearest While above this command at a lower indent (the loop that holds
+        /// it, not a closed inner loop before it). For example, with
         /// While at 2, Break at 5 and End at 8, execution resumes at 9.
         /// </summary>
         public override void OnEnter()
@@ -17,7 +18,7 @@ namespace Fungus
             for (int i = CommandIndex - 1; i >= 0; i--)
             {
                 While whileCommand = ParentBlock.CommandList[i] as While;
-                if (whileCommand != null)
+                if (whileCommand != null && whileCommand.IndentLevel < IndentLevel)
                 {
                     whileIndex = i;
                     whileIndentLevel = whileCommand.IndentLevel;

@@ -45,11 +45,11 @@ namespace Fungus
         }
 
         /// <summary>
-        /// Only the scene name can hold a variable reference here; the link number is not reported.
+        /// The scene name and the link number can each hold a variable reference.
         /// </summary>
         public override bool HasReference(Variable variable)
         {
-            return _sceneName.stringRef == variable || base.HasReference(variable);
+            return _sceneName.stringRef == variable || _sceneLink.integerRef == variable || base.HasReference(variable);
         }
 
         /// <summary>

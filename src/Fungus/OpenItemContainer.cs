@@ -36,10 +36,10 @@ namespace Fungus
             // container is present.
             var flowchart = GetFlowchart();
 
-            // Without a container, Continue is never called, so the block does not advance past
-            // this command.
+            // Without a container, nothing is opened and the block goes on past this command.
             if(targetItemContainer == null)
             {
+                Continue();
                 return;
             }
 

@@ -117,6 +117,7 @@ namespace Fungus
                     {
                         Destroy(speechBuble.extraBubles[i]);
                     }
+                    speechBuble.extraBubles.Clear();
 
                     // The order matters. The text object is set first, then the writer is pointed
                     // at it, then its source is re-read.
