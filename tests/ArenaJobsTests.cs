@@ -304,6 +304,13 @@ namespace Game.Tests
             Assert.Equal(new Vector3(8f, 0f, 0f), Hero.transform.root.position); // the outpost's point for this link
             Travel("move-right");
             Assert.Equal(1001u, Object.FindObjectOfType<Dungeon>().BuiltSeed);
+
+            // Every level of the last theme: a random pick keeps one of them.
+            levels = Object.FindObjectOfType<ProceduralLevelControllerV2>();
+            levels.levels[1].theme = levels.levels[0].theme;
+            Statistics.GetData("LastTheme").SetText("Desert");
+            levels.BuildRandomLevel();
+            Assert.Equal("Desert", levels.levelGenerator.BuiltThemes[0].name);
         }
 
         [Fact]

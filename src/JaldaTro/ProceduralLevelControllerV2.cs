@@ -48,9 +48,9 @@ namespace JaldaTro
                 currentLevel = UnityEngine.Random.Range(0, levels.Count);
             }
             
-            // Picks again while the theme matches the last one played; needs at least two levels,
-            // and if every level shares one theme this never ends.
-            if (generateRandomSeed && levels.Count > 1 && lastTheme != "" && lastTheme == levels[currentLevel].theme.name)
+            // Picks again while the theme matches the last one played; needs at least two levels
+            // and one of them with another theme.
+            if (generateRandomSeed && levels.Count > 1 && lastTheme != "" && lastTheme == levels[currentLevel].theme.name && levels.Exists(level => level.theme.name != lastTheme))
             {
                 return GetSeed ();
             }
