@@ -130,9 +130,9 @@ namespace JaldaTro.MaxRaider
             }
 
             GetPauseKey();
-            // Both pause and the global map skip all gameplay input; only the pause key stays
-            // live.
-            if (isGamePaused || isGlobalMap)
+            // Both pause and the global map skip all gameplay input, as does a character not yet
+            // assigned; only the pause key stays live.
+            if (isGamePaused || isGlobalMap || !initialized)
             {
                 return;
             }
