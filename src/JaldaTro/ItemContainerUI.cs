@@ -159,8 +159,8 @@ namespace JaldaTro
         }
 
         /// <summary>
-        /// With animators present the panel is not deactivated here; hiding is left to
-        /// UiAnimator.Disable. Without any, the panel is switched off directly.
+        /// With its own animator the panel is not deactivated here; hiding is left to
+        /// UiAnimator.Disable. Without one, the panel is switched off directly.
         /// </summary>
         void OnCloseWindow ()
         {
@@ -171,6 +171,8 @@ namespace JaldaTro
             {                
                 if (uiAnimator != null)
                     uiAnimator.Disable();
+                else
+                    itemContainerPanel.SetActive(false);
 
                 foreach (UiAnimator animator in animators)
                 {
