@@ -336,6 +336,14 @@ namespace Game.Tests
             Assert.True(L.Roof.activeSelf);
             Click(At("RoofsButton"));
             Assert.False(L.Roof.activeSelf);
+            int flips = 0;
+            System.Action flip = () => flips++;
+            GenericEvents.StartListening("Toogle Roofs", flip);
+            Object.FindObjectOfType<JaldaTro.Utilities.BroadcastEvent>().waitTime = 0.5f; // a timer past its time fires once
+            EngineLoop.Run(1f);
+            GenericEvents.StopListening("Toogle Roofs", flip);
+            Assert.Equal(1, flips);
+            Assert.True(L.Roof.activeSelf);
 
             ItemContainer backpack = Backpack;
             int rounds = Count(backpack, "9mm Rounds");

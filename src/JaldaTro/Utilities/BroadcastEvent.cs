@@ -28,11 +28,11 @@ namespace JaldaTro.Utilities
             if (triggerType == ComponentTriggerType.Timer)
             {
                 counter += Time.deltaTime;
-                // counter is never reset, so once waitTime has passed the event fires on every
-                // frame after that.
+                // Fires once: the component switches itself off once waitTime has passed.
                 if (counter > waitTime)
                 {
                     SendEvent();
+                    enabled = false;
                 }
             }
         }
