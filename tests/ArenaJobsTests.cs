@@ -231,7 +231,8 @@ namespace Game.Tests
             Assert.False(roof.activeSelf);
             Console("ToggleScreenRecordingUtilities");
             Assert.True(JaldaTroLevel.Canvas.activeSelf);
-            Assert.Equal(20f, transposer.m_MinimumDistance);
+            Assert.True(GameObject.Find("CM_vcam") != null); // the player camera back, at its zoom from before
+            Assert.Equal(15f, transposer.m_MinimumDistance);
         }
 
         [Fact]

@@ -114,6 +114,12 @@ namespace JaldaTro.Utilities
             bool status = !instance.activate;
             instance.activate = status;
 
+            // Switching off brings the player camera back, so its zoom is the one restored.
+            if (!status && instance.showFreeCamera)
+            {
+                instance.ToggleFreeCamera();
+            }
+
             // Refreshes the transposer from whichever camera is active, free or player, before
             // zoom is read or restored.
             instance.GetVirtualCamera();
