@@ -30,6 +30,7 @@ namespace JaldaTro.Utilities
         public KeyCode zoomOutKey;
 
         private float defaultZoom;
+        private float defaultMaxZoom;
 
         public KeyCode freeCameraKey;
         public KeyCode toogleRoofsKey = KeyCode.O;
@@ -127,14 +128,14 @@ namespace JaldaTro.Utilities
             {
                 if (status)
                 {
-                    // Only the minimum distance is saved, so switching off sets both minimum and
-                    // maximum to that one value.
+                    // Both distances are saved, so switching off gives back the gap between them.
                     instance.defaultZoom = instance.transposer.m_MinimumDistance;
+                    instance.defaultMaxZoom = instance.transposer.m_MaximumDistance;
                 }
                 else
                 {
                     instance.transposer.m_MinimumDistance = instance.defaultZoom;
-                    instance.transposer.m_MaximumDistance = instance.defaultZoom;
+                    instance.transposer.m_MaximumDistance = instance.defaultMaxZoom;
                 }
             }
 
