@@ -60,10 +60,14 @@ namespace JaldaTro
         {
             if (collision.gameObject.tag == "Floor")
             {
-                // Exit only checks the root collider, while Enter also searches children. A floor
-                // found via a child can leave its entry behind.
+                // Finds the collider as Enter does, the floor's own or else a child's, so the entry
+                // Enter added is the one removed.
                 BoxCollider boxCollider = collision.gameObject.GetComponent<BoxCollider>();
                 if (boxCollider == null)
+                {
+                    boxCollider = collision.gameObject.GetComponentInChildren<BoxCollider>();
+                }
+                if (boxCollider == null || boxCollider.material == null)
                 {
                     return;
                 }
