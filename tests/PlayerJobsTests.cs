@@ -300,7 +300,9 @@ namespace Game.Tests
             UnityEngine.UI.Image cursor = CursorController.instance.pointerImage;
             Mouse(Bandit.transform.position, 0.1f);
             Assert.Equal("cursor-crosshair", cursor.sprite.name);
+            Sprite shown = cursor.sprite;
             Mouse(JaldaTroLevel.LootBox.transform.position, 0.1f);
+            Assert.True(shown == null); // each refresh destroys the sprite it replaces
             Assert.Equal("cursor-pick", cursor.sprite.name);
             Mouse(Hero.transform.position, 0.1f);
             Assert.Equal("cursor-default", cursor.sprite.name);

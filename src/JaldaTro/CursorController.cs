@@ -28,6 +28,8 @@ namespace JaldaTro
         public Vector2 dialogCursorPosition;
 
         private Vector3 playerPosition;
+        /// <summary> The sprite made by the last refresh; the next one destroys it. </summary>
+        private Sprite cursorSprite;
 
         /// <summary>
         /// Set by every SetCursor call so Update skips one frame after a hover event already
@@ -173,6 +175,11 @@ namespace JaldaTro
 
             //Set the cursor image
             pointerImage.sprite = spt;
+            if (cursorSprite != null)
+            {
+                Destroy(cursorSprite);
+            }
+            cursorSprite = spt;
 
             //Hide the actual cursor
             Cursor.visible = false;
