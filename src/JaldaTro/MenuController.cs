@@ -42,8 +42,8 @@ namespace JaldaTro
                 panel.SetActive(true);
             }
 
-            //Activate any animations in the panel
-            UiAnimator[] animators = panel.GetComponentsInChildren<UiAnimator>();
+            //Activate any animations in the panel, the inactive ones too
+            UiAnimator[] animators = panel.GetComponentsInChildren<UiAnimator>(true);
             for (int i = 0; i < animators.Length; i++)
             {
                 if (!animators[i].gameObject.activeSelf)
