@@ -64,6 +64,11 @@ namespace JaldaTro
 
                     quantityUi.text = itemRef.quantity.ToString();
                 }
+                else
+                {
+                    quantityUi.gameObject.SetActive(false);
+                    quantityUi.enabled = false;
+                }
 
                 if (showPrice)
                 {
