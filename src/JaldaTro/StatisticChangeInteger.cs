@@ -49,12 +49,12 @@ namespace JaldaTro
         /// </summary>
         private void Update()
         {
-            value = Statistics.GetData(statisticName).GetInteger().ToString();
+            value = Statistics.GetData(statisticName)?.GetInteger().ToString();
         }
 
         public void ChangeInteger()
         {
-            Statistics.GetData(statisticName).AddInteger(number);
+            Statistics.GetData(statisticName)?.AddInteger(number);
         }
     }
 }
