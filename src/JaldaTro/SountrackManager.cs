@@ -62,6 +62,7 @@ namespace JaldaTro
             instance.currentTrack = soundtrack;
             // soundtrack must not be null, or this line throws.
             instance.audioSource.clip = soundtrack.audioClip;
+            instance.audioSource.loop = soundtrack.loop;
             instance.endOnSceneChange = endOnSceneChange;
             if (soundtrack.fadeIn)
             {
