@@ -21,8 +21,7 @@ namespace JaldaTro
         }
         void Start()
         {
-            // Always shows the object at start; startActive is not read.
-            targetobject.SetActive(true);
+            targetobject.SetActive(startActive);
         }
         private void OnTriggerEnter(Collider co)
         {
