@@ -432,6 +432,13 @@ namespace Game.Tests
             Assert.True(corpse.IsDead());
             Assert.Equal(new Vector3(-4f, 0.2f, 10.5f), corpse.head.transform.position);
             Assert.False(corpse.animator.enabled);
+
+            // Data naming a body the generator lacks makes no character, not a half-built one.
+            CharacterData ghost = JaldaTroLevel.Asset("ghost", "01", JaldaTroLevel.EnemyFaction, 100, 0);
+            ghost.bodyModel = "Body C";
+            JaldaTroLevel.Spawner(ghost, new Vector3(0f, 0f, 10f), Quaternion.identity);
+            EngineLoop.Run(0.1f);
+            Assert.Null(GameObject.Find("Character_ghost"));
         }
 
         [Fact]

@@ -41,8 +41,7 @@ namespace JaldaTro
 
         /// <summary>
         /// Needs instance to be set, so it must run after this component's Awake. A missing model
-        /// is only logged, and the null is still passed on: GetMaterialInModelData will then throw
-        /// on modelData.materials.
+        /// is logged, the half-built character is destroyed and null is returned.
         /// </summary>
         public static CharacterController Create(CharacterData data)
         {
@@ -53,7 +52,11 @@ namespace JaldaTro
             CharacterController character = characterObject.GetComponentInChildren<CharacterController>();
             ModelData modelData = FindModel(data.bodyModel);
             if (modelData == null)
+            {
                 Debug.LogError("No modelData found with name " + data.bodyModel, data);
+                Destroy(characterObject);
+                return null;
+            }
             Material modelMaterial = GetMaterialInModelData(modelData, data.bodyMaterial);
 
             SkinRigger skinRigger = characterObject.GetComponentInChildren<SkinRigger>();
