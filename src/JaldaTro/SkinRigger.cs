@@ -85,7 +85,6 @@ namespace JaldaTro
 
             //"Bake" or freeze the current mesh deformation - useful if you want to use the deformation for some other purpose eg create a collider
             Mesh mesh = new Mesh();
-            mesh = modelData.mesh;
 
             // Update mesh
             character.meshRenderer.sharedMesh = modelData.mesh;
