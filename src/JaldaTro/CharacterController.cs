@@ -209,9 +209,8 @@ namespace JaldaTro
                 puppetMaster.pinWeight = 0f;
                 puppetMaster.mappingWeight = 1f;
                 puppetMaster.muscleWeight = 0.4f;
+                puppetMaster.gameObject.SetActive(true);
             }
-            // This runs outside the null check above, so a missing puppetMaster throws here.
-            puppetMaster.gameObject.SetActive(true);
         }
 
         public bool IsDead()
@@ -230,7 +229,7 @@ namespace JaldaTro
             // motion from drifting it.
             animator.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-            if(isDead)
+            if(isDead && puppetMaster != null)
             {
                 deadTime += Time.deltaTime;
                 puppetMaster.gameObject.SetActive(true);
