@@ -101,13 +101,15 @@ namespace Game.Tests
             Assert.DoesNotContain(CharacterManager.instance.sceneCharacters, c => c == null);
             Assert.Contains("zombie_01", CharacterManager.instance.worldCharacterNames);
 
-            // A crawler with no puppet master dies all the same, with its death sound.
+            // A crawler with no puppet master dies all the same, with its death sound, and a blow on its body is no second death.
             int Deaths() => Object.FindObjectsOfType<AudioSource>().Count(a => a.clip != null && a.clip.name == "zombie-death");
             DamageEmitter fist = Hero.animator.transform.Find("Fist_R").GetComponent<DamageEmitter>();
             CharacterController crawler = CharacterManager.instance.sceneCharacters.First(c => c.unique_name == "crawler_");
             crawler.puppetMaster = null;
             crawler.damageController.SetHP(1);
             int deaths = Deaths();
+            crawler.damageController.Damage(fist, crawler.transform.position);
+            Assert.Equal(deaths + 1, Deaths());
             crawler.damageController.Damage(fist, crawler.transform.position);
             Assert.Equal(deaths + 1, Deaths());
         }

@@ -132,10 +132,10 @@ namespace JaldaTro
             //Trigger an event to notify about the damage dealt
             GameObject attacker = bullet.character.gameObject;
             // The event is raised before Die, and its killed flag comes from hitPoints <= 0. A
-            // body that is already dead re-triggers Injury and Die when it is hit.
+            // body that is already dead gets no Injury, Die or death event when it is hit.
             DamageEvents.DamageEvent(new DamageData(this, damagePoint, damageAdjusted, attacker, bullet.character, bullet, null, point, bullet.startPos, hitPoints <= 0));
 
-            if (character != null)
+            if (character != null && !character.IsDead())
             {
                 character.Injury();
 
@@ -158,7 +158,7 @@ namespace JaldaTro
             GameObject attacker = damageEmitter.character.gameObject;
             DamageEvents.DamageEvent(new DamageData(this, damagePoint, damage, attacker, damageEmitter.character, null, damageEmitter, point, attacker.transform.position, hitPoints <= 0));
 
-            if (character != null)
+            if (character != null && !character.IsDead())
             {
                 character.Injury();
 
