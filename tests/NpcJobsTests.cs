@@ -112,6 +112,14 @@ namespace Game.Tests
             Assert.Equal(deaths + 1, Deaths());
             crawler.damageController.Damage(fist, crawler.transform.position);
             Assert.Equal(deaths + 1, Deaths());
+
+            // A blow from spikes that no one owns kills as well, with no one to count the kill for.
+            DamageEmitter spikes = new GameObject("Spikes").AddComponent<DamageEmitter>();
+            spikes.damage = 8;
+            CharacterController other = CharacterManager.instance.sceneCharacters.Last(c => c.unique_name == "crawler_");
+            other.damageController.SetHP(1);
+            other.damageController.Damage(spikes, other.transform.position);
+            Assert.True(other.IsDead());
         }
 
         [Fact]

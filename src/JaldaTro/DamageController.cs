@@ -155,7 +155,7 @@ namespace JaldaTro
             int damage = CalculateDamage(damageEmitter.damage, damageEmitter.armorPiercing);
             hitPoints -= damage;
 
-            GameObject attacker = damageEmitter.character.gameObject;
+            GameObject attacker = damageEmitter.character != null ? damageEmitter.character.gameObject : damageEmitter.gameObject;
             DamageEvents.DamageEvent(new DamageData(this, damagePoint, damage, attacker, damageEmitter.character, null, damageEmitter, point, attacker.transform.position, hitPoints <= 0));
 
             if (character != null && !character.IsDead())
