@@ -200,6 +200,8 @@ namespace Game.Tests
         {
             Load(JaldaTroLevel.NpcScene);
             Blackboard bb = RangerBoard;
+            CommandInvoker.AddCommand(new ShootCommand(Ranger)); // nothing in hand yet: the shot ends at once and holds up none after
+            EngineLoop.Step(F);
             Assert.Equal(Status.Success, Run(new CharacterEquipWeaponTaskAction(), bb));
             EngineLoop.Step(F);
             var gun = (ItemFirearmRef)Ranger.GetEquipedItem();

@@ -15,10 +15,12 @@ namespace JaldaTro
 		{
 			if (!character.HasEquipedItem())
 			{
+				this.isDone = true;
 				return;
 			}
 			if (character.GetEquipedItem().item.category != ItemType.firearm)
 			{
+				this.isDone = true;
 				return;
 			}
 			firearm = character.GetEquipedGameObject().GetComponent<Firearm>();
