@@ -191,6 +191,14 @@ namespace Game.Tests
             EngineLoop.Run(4f);
             Assert.Equal(0, ((ItemFirearmRef)JaldaTroLevel.Guard.GetEquipedItem()).ammo);
             Assert.Equal("CharacterShootState", State(guard));
+
+            // Unarmed, with the hero in reach, it stays to face him and follows once he steps away.
+            CommandInvoker.AddCommand(new UnequipItemCommand(JaldaTroLevel.Guard));
+            Hero.transform.position = JaldaTroLevel.Guard.transform.position + new Vector3(0.5f, 0f, 0f);
+            EngineLoop.Run(0.2f);
+            Assert.Equal("CharacterShootState", State(guard));
+            Hold("move-right", 0.5f);
+            Assert.Equal("CharacterMoveState", State(guard));
         }
 
         // ---- C3: NodeCanvas tasks on the ranger's blackboard ----

@@ -38,14 +38,14 @@ namespace JaldaTro {
             CommandInvoker.AddCommand(new TurnCommand(behavior.character, behavior.visualTarget.position));
             
              // Lets get our weapon just in case we need it to attack.
-            ItemFirearmRef item = (ItemFirearmRef)behavior.character.GetEquipedItem();
+            ItemFirearmRef item = behavior.character.GetEquipedItem() as ItemFirearmRef;
 
-            // Shoots only while there is ammo and no reload is pending.
-            if(item.ammo > 0 && reloadDone)
+            // Shoots only while a firearm is held, there is ammo and no reload is pending.
+            if(item != null && item.ammo > 0 && reloadDone)
             {
                 CommandInvoker.AddCommand(new ShootCommand(behavior.character));
             }
-            else if(item.ammo <= 0 && reloadDone && !outOfAmmo) // Lets reload our weapon and wait some time, lets do this so we attack with a delay
+            else if(item != null && item.ammo <= 0 && reloadDone && !outOfAmmo) // Lets reload our weapon and wait some time, lets do this so we attack with a delay
             {
                 // No matching ammo in the container flags out of ammo, but a reload command is
                 // still queued.
