@@ -67,7 +67,7 @@ namespace JaldaTro
 
         private void Update()
         {
-            if (character == null || transform.parent == null)
+            if (character == null || transform.parent == null || weapon == null)
             {
                 return;
             }
