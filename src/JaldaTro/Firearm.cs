@@ -55,7 +55,7 @@ namespace JaldaTro
                 direction = characterAnimator.transform;
             }
 
-            if (character.unique_name == "player-character_")
+            if (character != null && character.unique_name == "player-character_")
             {
                 playerCharacter = true;
             }
