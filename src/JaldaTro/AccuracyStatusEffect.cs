@@ -26,12 +26,13 @@ namespace JaldaTro
 
         public void Update()
         {
-            // The expiry check comes first, but Update keeps running after End in the same frame,
-            // so it can apply the boost to a new weapon after removal.
+            // The expiry check comes first, and Update stops after End, so no weapon is boosted
+            // after removal.
             total += Time.deltaTime;
             if (total > effectDuration)
             {
                 End();
+                return;
             }
 
             // Unity's null check becomes true once the firearm is destroyed or swapped out, which
