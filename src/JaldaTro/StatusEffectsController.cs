@@ -32,11 +32,11 @@ namespace JaldaTro
         void Update()
         {
 
-            // An effect that removes itself during Update shifts the list, so the next effect is
-            // skipped for that frame.
-            for (int i = 0; i < statusEffects.Count; i++)
+            // A copy of the list is walked, so an effect that removes itself during Update does not
+            // make the next one miss its frame.
+            foreach (IStatusEffect statusEffect in statusEffects.ToArray())
             {
-                statusEffects[i].Update();
+                statusEffect.Update();
             }
         }
     }
