@@ -101,10 +101,9 @@ namespace JaldaTro
                 for (int i = 0; i < randomItems.Count; i++)
                 {
                     RandomItem currenRandomItem = randomItems[i];
-                    // The roll runs 0 to 100 inclusive. Probability 0 still passes about 1 in 101
-                    // times, and 100 always passes.
-                    int rand = Random.Range(0, 101);
-                    if (rand <= currenRandomItem.probability)
+                    // The roll runs 0 to 99. Probability 0 never passes, and 100 always passes.
+                    int rand = Random.Range(0, 100);
+                    if (rand < currenRandomItem.probability)
                     {
                         // quantity.x and quantity.y are the inclusive min and max, because of the
                         // +1 on the exclusive int max.

@@ -47,9 +47,9 @@ namespace JaldaTro
         {
             foreach (RandomItem item in items)
             {
-                // Integer roll from 0 to 100, so a probability of 0 still succeeds on a roll of 0,
-                // and 100 always succeeds.
-                if (Random.Range(0, 101) <= item.probability)
+                // Integer roll from 0 to 99, so a probability of 0 never succeeds and 100 always
+                // succeeds.
+                if (Random.Range(0, 100) < item.probability)
                 {
                     AddItem(item);
                 }
