@@ -11,8 +11,8 @@ namespace JaldaTro
             character = gameObject.GetComponentInParent<CharacterController>();
             if(character == null)
             {
-                // Throws if this object has no parent, because transform.parent is null there.
-                Debug.LogError("Missing character controller for " + gameObject.transform.parent.name.ToString());
+                // Names the parent, or this object when it has none.
+                Debug.LogError("Missing character controller for " + (gameObject.transform.parent != null ? gameObject.transform.parent.name : gameObject.name));
             }
         }
 
