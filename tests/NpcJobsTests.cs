@@ -100,6 +100,26 @@ namespace Game.Tests
             Assert.Null(Named("zombie_01"));
             Assert.DoesNotContain(CharacterManager.instance.sceneCharacters, c => c == null);
             Assert.Contains("zombie_01", CharacterManager.instance.worldCharacterNames);
+
+            // A crawler with no puppet master dies all the same, with its death sound, and a blow on its body is no second death.
+            int Deaths() => Object.FindObjectsOfType<AudioSource>().Count(a => a.clip != null && a.clip.name == "zombie-death");
+            DamageEmitter fist = Hero.animator.transform.Find("Fist_R").GetComponent<DamageEmitter>();
+            CharacterController crawler = CharacterManager.instance.sceneCharacters.First(c => c.unique_name == "crawler_");
+            crawler.puppetMaster = null;
+            crawler.damageController.SetHP(1);
+            int deaths = Deaths();
+            crawler.damageController.Damage(fist, crawler.transform.position);
+            Assert.Equal(deaths + 1, Deaths());
+            crawler.damageController.Damage(fist, crawler.transform.position);
+            Assert.Equal(deaths + 1, Deaths());
+
+            // A blow from spikes that no one owns kills as well, with no one to count the kill for.
+            DamageEmitter spikes = new GameObject("Spikes").AddComponent<DamageEmitter>();
+            spikes.damage = 8;
+            CharacterController other = CharacterManager.instance.sceneCharacters.Last(c => c.unique_name == "crawler_");
+            other.damageController.SetHP(1);
+            other.damageController.Damage(spikes, other.transform.position);
+            Assert.True(other.IsDead());
         }
 
         [Fact]
@@ -171,6 +191,14 @@ namespace Game.Tests
             EngineLoop.Run(4f);
             Assert.Equal(0, ((ItemFirearmRef)JaldaTroLevel.Guard.GetEquipedItem()).ammo);
             Assert.Equal("CharacterShootState", State(guard));
+
+            // Unarmed, with the hero in reach, it stays to face him and follows once he steps away.
+            CommandInvoker.AddCommand(new UnequipItemCommand(JaldaTroLevel.Guard));
+            Hero.transform.position = JaldaTroLevel.Guard.transform.position + new Vector3(0.5f, 0f, 0f);
+            EngineLoop.Run(0.2f);
+            Assert.Equal("CharacterShootState", State(guard));
+            Hold("move-right", 0.5f);
+            Assert.Equal("CharacterMoveState", State(guard));
         }
 
         // ---- C3: NodeCanvas tasks on the ranger's blackboard ----
@@ -180,6 +208,8 @@ namespace Game.Tests
         {
             Load(JaldaTroLevel.NpcScene);
             Blackboard bb = RangerBoard;
+            CommandInvoker.AddCommand(new ShootCommand(Ranger)); // nothing in hand yet: the shot ends at once and holds up none after
+            EngineLoop.Step(F);
             Assert.Equal(Status.Success, Run(new CharacterEquipWeaponTaskAction(), bb));
             EngineLoop.Step(F);
             var gun = (ItemFirearmRef)Ranger.GetEquipedItem();
@@ -432,6 +462,13 @@ namespace Game.Tests
             Assert.True(corpse.IsDead());
             Assert.Equal(new Vector3(-4f, 0.2f, 10.5f), corpse.head.transform.position);
             Assert.False(corpse.animator.enabled);
+
+            // Data naming a body the generator lacks makes no character, not a half-built one.
+            CharacterData ghost = JaldaTroLevel.Asset("ghost", "01", JaldaTroLevel.EnemyFaction, 100, 0);
+            ghost.bodyModel = "Body C";
+            JaldaTroLevel.Spawner(ghost, new Vector3(0f, 0f, 10f), Quaternion.identity);
+            EngineLoop.Run(0.1f);
+            Assert.Null(GameObject.Find("Character_ghost"));
         }
 
         [Fact]
