@@ -120,6 +120,8 @@ namespace Game.Tests
             other.damageController.SetHP(1);
             other.damageController.Damage(spikes, other.transform.position);
             Assert.True(other.IsDead());
+            EngineLoop.Run(14f);
+            Assert.True(crawler == null); // its body is removed as the zombie's was
         }
 
         [Fact]
@@ -251,6 +253,11 @@ namespace Game.Tests
             EngineLoop.Step(F);
             Assert.Equal(Status.Success, Run(new CharacterShootTaskAction(), RangerBoard));
             Assert.Equal(12 - 1 - 12 / 4, gun.ammo);
+
+            RangerBoard.SetVariableValue("itemRef", Ranger.itemContainer.GetItem(JaldaTroLevel.Machete));
+            Run(new CharacterEquipWeaponTaskAction(), RangerBoard);
+            EngineLoop.Step(F);
+            Assert.Equal(Status.Failure, Run(new CharacterShootTaskAction(), RangerBoard)); // no firearm in hand
         }
 
         [Fact]

@@ -46,9 +46,13 @@ namespace JaldaTro
                 EndAction(false);
                 return;
             }
-            // Assumes the equipped item is an ItemBaseFirearm; any other item type throws on this
-            // cast.
-            firearm = (ItemBaseFirearm)character.value.GetEquipedItem().item;
+            // Any other item than a firearm fails the action.
+            firearm = character.value.GetEquipedItem().item as ItemBaseFirearm;
+            if(firearm == null)
+            {
+                EndAction(false);
+                return;
+            }
             waitTime = firearm.firingSpeed;
             counter = 0f;
             burstCount = 0;

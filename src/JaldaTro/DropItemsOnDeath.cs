@@ -58,7 +58,7 @@ namespace JaldaTro
 
                 ItemDropRule itemDropRule;
 
-                int dropChance = Random.Range (0,101);
+                int dropChance = Random.Range (1,101);
                 
                 switch (itemRef.item.category)
                 {

@@ -48,7 +48,8 @@ namespace JaldaTro
         {
             removing = true;
             //Remove the Puppet Master component
-            character.puppetMaster.gameObject.SetActive(false);
+            if (character.puppetMaster != null)
+                character.puppetMaster.gameObject.SetActive(false);
             //Start a timer to start removing the character out of the map
             StartCoroutine(Timer.Start(waitTime, false, () =>
             {
