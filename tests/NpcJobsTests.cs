@@ -489,7 +489,7 @@ namespace Game.Tests
             Assert.Equal("Hat(Clone)", raider.head.transform.GetChild(0).name);
             var items = raider.itemContainer.inventory;
             Assert.Equal(new[] { "Pistol", "9mm Rounds", "Machete", "Medkit" }, items.Select(i => i.item.title));
-            Assert.Equal(8, items[1].quantity); // one extra clip
+            Assert.Contains(items[1].quantity, new[] { 8, 16 }); // one or two extra clips
             Assert.InRange(items[3].quantity, 1, 2);
         }
 

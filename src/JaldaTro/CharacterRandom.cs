@@ -81,8 +81,8 @@ namespace JaldaTro
                 ItemFirearmRef item = new ItemFirearmRef(firearm, 1, firearm.ammoType, firearm.ammoCapacity, 0, 0);
                 output.itemList.Add(item);
 
-                // Add ammo
-                var ammoQuantity = firearm.ammoCapacity * (int)Random.Range(extraClips.x, extraClips.y);
+                // Add ammo: extraClips.x to extraClips.y clips, both inclusive
+                var ammoQuantity = firearm.ammoCapacity * Random.Range((int)extraClips.x, (int)extraClips.y + 1);
                 ItemRef ammo = new ItemRef(firearm.ammoType, (int)ammoQuantity, 0f);
                 output.itemList.Add(ammo);
             }
