@@ -117,6 +117,15 @@ namespace Game.Tests
             EngineLoop.Run(1f);
             Assert.Equal(new[] { Hero }, eyes.visibleTargets);
             Assert.Equal("ZombieFollowState", State(JaldaTroLevel.Zombie.GetComponent<BehaviorZombie>()));
+
+            // The crawlers fall where no wall stands behind them: both rays miss in one pass.
+            foreach (CharacterController crawler in CharacterManager.instance.sceneCharacters.Where(c => c.unique_name == "crawler_").ToList())
+                crawler.Die();
+            Object.Destroy(GameObject.Find("Wall North"));
+            Object.Destroy(GameObject.Find("Wall East"));
+            EngineLoop.Step(F);
+            eyes.RaycastTargets();
+            Assert.Equal(new[] { Hero }, eyes.visibleTargets);
         }
 
         // ---- C2: hand-written state machine ----

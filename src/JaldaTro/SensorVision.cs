@@ -75,15 +75,15 @@ namespace JaldaTro
                     else
                     {
                         RemoveVisible(character);
-                        failedRaycasts.Add(hit.point, transform.position);
+                        failedRaycasts[hit.point] = transform.position;
                     }
                 }
                 else
                 {
                     RemoveVisible(character);
-                    // On a miss, hit is default and hit.point is zero. A second miss in the same
-                    // pass throws on the duplicate key.
-                    failedRaycasts.Add(hit.point, transform.position);
+                    // On a miss, hit is default and hit.point is zero, so every miss in a pass
+                    // shares that key.
+                    failedRaycasts[hit.point] = transform.position;
                 }
             }
 
