@@ -353,10 +353,10 @@ namespace Game.Tests
             Load(JaldaTroLevel.NpcScene);
             Hero.damageController.SetHP(50);
             GameObject fx = Prefab.Create("Heal Fx");
-            Assert.Equal(Status.Running, new ChangeHitpointsTaskAction { hitpoints = 20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard));
+            Assert.Equal(Status.Success, new ChangeHitpointsTaskAction { hitpoints = 20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard));
             Assert.Equal(70, Hero.damageController.HP);
             Assert.NotNull(GameObject.Find("Heal Fx(Clone)"));
-            new ChangeHitpointsTaskAction { hitpoints = -20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard);
+            Assert.Equal(Status.Success, new ChangeHitpointsTaskAction { hitpoints = -20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard));
             Assert.Equal(70, Hero.damageController.HP);
 
             var read = new GetArenaRoundTaskAction();

@@ -23,6 +23,7 @@ namespace JaldaTro
             DamageController damageController = MaxRaider.GameController.instance.heroCharacter.GetComponent<DamageController>();
             if(damageController == null)
             {
+                EndAction(false);
                 return;
             }
             // Zero or negative values do nothing; only positive amounts heal.
@@ -31,6 +32,7 @@ namespace JaldaTro
                 damageController.Heal(hitpoints);
                 Object.Instantiate(fxPrefab, damageController.transform.position, damageController.transform.rotation);
             }
+            EndAction(true);
         }
     }
 }
