@@ -126,6 +126,18 @@ namespace Game.Tests
             EngineLoop.Step(F);
             eyes.RaycastTargets();
             Assert.Equal(new[] { Hero }, eyes.visibleTargets);
+
+            // With the eyes' own 6 m: the hero walks up until seen, then runs back out of range and is lost.
+            Load(JaldaTroLevel.ZombieScene);
+            eyes = JaldaTroLevel.Zombie.GetComponent<BehaviorZombie>().sensorVision;
+            Input.SetKey(KeyCode.W, true);
+            EngineLoop.Run(1.6f);
+            Input.SetKey(KeyCode.W, false);
+            Assert.Equal(new[] { Hero }, eyes.visibleTargets);
+            Input.SetKey(KeyCode.S, true);
+            EngineLoop.Run(3f);
+            Input.SetKey(KeyCode.S, false);
+            Assert.Empty(eyes.visibleTargets);
         }
 
         // ---- C2: hand-written state machine ----

@@ -29,6 +29,8 @@ namespace JaldaTro
         {
             raycasts = new Dictionary<Vector3, Vector3>();
             failedRaycasts = new Dictionary<Vector3, Vector3>();
+            // A visible character that left the view distance is no longer seen.
+            visibleTargets.RemoveAll(character => !targets.Contains(character));
             foreach (CharacterController character in targets)
             {
                 if(character == visionCharacter)
