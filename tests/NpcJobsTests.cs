@@ -353,6 +353,11 @@ namespace Game.Tests
             var check = new CharacteCheckDamageTaskAction();
 
             Assert.Equal(Status.Running, check.Execute(bb, bb));
+            check.Interrupt();
+            EngineLoop.Run(3f); // the guard shoots the hero after the check was stopped
+            Assert.Equal(Vector3.zero, bb.GetVariableValue<Vector3>("targetPosition"));
+
+            Assert.Equal(Status.Running, check.Execute(bb, bb));
             Assert.Equal(Status.Success, Run(check, bb)); // the guard shoots the hero
 
             Vector3 source = bb.GetVariableValue<Vector3>("targetPosition");

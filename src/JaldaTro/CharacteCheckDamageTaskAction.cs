@@ -32,6 +32,11 @@ namespace JaldaTro
             DamageEvents.OnDamage += OnDamage;
         }
 
+        protected override void OnStop()
+        {
+            DamageEvents.OnDamage -= OnDamage;
+        }
+
         private void OnDamage(DamageData damageData)
         {
             // Unsubscribes first so one task run handles exactly one damage event.
