@@ -16,8 +16,8 @@ namespace JaldaTro
 
         public void Enter()
         {
-            // Registers on every Enter, but only arrival removes it, so leaving the state early
-            // keeps the listener.
+            // Registers on every Enter; arrival or Exit removes it, so a later arrival cannot
+            // reach another state.
             GenericEvents.StartListening(behavior.character.unique_name + "-ArrivedInPositionAction", ArrivedInPosition);
 
             if(behavior.soundTarget == null)
@@ -58,6 +58,7 @@ namespace JaldaTro
 
         public void Exit()
         {
+            GenericEvents.StopListening(behavior.character.unique_name + "-ArrivedInPositionAction", ArrivedInPosition);
             CommandInvoker.AddCommand(new CancelAtionsCommand(behavior.character));
         }
 
