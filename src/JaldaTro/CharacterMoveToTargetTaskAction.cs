@@ -57,13 +57,13 @@ namespace JaldaTro
                 counter = 0; // reset our counter too.
             }
             // if we come within attack distance of target then instead of not being sucessfull, we should be successful as we found it
-            if(Vector3.Distance(character.value.transform.position, _target.position) < attackDistance.value)
+            if(_target != null && Vector3.Distance(character.value.transform.position, _target.position) < attackDistance.value)
             {
                 EndAction(true);
             }
 
             // Lets chceck for if the target moves to a new position.
-            if(Vector3.Distance(_target.position, pos) > 1 && !done) // lets give it a bit of leeway whne checking for distances sp micors movements dont matter
+            if(_target != null && Vector3.Distance(_target.position, pos) > 1 && !done) // lets give it a bit of leeway whne checking for distances sp micors movements dont matter
             {
                 // The old listener is removed before IssueCommand adds a new one, so End is
                 // subscribed only once.
