@@ -60,6 +60,7 @@ namespace JaldaTro
             if(_target != null && Vector3.Distance(character.value.transform.position, _target.position) < attackDistance.value)
             {
                 EndAction(true);
+                return;
             }
 
             // Lets chceck for if the target moves to a new position.
