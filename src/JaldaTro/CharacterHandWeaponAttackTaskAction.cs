@@ -40,7 +40,11 @@ namespace JaldaTro
         /// </summary>
         protected override void OnStop()
         {
-            GenericEvents.StopListening(character.value.unique_name + "-AnimationMeleeEnd", End);
+            // A destroyed character still has its name; a cleared one leaves nothing to stop.
+            if(!ReferenceEquals(character.value, null))
+            {
+                GenericEvents.StopListening(character.value.unique_name + "-AnimationMeleeEnd", End);
+            }
         }
 
         private void End() {
