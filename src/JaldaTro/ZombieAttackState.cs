@@ -55,6 +55,7 @@ namespace JaldaTro
 
         public void Exit()
         {
+            GenericEvents.StopListening(behavior.character.unique_name + "-AnimationHit", EndAttack);
             CommandInvoker.AddCommand(new CancelAtionsCommand(behavior.character));
         }
 
