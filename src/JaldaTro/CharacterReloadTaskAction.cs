@@ -53,6 +53,11 @@ namespace JaldaTro
             }
         }
 
+        protected override void OnStop()
+        {
+            GenericEvents.StopListening(character.value.unique_name + "-ReloadDone", End);
+        }
+
         private void End()
         {
             GenericEvents.StopListening(character.value.unique_name + "-ReloadDone", End);
