@@ -62,16 +62,15 @@ namespace JaldaTro
                             {
                                 AddVisible(character);
 
-                                // Dictionary.Add throws on a duplicate hit point, for example when
-                                // two targets' rays hit the same spot.
-                                raycasts.Add(hit.point, transform.position);
+                                // Keyed by hit point; two rays ending on the same spot keep one line.
+                                raycasts[hit.point] = transform.position;
                             }
                         }
                         else
                         {
                             RemoveVisible(character);
-                            raycasts.Add(hit.point, transform.position);
-                            failedRaycasts.Add(hit.point, rayTarget);
+                            raycasts[hit.point] = transform.position;
+                            failedRaycasts[hit.point] = rayTarget;
                         }
                     }
                     else
