@@ -54,8 +54,8 @@ namespace JaldaTro
                     if (hit.transform != null)
                     {
                         // A hit counts when its root's first CharacterController is the target
-                        // itself. Only living enemies get added, and a hit on a friendly target
-                        // doesn't remove them.
+                        // itself. Only living enemies get added; a dead or friendly one is
+                        // removed.
                         if (hit.transform.root.gameObject.GetComponentInChildren<CharacterController>() == character)
                         {
                             if (visionCharacter.faction.IsEnemy(character.faction.title) && !character.IsDead())
@@ -64,6 +64,10 @@ namespace JaldaTro
 
                                 // Keyed by hit point; two rays ending on the same spot keep one line.
                                 raycasts[hit.point] = transform.position;
+                            }
+                            else
+                            {
+                                RemoveVisible(character);
                             }
                         }
                         else
