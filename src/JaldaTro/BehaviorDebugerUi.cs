@@ -214,10 +214,10 @@ namespace JaldaTro
             if(b_target != null)
             {
                 // By default we wont know which character this is, so ill use its name as is:
-                if(targetCharacter == null)
+                if(targetCharacter == null || targetCharacter.transform.root != b_target.root)
                 {
-                    // The resolved character is cached and only cleared in the other branches, so
-                    // a new Transform keeps the old name.
+                    // The resolved character is cached and resolved again when the target's root
+                    // changes.
                     targetCharacter = b_target.root.GetComponentInChildren<CharacterController>();
                 }
                 if(targetCharacter != null)
