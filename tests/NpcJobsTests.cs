@@ -139,6 +139,27 @@ namespace Game.Tests
             EngineLoop.Run(1f);
             Assert.Equal(new[] { Hero }, eyes.visibleTargets);
             Assert.Equal("ZombieFollowState", State(JaldaTroLevel.Zombie.GetComponent<BehaviorZombie>()));
+
+            // The crawlers fall where no wall stands behind them: both rays miss in one pass.
+            foreach (CharacterController crawler in CharacterManager.instance.sceneCharacters.Where(c => c.unique_name == "crawler_").ToList())
+                crawler.Die();
+            Object.Destroy(GameObject.Find("Wall North"));
+            Object.Destroy(GameObject.Find("Wall East"));
+            EngineLoop.Step(F);
+            eyes.RaycastTargets();
+            Assert.Equal(new[] { Hero }, eyes.visibleTargets);
+
+            // With the eyes' own 6 m: the hero walks up until seen, then runs back out of range and is lost.
+            Load(JaldaTroLevel.ZombieScene);
+            eyes = JaldaTroLevel.Zombie.GetComponent<BehaviorZombie>().sensorVision;
+            Input.SetKey(KeyCode.W, true);
+            EngineLoop.Run(1.6f);
+            Input.SetKey(KeyCode.W, false);
+            Assert.Equal(new[] { Hero }, eyes.visibleTargets);
+            Input.SetKey(KeyCode.S, true);
+            EngineLoop.Run(3f);
+            Input.SetKey(KeyCode.S, false);
+            Assert.Empty(eyes.visibleTargets);
         }
 
         // ---- C2: hand-written state machine ----
@@ -369,6 +390,11 @@ namespace Game.Tests
             var check = new CharacteCheckDamageTaskAction();
 
             Assert.Equal(Status.Running, check.Execute(bb, bb));
+            check.Interrupt();
+            EngineLoop.Run(3f); // the guard shoots the hero after the check was stopped
+            Assert.Equal(Vector3.zero, bb.GetVariableValue<Vector3>("targetPosition"));
+
+            Assert.Equal(Status.Running, check.Execute(bb, bb));
             Assert.Equal(Status.Success, Run(check, bb)); // the guard shoots the hero
 
             Vector3 source = bb.GetVariableValue<Vector3>("targetPosition");
@@ -381,10 +407,10 @@ namespace Game.Tests
             Load(JaldaTroLevel.NpcScene);
             Hero.damageController.SetHP(50);
             GameObject fx = Prefab.Create("Heal Fx");
-            Assert.Equal(Status.Running, new ChangeHitpointsTaskAction { hitpoints = 20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard));
+            Assert.Equal(Status.Success, new ChangeHitpointsTaskAction { hitpoints = 20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard));
             Assert.Equal(70, Hero.damageController.HP);
             Assert.NotNull(GameObject.Find("Heal Fx(Clone)"));
-            new ChangeHitpointsTaskAction { hitpoints = -20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard);
+            Assert.Equal(Status.Success, new ChangeHitpointsTaskAction { hitpoints = -20, fxPrefab = fx }.Execute(RangerBoard, RangerBoard));
             Assert.Equal(70, Hero.damageController.HP);
 
             var read = new GetArenaRoundTaskAction();

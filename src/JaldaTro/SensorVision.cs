@@ -29,6 +29,8 @@ namespace JaldaTro
         {
             raycasts = new Dictionary<Vector3, Vector3>();
             failedRaycasts = new Dictionary<Vector3, Vector3>();
+            // A visible character that left the view distance is no longer seen.
+            visibleTargets.RemoveAll(character => !targets.Contains(character));
             foreach (CharacterController character in targets)
             {
                 if(character == visionCharacter)
@@ -52,38 +54,41 @@ namespace JaldaTro
                     if (hit.transform != null)
                     {
                         // A hit counts when its root's first CharacterController is the target
-                        // itself. Only living enemies get added, and a hit on a friendly target
-                        // doesn't remove them.
+                        // itself. Only living enemies get added; a dead or friendly one is
+                        // removed.
                         if (hit.transform.root.gameObject.GetComponentInChildren<CharacterController>() == character)
                         {
                             if (visionCharacter.faction.IsEnemy(character.faction.title) && !character.IsDead())
                             {
                                 AddVisible(character);
 
-                                // Dictionary.Add throws on a duplicate hit point, for example when
-                                // two targets' rays hit the same spot.
-                                raycasts.Add(hit.point, transform.position);
+                                // Keyed by hit point; two rays ending on the same spot keep one line.
+                                raycasts[hit.point] = transform.position;
+                            }
+                            else
+                            {
+                                RemoveVisible(character);
                             }
                         }
                         else
                         {
                             RemoveVisible(character);
-                            raycasts.Add(hit.point, transform.position);
-                            failedRaycasts.Add(hit.point, rayTarget);
+                            raycasts[hit.point] = transform.position;
+                            failedRaycasts[hit.point] = rayTarget;
                         }
                     }
                     else
                     {
                         RemoveVisible(character);
-                        failedRaycasts.Add(hit.point, transform.position);
+                        failedRaycasts[hit.point] = transform.position;
                     }
                 }
                 else
                 {
                     RemoveVisible(character);
-                    // On a miss, hit is default and hit.point is zero. A second miss in the same
-                    // pass throws on the duplicate key.
-                    failedRaycasts.Add(hit.point, transform.position);
+                    // On a miss, hit is default and hit.point is zero, so every miss in a pass
+                    // shares that key.
+                    failedRaycasts[hit.point] = transform.position;
                 }
             }
 
