@@ -334,6 +334,7 @@ namespace Game.Tests
             Run(new CharacterEquipWeaponTaskAction(), bb);
             EngineLoop.Step(F);
             HandWeapon machete = Ranger.GetEquipedGameObject().GetComponent<HandWeapon>();
+            Assert.Equal(Status.Failure, Run(new CharacterReloadTaskAction(), bb)); // nothing to reload in a machete
 
             var melee = new CharacterHandWeaponAttackTaskAction();
             Assert.Equal(Status.Running, Run(melee, bb, 0.2f));

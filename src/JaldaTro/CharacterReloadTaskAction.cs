@@ -23,9 +23,8 @@ namespace JaldaTro
         protected override void OnExecute()
         {
             done = false;
-            // A direct cast, so an equipped item that is not an ItemFirearmRef throws here instead
-            // of giving null.
-            ItemFirearmRef firearmRef = (ItemFirearmRef)character.value.GetEquipedItem();
+            // An equipped item that is not an ItemFirearmRef gives null and fails the action.
+            ItemFirearmRef firearmRef = character.value.GetEquipedItem() as ItemFirearmRef;
             if(firearmRef == null)
             {
                 EndAction(false);
