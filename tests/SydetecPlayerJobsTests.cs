@@ -237,6 +237,10 @@ namespace Game.Tests
             Type("mouse 810 60", "mousedown", "mouse 910 60", "mouseup");
             Assert.Equal("Medkit", inv.toolbeltSlots[0].itemRef.item.name);
             Assert.Equal("Pistol", inv.toolbeltSlots[1].itemRef.item.name);
+            // Dragged across the filled slot and let go over the world: dropped, the slot keeps its item.
+            Type("mouse 810 60", "mousedown", "mouse 910 60", "mouse 1200 800", "mouseup", "frames 1");
+            Assert.Equal("Pistol", inv.toolbeltSlots[1].itemRef.item.name);
+            Assert.Contains(Object.FindObjectsOfType<WorldItem>(), w => w.itemName == "Medkit");
             Type("mouse 910 60", "mousedown", "mouse 1600 200", "mouseup", "frames 1");
             Assert.Null(inv.toolbeltSlots[1].itemRef);
             WorldItem dropped = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Pistol");

@@ -201,6 +201,7 @@ namespace Sydetec
             else
             {
                 hoverItemRef = null;
+                hoverSlot = null;
             }
         }
 
