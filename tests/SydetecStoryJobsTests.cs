@@ -262,6 +262,11 @@ namespace Game.Tests
             Assert.True(criminal.isDead);
             Assert.True(criminal.animator.GetBool("Dead"));
             Assert.False(criminal.GetComponent<BehaviorBasic>().enabled);
+            // Started downtown, the notebook dropped there takes id 2, the sandbox medkit's: that medkit leaves the record be.
+            Start("downtown");
+            Type("mouse 1110 340", "click", "wait 3", "key I", "mouse 810 60", "mousedown", "mouse 1600 200", "mouseup", "key I");
+            Type("mouse 110 340", "click", "wait 10", "mouse 1785 340", "click", "wait 10");
+            Assert.Contains(Object.FindObjectsOfType<WorldItem>(), w => w.id == 2 && w.itemName == "Notebook");
         }
 
         [Fact]

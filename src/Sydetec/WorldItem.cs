@@ -10,6 +10,10 @@ namespace Sydetec
 
         public int quantity = 1;
 
+        // Set when the saved record places this item in another scene; its destroy then leaves that
+        // record as it is.
+        bool belongsElsewhere;
+
         void Start()
         {
             LoadItemData();
@@ -17,7 +21,10 @@ namespace Sydetec
 
         void OnDestroy()
         {
-            SaveItemData();
+            if (!belongsElsewhere)
+            {
+                SaveItemData();
+            }
         }
 
         /// <summary>
@@ -61,6 +68,7 @@ namespace Sydetec
                 }
                 else
                 {
+                    belongsElsewhere = true;
                     Destroy(gameObject);
                 }
             }
