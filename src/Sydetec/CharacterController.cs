@@ -36,6 +36,10 @@ namespace Sydetec
         public Vehicle vehicle;
         public bool inVehicle;
 
+        // Set when the saved state places this character in another scene; its destroy then leaves
+        // that state as it is.
+        bool belongsElsewhere;
+
         #region Initializers
 
         /// <summary>
@@ -116,7 +120,10 @@ namespace Sydetec
         /// </summary>
         private void OnDestroy()
         {
-            SaveCharacterData();
+            if ( !belongsElsewhere )
+            {
+                SaveCharacterData();
+            }
         }
 
         private void Update()
@@ -670,6 +677,7 @@ namespace Sydetec
                 }
                 else
                 {
+                    belongsElsewhere = true;
                     Destroy( this.gameObject );
                 }
             }
