@@ -119,7 +119,9 @@ namespace Game.Tests
             Assert.Equal("Camera", gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef.item.name);
             Assert.True(Get<Flowchart>("TraderFlowchart").GetBooleanVariable("buySuccess"));
             Assert.False(gm.uiManager.buyItems.activeSelf);
-            Assert.False(gm.uiManager.barterUi.buySlots[1].button.interactable);
+            // The only camera was sold: the rebuilt panel offers the medkit alone.
+            Assert.Equal(new[] { "Medkit" }, gm.uiManager.barterUi.buySlots.Select(s => s.barterItem.item.name));
+            Assert.False(gm.uiManager.barterUi.buySlots[0].button.interactable);
         }
 
         [Fact]
@@ -138,6 +140,15 @@ namespace Game.Tests
             Assert.Equal(2, medkit.quantity);
             Assert.Null(gm.uiManager.inventoryUi.sellSlots[0].itemRef);
             Assert.False(gm.uiManager.sellItems.activeSelf);
+            // Buying from the two gives one for the price of one and leaves one.
+            Type("mouse 860 290", "click", "wait 2");
+            TalkToTrader();
+            Choose(1);
+            Type("mouse 260 305", "click", "frames 1");
+            Choose(1);
+            Assert.Equal(90, gm.playerController.credits);
+            Assert.Equal(1, gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef.quantity);
+            Assert.Equal(1, medkit.quantity);
         }
 
         [Fact]

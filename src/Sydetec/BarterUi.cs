@@ -164,14 +164,19 @@ namespace Sydetec
             {
                 if (buySlots[i].buyThis)
                 {
-                    // The full stack quantity goes to the inventory, and credits drop by that
-                    // entry's single price.
+                    // One unit goes to the inventory for that entry's single price and leaves the
+                    // stock; an entry with none left is removed.
                     var itemRef = new ItemRef();
                     itemRef.item = buySlots[i].barterItem.item;
-                    itemRef.quantity = buySlots[i].barterItem.quantity;
+                    itemRef.quantity = 1;
 
                     GameManager.instance.playerCharacter.inventory.Add(itemRef);
                     GameManager.instance.playerController.credits -= buySlots[i].barterItem.price;
+                    buySlots[i].barterItem.quantity -= 1;
+                    if (buySlots[i].barterItem.quantity <= 0)
+                    {
+                        currentBarter.storeItems.Remove(buySlots[i].barterItem);
+                    }
                 }
             }
             // Rebuilding after the purchase clears selections and rechecks affordability against
