@@ -149,6 +149,15 @@ namespace Game.Tests
             Assert.Equal(90, gm.playerController.credits);
             Assert.Equal(1, gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef.quantity);
             Assert.Equal(1, medkit.quantity);
+            // A stack of two bear traps sells for both.
+            Get<WorldItem>("BearTrap").quantity = 2;
+            Type("mouse 760 390", "click", "wait 6");
+            TalkToTrader();
+            Choose(2);
+            Type("mouse 910 60", "mousedown", "mouse 210 290", "mouseup", "frames 1");
+            Assert.Equal("Sell Items ($120)", gm.uiManager.barterUi.sellPanelTitle.text);
+            Choose(1);
+            Assert.Equal(210, gm.playerController.credits);
         }
 
         [Fact]

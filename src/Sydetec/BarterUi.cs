@@ -83,11 +83,11 @@ namespace Sydetec
             var sellSlots = GameManager.instance.uiManager.inventoryUi.sellSlots;
             foreach (var slot in sellSlots)
             {
-                // Each filled slot adds its item's value once, whatever the quantity. For example,
-                // slots valued 10 and 25 give 35.
+                // Each filled slot adds its item's value for each unit. For example, one at 10
+                // and two at 25 give 60.
                 if (slot.itemRef != null && slot.itemRef.item != null)
                 {
-                    total += slot.itemRef.item.value;
+                    total += slot.itemRef.item.value * slot.itemRef.quantity;
                     
                 }
             }
@@ -187,8 +187,8 @@ namespace Sydetec
 
         public void SellItems()
         {
-            // Each sold slot pays its item's value, joins the barter stock at resellModifier, and
-            // is emptied. Credits are added once after the loop.
+            // Each sold slot pays its item's value for each unit, joins the barter stock at
+            // resellModifier, and is emptied. Credits are added once after the loop.
             int total = 0;
             var sellSlots = GameManager.instance.uiManager.inventoryUi.sellSlots;
             foreach (var slot in sellSlots)
@@ -196,7 +196,7 @@ namespace Sydetec
                 if (slot.itemRef != null && slot.itemRef.item != null)
                 {
 
-                    total += slot.itemRef.item.value;
+                    total += slot.itemRef.item.value * slot.itemRef.quantity;
                     currentBarter.AddItemToStock(slot.itemRef);
                     slot.Setup(null);
 
