@@ -693,8 +693,7 @@ namespace Sydetec
         }
 
         /// <summary>
-        /// Items are appended, so the inventory given in the scene is kept in front of the loaded
-        /// entries.
+        /// The saved inventory already holds the items given in the scene, so it replaces them.
         /// </summary>
         private void ChangeState( CharacterData characterData )
         {
@@ -707,6 +706,7 @@ namespace Sydetec
             isDead = characterData.isDead;
             equipedItem = characterData.equipedItem;
 
+            inventory.Clear();
             for ( int i = 0; i < characterData.inventory.Count; i++ )
             {
                 inventory.Add( characterData.inventory[ i ] );
