@@ -733,6 +733,11 @@ namespace Sydetec
                     behavBasic.enabled = false;
                 }
             }
+            else if ( equipedItem != null && equipedItem.item != null && equipedItem.item.category == ItemType.weapon )
+            {
+                // A living character gets back its weapon's held object, which Fire and Shoot use.
+                EquipWeapon( equipedItem );
+            }
         }
         #endregion
     }
