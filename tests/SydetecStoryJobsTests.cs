@@ -222,6 +222,13 @@ namespace Game.Tests
             Type("mouse " + at.x + " " + at.y, "click", "wait 1");
             Assert.DoesNotContain(Object.FindObjectsOfType<ActivityMessageUi>(), m => m.message.category == ActivityMsgType.Help);
             Assert.Equal(3, gm.activityMessageController.messages.Count);
+            // The task's entry clicked away, then the task completed: the changed message sets up no gone entry.
+            at = Object.FindObjectsOfType<ActivityMessageUi>().Single(m => m.message.category == ActivityMsgType.NewTask).transform.position;
+            Type("mouse " + at.x + " " + at.y, "click", "wait 1");
+            TalkAgain();
+            Choose(3);
+            Assert.Equal(ActivityMsgType.CompletedTask, gm.activityMessageController.messages.Last().category);
+            Assert.DoesNotContain(gm.activityMessageController.activeMessages, m => m == null);
         }
 
         [Fact]

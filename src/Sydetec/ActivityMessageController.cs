@@ -56,6 +56,9 @@ namespace Sydetec
             messages.Remove(messageToChange);
             messages.Add(newMessage);
 
+            // Entries that faded out or were clicked away have destroyed themselves; they leave the
+            // list first.
+            activeMessages.RemoveAll(m => m == null);
             for (int i = 0; i < activeMessages.Count; i++)
             {
                 // Every UI entry showing the same raw text is set up again with the new category
