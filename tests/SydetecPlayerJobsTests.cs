@@ -161,6 +161,13 @@ namespace Game.Tests
             SelectableObject body = criminal.GetComponent<SelectableObject>();
             Assert.Equal(new[] { CharacterActions.PickupItem }, body.availableActions);
             Assert.Equal(gm.objectColor, body.currentHighlightColor);
+            // A shot at the floor hits him; his scene goes before the bar hides: the bar goes back to the pool once.
+            gm = Start();
+            PickUpPistol();
+            Type("button Equip 1", "mouse 1110 690", "frames 2", "button AlwaysAttack down", "click", "wait 0.3", "button AlwaysAttack up");
+            Assert.Equal(5, Get<CharacterController>("Criminal").hitpoints);
+            Type("scene downtown", "wait 3");
+            Assert.Single(gm.uiManager.barChartManager.pool);
         }
 
         [Fact]

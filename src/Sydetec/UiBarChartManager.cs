@@ -54,7 +54,8 @@ namespace Sydetec
                 }
             }
 
-            if (chartToRemove != null)
+            // A destroyed target compares equal to null, yet its key must still go.
+            if ((object)chartToRemove != null)
             {
                 barCharts.Remove(chartToRemove);
                 chartToRemove = null;
