@@ -42,6 +42,10 @@ namespace Game.Tests
             Type(Criminal, "frames 1");
             Assert.Equal(GameManager.instance.enemyColor, outline.outlineColor);
             Assert.Equal("cursor crosshair", pointer.sprite.name);
+            // The same cursor keeps its sprite from frame to frame.
+            Sprite crosshair = pointer.sprite;
+            Type("frames 1");
+            Assert.Same(crosshair, pointer.sprite);
             UiBarChart bar = Object.FindObjectsOfType<UiBarChart>().Single();
             Assert.Equal("Criminal", bar.target.name);
             Assert.Equal(10f, bar.valueForeground);

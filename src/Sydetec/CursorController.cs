@@ -36,6 +36,7 @@ namespace Sydetec
         GameManager gm;
         PlayerController player;
         private Sprite cursorSprite;
+        private Texture2D cursorSpriteTexture;
         public Vector2 hotspot;
 
 
@@ -177,8 +178,17 @@ namespace Sydetec
 
         void SetSprite( Texture2D cursorTexture )
         {
-            // Creates a new sprite each frame from the 32 by 32 lower-left region, so textures
-            // must be at least that size.
+            // Creates a new sprite only when the cursor changes, destroying the one it replaces,
+            // from the 32 by 32 lower-left region, so textures must be at least that size.
+            if ( cursorSprite != null )
+            {
+                if ( cursorSpriteTexture == cursorTexture )
+                {
+                    return;
+                }
+                Destroy( cursorSprite );
+            }
+            cursorSpriteTexture = cursorTexture;
             cursorSprite = Sprite.Create( cursorTexture, new Rect( 0f, 0f, 32f, 32f ), Input.mousePosition );
         }
     }
