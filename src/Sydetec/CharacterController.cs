@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -107,10 +108,14 @@ namespace Sydetec
 
         /// <summary>
         /// Loading in Start rather than Awake lets GameManager and its DataManager finish their own
-        /// Awake first.
+        /// Awake first; a game scene loaded alongside a level opened directly arrives a frame later.
         /// </summary>
-        private void Start()
+        private IEnumerator Start()
         {
+            while ( GameManager.instance == null )
+            {
+                yield return null;
+            }
             LoadCharacterData();
         }
 

@@ -32,14 +32,19 @@ namespace Sydetec
         }
 
         // Start is called before the first frame update
-        void Start()
+        IEnumerator Start()
         {
+            // A game scene loaded in Awake arrives a frame later, so Start waits for its GameManager.
+            while (GameManager.instance == null)
+            {
+                yield return null;
+            }
             int nextLink = GameManager.instance.nextSceneLink;
             // -1 means no link was used, so the player keeps its position and saved items are not
             // spawned.
             if (nextLink == -1)
             {
-                return;
+                yield break;
             }
             GameManager.instance.playerCharacter.transform.position = sceneLinks[nextLink].position;
             GameManager.instance.playerCharacter.transform.rotation = sceneLinks[nextLink].rotation;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Sirenix.OdinInspector;
 
@@ -14,8 +15,13 @@ namespace Sydetec
         // record as it is.
         bool belongsElsewhere;
 
-        void Start()
+        // A game scene loaded alongside a level opened directly arrives a frame later.
+        IEnumerator Start()
         {
+            while (GameManager.instance == null)
+            {
+                yield return null;
+            }
             LoadItemData();
         }
 
