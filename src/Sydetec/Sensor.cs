@@ -18,7 +18,7 @@ namespace Sydetec
         // Update is called once per frame
         void Update()
         {
-            for (int i = 0; i < charactersInRange.Count; i++)
+            for (int i = charactersInRange.Count - 1; i >= 0; i--)
             {
                 // Characters are kept until twice the radius, wider than the trigger, so edge
                 // movement does not flicker. Example: radius 5 drops them past 10.
@@ -27,7 +27,7 @@ namespace Sydetec
                     charactersInRange.RemoveAt(i);
                 }
             }
-            for (int i = 0; i < soundsHeard.Count; i++)
+            for (int i = soundsHeard.Count - 1; i >= 0; i--)
             {
                 // A sound is dropped once the sensor is within half the radius of it, treated as
                 // investigated.
