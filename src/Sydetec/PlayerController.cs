@@ -34,6 +34,7 @@ namespace Sydetec
             if (GameManager.instance.playerCharacter.gameObject != gameObject)
             {
                 Destroy(gameObject);
+                return;
             }
             // The player and its marker persist across scene loads, so SceneController can place
             // the same object at a scene link.
