@@ -49,8 +49,8 @@ namespace Sydetec
                 }
             }
             
-            // With autoHide the bar deactivates after hideTime seconds; calling Setup again does
-            // not reset the counter.
+            // With autoHide the bar deactivates after hideTime seconds; calling Setup again starts
+            // the count again.
             if (autoHide)
             {
                 hideTimeCounter += Time.deltaTime;
@@ -81,6 +81,7 @@ namespace Sydetec
             valueForeground = value1;
             valueBackground = value2;
             autoHide = useAutoHide;
+            hideTimeCounter = 0;
         }
     }
 }
