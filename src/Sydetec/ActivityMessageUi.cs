@@ -42,9 +42,8 @@ namespace Sydetec
                 }
             }
 
-            // This parses as (autoHide && hasFadedIn) || !fadeIn. With fadeIn off, the hide timer
-            // runs even when autoHide is false.
-            if (autoHide && hasFadedIn || !fadeIn)
+            // With autoHide, the hide timer runs once faded in, or at once with fadeIn off.
+            if (autoHide && (hasFadedIn || !fadeIn))
             {
                 hideCounter += Time.deltaTime;
                 // With the default 5 s, the fade-out begins 5 s after the fade-in completes.
