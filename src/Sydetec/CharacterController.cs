@@ -296,12 +296,13 @@ namespace Sydetec
                 return;
             }
 
-            equipedItem = itemRef;
-
             if ( itemRef.item.category == ItemType.weapon )
             {
                 EquipWeapon( itemRef );
             }
+
+            // Recorded after EquipWeapon, whose unequip writes back the weapon it replaces.
+            equipedItem = itemRef;
         }
 
         /// <summary>
