@@ -196,7 +196,7 @@ namespace Sydetec
             if ( navMeshAgent.remainingDistance < navMeshAgent.stoppingDistance )
             {
                 navMeshAgent.isStopped = true;
-                navMeshAgent.path.ClearCorners();
+                navMeshAgent.ResetPath();
 
                 Stop();
 
