@@ -42,6 +42,10 @@ namespace Game.Tests
             Type(Criminal, "frames 1");
             Assert.Equal(GameManager.instance.enemyColor, outline.outlineColor);
             Assert.Equal("cursor crosshair", pointer.sprite.name);
+            // The same cursor keeps its sprite from frame to frame.
+            Sprite crosshair = pointer.sprite;
+            Type("frames 1");
+            Assert.Same(crosshair, pointer.sprite);
             UiBarChart bar = Object.FindObjectsOfType<UiBarChart>().Single();
             Assert.Equal("Criminal", bar.target.name);
             Assert.Equal(10f, bar.valueForeground);
@@ -161,6 +165,13 @@ namespace Game.Tests
             SelectableObject body = criminal.GetComponent<SelectableObject>();
             Assert.Equal(new[] { CharacterActions.PickupItem }, body.availableActions);
             Assert.Equal(gm.objectColor, body.currentHighlightColor);
+            // A shot at the floor hits him; his scene goes before the bar hides: the bar goes back to the pool once.
+            gm = Start();
+            PickUpPistol();
+            Type("button Equip 1", "mouse 1110 690", "frames 2", "button AlwaysAttack down", "click", "wait 0.3", "button AlwaysAttack up");
+            Assert.Equal(5, Get<CharacterController>("Criminal").hitpoints);
+            Type("scene downtown", "wait 3");
+            Assert.Single(gm.uiManager.barChartManager.pool);
         }
 
         [Fact]
@@ -237,6 +248,10 @@ namespace Game.Tests
             Type("mouse 810 60", "mousedown", "mouse 910 60", "mouseup");
             Assert.Equal("Medkit", inv.toolbeltSlots[0].itemRef.item.name);
             Assert.Equal("Pistol", inv.toolbeltSlots[1].itemRef.item.name);
+            // Dragged across the filled slot and let go over the world: dropped, the slot keeps its item.
+            Type("mouse 810 60", "mousedown", "mouse 910 60", "mouse 1200 800", "mouseup", "frames 1");
+            Assert.Equal("Pistol", inv.toolbeltSlots[1].itemRef.item.name);
+            Assert.Contains(Object.FindObjectsOfType<WorldItem>(), w => w.itemName == "Medkit");
             Type("mouse 910 60", "mousedown", "mouse 1600 200", "mouseup", "frames 1");
             Assert.Null(inv.toolbeltSlots[1].itemRef);
             WorldItem dropped = Object.FindObjectsOfType<WorldItem>().Single(w => w.itemName == "Pistol");

@@ -132,7 +132,9 @@ namespace Game.Tests
             Assert.Equal("Camera", gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef.item.name);
             Assert.True(Get<Flowchart>("TraderFlowchart").GetBooleanVariable("buySuccess"));
             Assert.False(gm.uiManager.buyItems.activeSelf);
-            Assert.False(gm.uiManager.barterUi.buySlots[1].button.interactable);
+            // The only camera was sold: the rebuilt panel offers the medkit alone.
+            Assert.Equal(new[] { "Medkit" }, gm.uiManager.barterUi.buySlots.Select(s => s.barterItem.item.name));
+            Assert.False(gm.uiManager.barterUi.buySlots[0].button.interactable);
         }
 
         [Fact]
@@ -151,6 +153,24 @@ namespace Game.Tests
             Assert.Equal(2, medkit.quantity);
             Assert.Null(gm.uiManager.inventoryUi.sellSlots[0].itemRef);
             Assert.False(gm.uiManager.sellItems.activeSelf);
+            // Buying from the two gives one for the price of one and leaves one.
+            Type("mouse 860 290", "click", "wait 2");
+            TalkToTrader();
+            Choose(1);
+            Type("mouse 260 305", "click", "frames 1");
+            Choose(1);
+            Assert.Equal(90, gm.playerController.credits);
+            Assert.Equal(1, gm.uiManager.inventoryUi.toolbeltSlots[0].itemRef.quantity);
+            Assert.Equal(1, medkit.quantity);
+            // A stack of two bear traps sells for both.
+            Get<WorldItem>("BearTrap").quantity = 2;
+            Type("mouse 760 390", "click", "wait 6");
+            TalkToTrader();
+            Choose(2);
+            Type("mouse 910 60", "mousedown", "mouse 210 290", "mouseup", "frames 1");
+            Assert.Equal("Sell Items ($120)", gm.uiManager.barterUi.sellPanelTitle.text);
+            Choose(1);
+            Assert.Equal(210, gm.playerController.credits);
         }
 
         [Fact]
@@ -215,6 +235,13 @@ namespace Game.Tests
             Type("mouse " + at.x + " " + at.y, "click", "wait 1");
             Assert.DoesNotContain(Object.FindObjectsOfType<ActivityMessageUi>(), m => m.message.category == ActivityMsgType.Help);
             Assert.Equal(3, gm.activityMessageController.messages.Count);
+            // The task's entry clicked away, then the task completed: the changed message sets up no gone entry.
+            at = Object.FindObjectsOfType<ActivityMessageUi>().Single(m => m.message.category == ActivityMsgType.NewTask).transform.position;
+            Type("mouse " + at.x + " " + at.y, "click", "wait 1");
+            TalkAgain();
+            Choose(3);
+            Assert.Equal(ActivityMsgType.CompletedTask, gm.activityMessageController.messages.Last().category);
+            Assert.DoesNotContain(gm.activityMessageController.activeMessages, m => m == null);
         }
 
         [Fact]
@@ -275,6 +302,11 @@ namespace Game.Tests
             Assert.True(criminal.isDead);
             Assert.True(criminal.animator.GetBool("Dead"));
             Assert.False(criminal.GetComponent<BehaviorBasic>().enabled);
+            // Started downtown, the notebook dropped there takes id 2, the sandbox medkit's: that medkit leaves the record be.
+            Start("downtown");
+            Type("mouse 1110 340", "click", "wait 3", "key I", "mouse 810 60", "mousedown", "mouse 1600 200", "mouseup", "key I");
+            Type("mouse 110 340", "click", "wait 10", "mouse 1785 340", "click", "wait 10");
+            Assert.Contains(Object.FindObjectsOfType<WorldItem>(), w => w.id == 2 && w.itemName == "Notebook");
         }
 
         [Fact]

@@ -83,11 +83,11 @@ namespace Sydetec
             var sellSlots = GameManager.instance.uiManager.inventoryUi.sellSlots;
             foreach (var slot in sellSlots)
             {
-                // Each filled slot adds its item's value once, whatever the quantity. For example,
-                // slots valued 10 and 25 give 35.
+                // Each filled slot adds its item's value for each unit. For example, one at 10
+                // and two at 25 give 60.
                 if (slot.itemRef != null && slot.itemRef.item != null)
                 {
-                    total += slot.itemRef.item.value;
+                    total += slot.itemRef.item.value * slot.itemRef.quantity;
                     
                 }
             }
@@ -164,14 +164,19 @@ namespace Sydetec
             {
                 if (buySlots[i].buyThis)
                 {
-                    // The full stack quantity goes to the inventory, and credits drop by that
-                    // entry's single price.
+                    // One unit goes to the inventory for that entry's single price and leaves the
+                    // stock; an entry with none left is removed.
                     var itemRef = new ItemRef();
                     itemRef.item = buySlots[i].barterItem.item;
-                    itemRef.quantity = buySlots[i].barterItem.quantity;
+                    itemRef.quantity = 1;
 
                     GameManager.instance.playerCharacter.inventory.Add(itemRef);
                     GameManager.instance.playerController.credits -= buySlots[i].barterItem.price;
+                    buySlots[i].barterItem.quantity -= 1;
+                    if (buySlots[i].barterItem.quantity <= 0)
+                    {
+                        currentBarter.storeItems.Remove(buySlots[i].barterItem);
+                    }
                 }
             }
             // Rebuilding after the purchase clears selections and rechecks affordability against
@@ -182,8 +187,8 @@ namespace Sydetec
 
         public void SellItems()
         {
-            // Each sold slot pays its item's value, joins the barter stock at resellModifier, and
-            // is emptied. Credits are added once after the loop.
+            // Each sold slot pays its item's value for each unit, joins the barter stock at
+            // resellModifier, and is emptied. Credits are added once after the loop.
             int total = 0;
             var sellSlots = GameManager.instance.uiManager.inventoryUi.sellSlots;
             foreach (var slot in sellSlots)
@@ -191,7 +196,7 @@ namespace Sydetec
                 if (slot.itemRef != null && slot.itemRef.item != null)
                 {
 
-                    total += slot.itemRef.item.value;
+                    total += slot.itemRef.item.value * slot.itemRef.quantity;
                     currentBarter.AddItemToStock(slot.itemRef);
                     slot.Setup(null);
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -35,6 +36,10 @@ namespace Sydetec
         
         public Vehicle vehicle;
         public bool inVehicle;
+
+        // Set when the saved state places this character in another scene; its destroy then leaves
+        // that state as it is.
+        bool belongsElsewhere;
 
         #region Initializers
 
@@ -103,10 +108,14 @@ namespace Sydetec
 
         /// <summary>
         /// Loading in Start rather than Awake lets GameManager and its DataManager finish their own
-        /// Awake first.
+        /// Awake first; a game scene loaded alongside a level opened directly arrives a frame later.
         /// </summary>
-        private void Start()
+        private IEnumerator Start()
         {
+            while ( GameManager.instance == null )
+            {
+                yield return null;
+            }
             LoadCharacterData();
         }
 
@@ -116,7 +125,10 @@ namespace Sydetec
         /// </summary>
         private void OnDestroy()
         {
-            SaveCharacterData();
+            if ( !belongsElsewhere )
+            {
+                SaveCharacterData();
+            }
         }
 
         private void Update()
@@ -184,7 +196,7 @@ namespace Sydetec
             if ( navMeshAgent.remainingDistance < navMeshAgent.stoppingDistance )
             {
                 navMeshAgent.isStopped = true;
-                navMeshAgent.path.ClearCorners();
+                navMeshAgent.ResetPath();
 
                 Stop();
 
@@ -284,12 +296,13 @@ namespace Sydetec
                 return;
             }
 
-            equipedItem = itemRef;
-
             if ( itemRef.item.category == ItemType.weapon )
             {
                 EquipWeapon( itemRef );
             }
+
+            // Recorded after EquipWeapon, whose unequip writes back the weapon it replaces.
+            equipedItem = itemRef;
         }
 
         /// <summary>
@@ -670,6 +683,7 @@ namespace Sydetec
                 }
                 else
                 {
+                    belongsElsewhere = true;
                     Destroy( this.gameObject );
                 }
             }
@@ -685,8 +699,7 @@ namespace Sydetec
         }
 
         /// <summary>
-        /// Items are appended, so the inventory given in the scene is kept in front of the loaded
-        /// entries.
+        /// The saved inventory already holds the items given in the scene, so it replaces them.
         /// </summary>
         private void ChangeState( CharacterData characterData )
         {
@@ -699,6 +712,7 @@ namespace Sydetec
             isDead = characterData.isDead;
             equipedItem = characterData.equipedItem;
 
+            inventory.Clear();
             for ( int i = 0; i < characterData.inventory.Count; i++ )
             {
                 inventory.Add( characterData.inventory[ i ] );
@@ -724,6 +738,11 @@ namespace Sydetec
                 {
                     behavBasic.enabled = false;
                 }
+            }
+            else if ( equipedItem != null && equipedItem.item != null && equipedItem.item.category == ItemType.weapon )
+            {
+                // A living character gets back its weapon's held object, which Fire and Shoot use.
+                EquipWeapon( equipedItem );
             }
         }
         #endregion

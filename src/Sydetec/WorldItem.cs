@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Sirenix.OdinInspector;
 
@@ -10,14 +11,26 @@ namespace Sydetec
 
         public int quantity = 1;
 
-        void Start()
+        // Set when the saved record places this item in another scene; its destroy then leaves that
+        // record as it is.
+        bool belongsElsewhere;
+
+        // A game scene loaded alongside a level opened directly arrives a frame later.
+        IEnumerator Start()
         {
+            while (GameManager.instance == null)
+            {
+                yield return null;
+            }
             LoadItemData();
         }
 
         void OnDestroy()
         {
-            SaveItemData();
+            if (!belongsElsewhere)
+            {
+                SaveItemData();
+            }
         }
 
         /// <summary>
@@ -61,6 +74,7 @@ namespace Sydetec
                 }
                 else
                 {
+                    belongsElsewhere = true;
                     Destroy(gameObject);
                 }
             }
