@@ -32,6 +32,6 @@ public static class SydetecDowntown
         zone.AddComponent<TriggerVehicleEnter>().vehicle = vehicle;
 
         Npc(null, "Witness", Factions.Civilians, 20, new Vector3(-6f, 0f, -6f), 0f, 3f);
-        PlaceItem(101, "Notebook", new Vector3(3f, 0f, -4f));
+        PlaceItem(201, "Notebook", new Vector3(3f, 0f, -4f));
     }
 }

@@ -25,10 +25,10 @@ public static partial class SydetecSandbox
         civilian.lookAtNode = "Look";
         Npc(null, "Criminal", Factions.Criminals, 10, new Vector3(6f, 0f, 6f), 225f, 5f);
 
-        PlaceItem(1, "Pistol", new Vector3(2f, 0f, -2f));
-        PlaceItem(2, "Medkit", new Vector3(-2f, 0f, -2f));
-        PlaceItem(3, "Notebook", new Vector3(4f, 0f, -3f));
-        PlaceItem(4, "BearTrap", new Vector3(-4f, 0f, -3f));
+        PlaceItem(101, "Pistol", new Vector3(2f, 0f, -2f));
+        PlaceItem(102, "Medkit", new Vector3(-2f, 0f, -2f));
+        PlaceItem(103, "Notebook", new Vector3(4f, 0f, -3f));
+        PlaceItem(104, "BearTrap", new Vector3(-4f, 0f, -3f));
 
         GameObject photo = new GameObject("Photo");
         photo.transform.position = new Vector3(0f, 0f, 4f);

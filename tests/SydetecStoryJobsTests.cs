@@ -298,15 +298,11 @@ namespace Game.Tests
             WorldItem medkit = Object.FindObjectsOfType<WorldItem>().Single(w => w.id == 5);
             Assert.Equal("Medkit", medkit.itemName);
             Assert.Equal(dropped, medkit.transform.position);
+            Assert.DoesNotContain(Object.FindObjectsOfType<WorldItem>(), w => w.itemName == "Pistol"); // picked up, it lies here no more
             criminal = Get<CharacterController>("Criminal");
             Assert.True(criminal.isDead);
             Assert.True(criminal.animator.GetBool("Dead"));
             Assert.False(criminal.GetComponent<BehaviorBasic>().enabled);
-            // Started downtown, the notebook dropped there takes id 2, the sandbox medkit's: that medkit leaves the record be.
-            Start("downtown");
-            Type("mouse 1110 340", "click", "wait 3", "key I", "mouse 810 60", "mousedown", "mouse 1600 200", "mouseup", "key I");
-            Type("mouse 110 340", "click", "wait 10", "mouse 1785 340", "click", "wait 10");
-            Assert.Contains(Object.FindObjectsOfType<WorldItem>(), w => w.id == 2 && w.itemName == "Notebook");
         }
 
         [Fact]

@@ -402,6 +402,11 @@ namespace Sydetec
                 itemRef.quantity = itemInReach.quantity;
 
                 inventory.Add( itemRef );
+                // The record of a carried item places it in no scene, so it does not lie here again.
+                ItemData itemData = itemInReach.GenerateItemData( false );
+                itemData.scene = "";
+                GameManager.instance.dataManager.AddItemData( itemData );
+                itemInReach.belongsElsewhere = true;
                 Destroy( itemInReach.gameObject );
                 itemInReach = null;
             }

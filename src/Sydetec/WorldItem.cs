@@ -11,9 +11,9 @@ namespace Sydetec
 
         public int quantity = 1;
 
-        // Set when the saved record places this item in another scene; its destroy then leaves that
-        // record as it is.
-        bool belongsElsewhere;
+        // Set when the saved record places this item in another scene, or in no scene once a
+        // character picked it up; its destroy then leaves that record as it is.
+        internal bool belongsElsewhere;
 
         // A game scene loaded alongside a level opened directly arrives a frame later.
         IEnumerator Start()
