@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Sydetec
@@ -27,7 +28,7 @@ namespace Sydetec
         bool isHighlighted;
         EasyOutlineSystem outlineSystem;
         bool clueFound;
-        void Start()
+        IEnumerator Start()
         {
             if (name == "" || name == null)
             {
@@ -38,7 +39,11 @@ namespace Sydetec
                 Debug.LogError("No MeshRenderer or SkinnedMeshRenderer found for SelectableObject " + name);
             }
             // Requires Camera.main with EasyOutlineSystem; without it Highlight and OnDestroy
-            // throw.
+            // throw. A game scene loaded alongside a level opened directly brings it a frame later.
+            while (Camera.main == null)
+            {
+                yield return null;
+            }
             outlineSystem = Camera.main.gameObject.GetComponent<EasyOutlineSystem>();
             if (outlineSystem == null)
             {
