@@ -395,6 +395,7 @@ namespace Game.Tests
             EngineLoop.Run(3f); // the guard shoots the hero after the check was stopped
             Assert.Equal(Vector3.zero, bb.GetVariableValue<Vector3>("targetPosition"));
 
+            bb.SetVariableValue("target", null); // with no target to look at, it keeps where the shot came from
             Assert.Equal(Status.Running, check.Execute(bb, bb));
             Assert.Equal(Status.Success, Run(check, bb)); // the guard shoots the hero
 

@@ -42,9 +42,10 @@ namespace JaldaTro
             // Unsubscribes first so one task run handles exactly one damage event.
             DamageEvents.OnDamage -= OnDamage;
             // If we had a target, we should continue to look at the main character:
-            if(target != null)
+            if(target.value != null)
             {
                 EndAction(true);
+                return;
             }
 
             // Stores where the damage came from so other tasks can move toward it.
