@@ -29,7 +29,7 @@ namespace JaldaTro
 
         protected override void OnUpdate()
         {
-            if(target.value == null)
+            if(target.value == null || character.value == null)
             {
                 EndAction(false);
                 return;
@@ -39,8 +39,8 @@ namespace JaldaTro
             CommandInvoker.AddCommand(new TurnCommand(character.value, target.value.position));
             CommandInvoker.AddCommand(new CharacterUnarmedAttackCommand(character.value, target.value.position));
 
-            // The same handler is registered again on every update; End and OnStop each remove one
-            // registration.
+            // The handler is added on every update; GenericEvents keeps it once, and End or OnStop
+            // removes it.
             GenericEvents.StartListening(character.value.unique_name + "-AnimationMeleeEnd", End);
         }
 
@@ -49,7 +49,11 @@ namespace JaldaTro
         /// </summary>
         protected override void OnStop()
         {
-            GenericEvents.StopListening(character.value.unique_name + "-AnimationMeleeEnd", End);
+            // A destroyed character still has its name; a cleared one leaves nothing to stop.
+            if(!ReferenceEquals(character.value, null))
+            {
+                GenericEvents.StopListening(character.value.unique_name + "-AnimationMeleeEnd", End);
+            }
         }
 
         private void End()
