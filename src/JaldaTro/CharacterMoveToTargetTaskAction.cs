@@ -50,6 +50,7 @@ namespace JaldaTro
                 if(counter > lostTargetTimer.value)
                 {
                     EndAction(false);
+                    return;
                 }
             }
             else
