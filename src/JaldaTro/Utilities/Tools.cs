@@ -5,13 +5,13 @@ namespace JaldaTro.Utilities
 {
     public static class Tools
     {
+        // One generator for every call, so calls made very close together don't share a time seed.
+        static System.Random random = new System.Random();
+
         public static string RandomString(int length = 8)
         {
             const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
             char[] stringChars = new char[length];
-            // A new unseeded System.Random on each call; calls made very close together may return
-            // the same string.
-            System.Random random = new System.Random();
 
             for (int i = 0; i < stringChars.Length; i++)
             {

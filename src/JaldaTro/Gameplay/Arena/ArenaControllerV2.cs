@@ -235,8 +235,10 @@ namespace JaldaTro.Gameplay.Arena
                 DoorController.Trigger(doorName, DoorState.LockedOpen);
                 // The player has to enter the trigger this many times before the next round
                 // starts.
-                triggerArenaRound.GetComponent<TriggerArenaRound>().value = 4; // The number of clicks to make the arena round start over again
-                triggerArenaRound.SetActive(true);
+                if(triggerArenaRound != null){
+                    triggerArenaRound.GetComponent<TriggerArenaRound>().value = 4; // The number of clicks to make the arena round start over again
+                    triggerArenaRound.SetActive(true);
+                }
             }));
 
         }
