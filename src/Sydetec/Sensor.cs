@@ -38,8 +38,7 @@ namespace Sydetec
             }
         }
         /// <summary>
-        /// Adds only if that GameObject is not already listed; OnTriggerEnter does not use this
-        /// check.
+        /// Adds only if that GameObject is not already listed; OnTriggerEnter adds through it too.
         /// </summary>
         public void AddCharacterInRange(CharacterController character)
         {
@@ -63,7 +62,7 @@ namespace Sydetec
                 CharacterController c = other.transform.GetComponent<CharacterController>();
                 if (c != null)
                 {
-                    charactersInRange.Add(c);
+                    AddCharacterInRange(c);
                 }
             }
             else if (other.transform.gameObject.tag == "Sound")
