@@ -135,6 +135,26 @@ namespace Game.Tests
             }
         }
 
+        /// Units whose body model the generator lacks are skipped, so the round with none spawned still ends.
+        [Fact]
+        public void ArenaUnitsWithAMissingBodySpawnNothingAndTheRoundStillEnds()
+        {
+            Load(JaldaTroLevel.ArenaV1Name);
+            ModelData missing = ScriptableObject.CreateInstance<ModelData>();
+            missing.name = "Body C";
+            JaldaTroLevel.Grunt.bodyModelList = new List<ModelData> { missing };
+            EngineLoop.Run(4f);
+            Assert.Equal(2, JaldaTroLevel.ArenaV1.round);
+            Assert.Equal("bandit_boss", JaldaTroLevel.ArenaV1.spawnedCharacters.Single().unique_name);
+
+            Load(JaldaTroLevel.ArenaName);
+            JaldaTroLevel.Grunt.bodyModelList = JaldaTroLevel.Brute.bodyModelList = new List<ModelData> { missing };
+            EnterArena();
+            EngineLoop.Run(2.5f);
+            Assert.Empty(Arena.spawnedCharacters);
+            Assert.Contains("INTERMISSION", Texts());
+        }
+
         [Fact]
         public void ArenaBudgetFollowsTheCurveInFloatingPointAndUnitsFitBetweenASixthAndAThirdOfIt()
         {

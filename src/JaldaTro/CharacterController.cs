@@ -4,6 +4,7 @@ using SensorToolkit;
 using UnityEngine.AI;
 using RootMotion.Dynamics;
 using UnityEngine.Rendering;
+using System.Linq;
 
 namespace JaldaTro
 {
@@ -125,9 +126,8 @@ namespace JaldaTro
                 Destroy(rigidbody);
             }
 
-            // Runs after the Destroy above, which is deferred to frame end, so it can still return
-            // the same root Rigidbody.
-            rigidbody = gameObject.GetComponentInChildren<Rigidbody>();
+            // The Destroy above is deferred to frame end, so the root Rigidbody is skipped here.
+            rigidbody = gameObject.GetComponentsInChildren<Rigidbody>().FirstOrDefault(childRigidbody => childRigidbody.gameObject != gameObject);
             if(rigidbody != null)
             {
                 Destroy(rigidbody);

@@ -159,9 +159,13 @@ namespace JaldaTro.Gameplay.Arena
                     characterData = characterRandom.Generate();
                 }
                 CharacterController character = CharacterGenerator.Create(characterData, spawnPoint.position, spawnPoint.rotation);
-                instance.spawnedCharacters.Add(character);
+                // Create returns null for data whose body model is missing; that unit is skipped.
+                if (character != null)
+                {
+                    instance.spawnedCharacters.Add(character);
 
-                character.GetComponent<NodeCanvas.Framework.Blackboard>().SetVariableValue("targetPosition", instance.pointOfInterest.position);
+                    character.GetComponent<NodeCanvas.Framework.Blackboard>().SetVariableValue("targetPosition", instance.pointOfInterest.position);
+                }
 
                 quantity--;
                 if (quantity > 0)

@@ -258,13 +258,17 @@ namespace JaldaTro.Gameplay.Arena
                 CharacterData characterData = spawnList[0].Generate();
                 spawnList.RemoveAt(0);
                 CharacterController character = CharacterGenerator.Create(characterData, spawnPoint.position, spawnPoint.rotation);
-                spawnedCharacters.Add(character);
+                // Create returns null for data whose body model is missing; that unit is skipped.
+                if (character != null)
+                {
+                    spawnedCharacters.Add(character);
 
-                NodeCanvas.Framework.Blackboard characterBlackboard = character.GetComponent<NodeCanvas.Framework.Blackboard>();
-                characterBlackboard.SetVariableValue("targetPosition", character.transform.position);
+                    NodeCanvas.Framework.Blackboard characterBlackboard = character.GetComponent<NodeCanvas.Framework.Blackboard>();
+                    characterBlackboard.SetVariableValue("targetPosition", character.transform.position);
 
 
-                characterBlackboard.SetVariableValue("currentWaypoint", instance.pointOfInterest);
+                    characterBlackboard.SetVariableValue("currentWaypoint", instance.pointOfInterest);
+                }
 
                 if(spawnList.Count > 0)
                 {
