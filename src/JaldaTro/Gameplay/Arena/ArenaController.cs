@@ -139,7 +139,7 @@ namespace JaldaTro.Gameplay.Arena
         #region Characters
         /// <summary>
         /// Spawns quantity characters one at a time, 0.2 seconds apart, by rescheduling itself;
-        /// spawning stays true until the last one exists.
+        /// spawning stays true until the last one is made or skipped.
         /// </summary>
         public static void SpawnCharacter(CharacterData characterData, CharacterRandom characterRandom, int spawner, int quantity)
         {
