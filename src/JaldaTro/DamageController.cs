@@ -95,8 +95,8 @@ namespace JaldaTro
                 // Falloff past halfDistance is (max - half) / 100 per unit. For example, half 10,
                 // max 30 and a distance of 20 give 0.2 * 10 = 2, which drops damage to 0 after
                 // clamping.
-                float i = ((weapon.maxDistance - weapon.halfDistance) / 100f) * (distance - weapon.halfDistance);
-                damage = (int)(damage - damage * i);
+                float falloff = ((weapon.maxDistance - weapon.halfDistance) / 100f) * (distance - weapon.halfDistance);
+                damage = (int)(damage - damage * falloff);
 
                 if (damage < 0)
                 {
