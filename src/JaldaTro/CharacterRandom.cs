@@ -83,7 +83,7 @@ namespace JaldaTro
 
                 // Add ammo: extraClips.x to extraClips.y clips, both inclusive
                 var ammoQuantity = firearm.ammoCapacity * Random.Range((int)extraClips.x, (int)extraClips.y + 1);
-                ItemRef ammo = new ItemRef(firearm.ammoType, (int)ammoQuantity, 0f);
+                ItemRef ammo = new ItemRef(firearm.ammoType, ammoQuantity, 0f);
                 output.itemList.Add(ammo);
             }
 
