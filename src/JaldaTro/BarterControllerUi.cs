@@ -159,17 +159,17 @@ namespace JaldaTro
                     totalValue = totalValue + (itemSlot.itemRef.item.value * itemSlot.quantityToBuy);
 
                     ItemRef itemRef = new ItemRef(itemSlot.itemRef.item, itemSlot.quantityToBuy, 1000);
-                    ItemRef itemRef2 = new ItemRef(itemSlot.itemRef.item, itemSlot.quantityToBuy, 1000);
+                    ItemRef traderItemRef = new ItemRef(itemSlot.itemRef.item, itemSlot.quantityToBuy, 1000);
 
                     // Bought firearms become ItemFirearmRef with the firearm's ammo type and
                     // capacity.
-                    if (itemRef2.item.category == ItemType.firearm)
+                    if (traderItemRef.item.category == ItemType.firearm)
                     {
-                        ItemBaseFirearm firearmBase = (ItemBaseFirearm) itemRef2.item;
+                        ItemBaseFirearm firearmBase = (ItemBaseFirearm) traderItemRef.item;
                         itemRef = new ItemFirearmRef(firearmBase, itemRef.quantity, firearmBase.ammoType, firearmBase.ammoCapacity, 0, 0);
                     }
 
-                    newInventory.Add(itemRef2);
+                    newInventory.Add(traderItemRef);
                     playerInventory.AddItem(itemRef);
 
                     GenericEvents.Trigger ("Player buy item", $"{itemRef.item.title}_{itemRef.item.value}", itemRef.quantity);
