@@ -232,7 +232,7 @@ namespace JaldaTro
                 float distance = Vector3.Distance(b_target.position, character.transform.position);
                 // Rounded to one decimal, e.g. 3.4567 shows as "3.5m/1.2m" with attackDistance
                 // 1.2.
-                distance = global::JaldaTro.Utilities.Tools.Round(distance, 1);
+                distance = Utilities.Tools.Round(distance, 1);
 
                 // Blue means within attack range, red means out of range.
                 if(distance <= b_attackDistance)
@@ -244,7 +244,7 @@ namespace JaldaTro
                     distanceColor = redColor;
                 }
 
-                distanceString = distance.ToString() + "m/" + global::JaldaTro.Utilities.Tools.Round(b_attackDistance,1) + "m";
+                distanceString = distance.ToString() + "m/" + Utilities.Tools.Round(b_attackDistance,1) + "m";
             }
             else if(b_targetPosition != new Vector3())
             {
@@ -252,7 +252,7 @@ namespace JaldaTro
                 targetString = b_targetPosition.ToString();
                 targetColor = grayColor; // No target colors when we dont have a target.
                 float distance = Vector3.Distance(b_targetPosition, character.transform.position);
-                distance = global::JaldaTro.Utilities.Tools.Round(distance, 1);
+                distance = Utilities.Tools.Round(distance, 1);
 
                 if(distance <= b_attackDistance)
                 {
@@ -262,7 +262,7 @@ namespace JaldaTro
                 {
                     distanceColor = redColor;
                 }
-                distanceString = distance.ToString() + "m/" + global::JaldaTro.Utilities.Tools.Round(b_attackDistance,1) + "m";
+                distanceString = distance.ToString() + "m/" + Utilities.Tools.Round(b_attackDistance,1) + "m";
             }
             else
             {
@@ -270,7 +270,7 @@ namespace JaldaTro
                 targetString = "NULL";
                 // Red with no target means armed but idle; grey means unarmed.
                 targetColor = character.HasEquipedItem() ? redColor : grayColor;
-                distanceString = "NULL" + "/" + global::JaldaTro.Utilities.Tools.Round(b_attackDistance,1) + "m";
+                distanceString = "NULL" + "/" + Utilities.Tools.Round(b_attackDistance,1) + "m";
                 distanceColor = grayColor;
             }
 

@@ -40,7 +40,7 @@ namespace JaldaTro
         {
             CharacterData output = CreateInstance<CharacterData>();
             if (id == "")
-                id = global::JaldaTro.Utilities.Tools.RandomString(12);
+                id = Utilities.Tools.RandomString(12);
 
             output.characterName = "";
             output.id = id;
