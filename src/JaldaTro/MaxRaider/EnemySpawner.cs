@@ -38,7 +38,7 @@ namespace JaldaTro.MaxRaider
                 if (spawnPoints.Count > 0)
                 {
                     int index = Random.Range(0, spawnPoints.Count);
-                    GameObject newEnemy = Instantiate(enemyPrefab, spawnPoints[index].position, spawnPoints[index].rotation) as GameObject;
+                    GameObject newEnemy = Instantiate(enemyPrefab, spawnPoints[index].position, spawnPoints[index].rotation);
                     newEnemy.SetActive(false);
                     spawnedEnemies.Add(newEnemy);
                     spawnPoints.RemoveAt(index);
