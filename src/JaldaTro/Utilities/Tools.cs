@@ -62,7 +62,7 @@ namespace JaldaTro.Utilities
 
         public static float Round(float value, int digits = 2)
         {
-            float mult = Mathf.Pow(10.0f, (float)digits);
+            float mult = Mathf.Pow(10.0f, digits);
             // Example: 3.14159 with 2 digits becomes round(314.159) / 100 = 3.14.
             return Mathf.Round(value * mult) / mult;
         }
