@@ -684,8 +684,7 @@ namespace JaldaTro.MaxRaider
 
         void GetPauseKey()
         {
-            KeyCode key = KeyCode.Escape;
-            if (Input.GetKeyDown(key))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (!isGamePaused)
                 {
