@@ -325,8 +325,8 @@ namespace JaldaTro.Gameplay.Arena
                         storeCharacter.itemContainer.AddItem(ammo);
                     }
                     else{
-                        ItemRef multiple = new ItemRef(item, 1, 0);
-                        storeCharacter.itemContainer.AddItem(multiple);
+                        ItemRef otherItem = new ItemRef(item, 1, 0);
+                        storeCharacter.itemContainer.AddItem(otherItem);
                     }
                 }
             }
