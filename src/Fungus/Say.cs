@@ -128,14 +128,14 @@ namespace Fungus
                 }
                 else if (extraSpeechBuble && !extendPrevious)
                 {
-                    var newSpeechBublePrefab = Instantiate(speechBuble.extraBublePrefab, speechBuble.extraBublesContainer);
+                    var newSpeechBuble = Instantiate(speechBuble.extraBublePrefab, speechBuble.extraBublesContainer);
 
-                    newSpeechBublePrefab.transform.SetSiblingIndex(speechBuble.extraBublesContainer.childCount - 2);
-                    speechBuble.extraBubles.Add(newSpeechBublePrefab);
-                    newSpeechBublePrefab.SetActive(true);
+                    newSpeechBuble.transform.SetSiblingIndex(speechBuble.extraBublesContainer.childCount - 2);
+                    speechBuble.extraBubles.Add(newSpeechBuble);
+                    newSpeechBuble.SetActive(true);
 
                     // The new bubble's first child holds its text.
-                    sayDialog.storyTextGO = newSpeechBublePrefab.transform.GetChild(0).gameObject;
+                    sayDialog.storyTextGO = newSpeechBuble.transform.GetChild(0).gameObject;
                     sayDialog.SetupTextObj();
                     sayDialog.writer.targetTextObject = sayDialog.storyTextGO;
                     sayDialog.writer.SetupSource();
