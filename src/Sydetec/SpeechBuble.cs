@@ -28,8 +28,8 @@ namespace Sydetec
 
                 // set position above target
                 Vector3 pos = new Vector3(target.position.x, (target.position.y + 1.9f), target.position.z);
-                Vector3 test = Camera.main.WorldToScreenPoint(pos);
-                rectTransform.position = test;
+                Vector3 screenPosition = Camera.main.WorldToScreenPoint(pos);
+                rectTransform.position = screenPosition;
             }
 
             // if it has extra pages nextButton should always be most bellow bubble
