@@ -70,10 +70,10 @@ namespace Sydetec
                 // prefab; quantity and id are copied when a WorldItem exists.
                 if (!itemDatas[i].isLoaded)
                 {
-                    GameObject t = Instantiate(GameManager.instance.itemLibrary.GetItemByName(itemDatas[i].name).prefab);
-                    t.transform.position = itemDatas[i].position;
-                    t.transform.rotation = itemDatas[i].rotation;
-                    WorldItem wi = t.GetComponent<WorldItem>();
+                    GameObject itemObject = Instantiate(GameManager.instance.itemLibrary.GetItemByName(itemDatas[i].name).prefab);
+                    itemObject.transform.position = itemDatas[i].position;
+                    itemObject.transform.rotation = itemDatas[i].rotation;
+                    WorldItem wi = itemObject.GetComponent<WorldItem>();
                     if (wi != null)
                     {
                         wi.quantity = itemDatas[i].quantity;
