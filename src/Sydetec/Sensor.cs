@@ -67,12 +67,12 @@ namespace Sydetec
             }
             else if (other.transform.gameObject.tag == "Sound")
             {
-                SoundTrigger t = other.transform.gameObject.GetComponent<SoundTrigger>();
+                SoundTrigger sound = other.transform.gameObject.GetComponent<SoundTrigger>();
                 // Sounds from this sensor's own parent are ignored so a character does not react
                 // to itself.
-                if (t != null && t.source != transform.parent.gameObject)
+                if (sound != null && sound.source != transform.parent.gameObject)
                 {
-                    CharacterController c = t.source.GetComponent<CharacterController>();
+                    CharacterController c = sound.source.GetComponent<CharacterController>();
                     if (GameManager.instance.factionManager.IsEnemy(character.faction, c.faction))
                     {
                         soundsHeard.Add(other.transform.position);
