@@ -62,9 +62,9 @@ namespace Sydetec
                 bulletObj.GetComponent<Bullet>().damage = damage;
                 // Bullets face the way the owning character faces rather than the barrel, so this
                 // needs a CharacterController on a parent.
-                Transform firingDonor = gameObject.GetComponentInParent<CharacterController>().transform;
+                Transform shooter = gameObject.GetComponentInParent<CharacterController>().transform;
                 bulletObj.transform.position = barrel.position;
-                bulletObj.transform.rotation = firingDonor.rotation;
+                bulletObj.transform.rotation = shooter.rotation;
 
                 //Spawn sound trigger & mark it as a threat
 
