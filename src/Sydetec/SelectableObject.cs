@@ -177,13 +177,13 @@ namespace Sydetec
         {
             hasDefaultAction = false;
             availableActions.Clear();
-            var world = GameManager.instance;
+            var gameManager = GameManager.instance;
             bool isEnemy = false;
             switch (selectableType)
             {
                 case SelectableType.Character:
-                    Factions selectorFaction = world.playerCharacter.faction;
-                    isEnemy = world.factionManager.IsEnemy(selectorFaction, character.faction);
+                    Factions selectorFaction = gameManager.playerCharacter.faction;
+                    isEnemy = gameManager.factionManager.IsEnemy(selectorFaction, character.faction);
                     if (!character.isDead && isEnemy)
                     {
                         availableActions.Add(CharacterActions.RangedAttack);
