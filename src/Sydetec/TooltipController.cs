@@ -119,14 +119,14 @@ namespace Sydetec
         /// </summary>
         void SetupPosition()
         {
-            UiManager UiManager = GameManager.instance.uiManager;
-            if (!UiManager.inventory.activeSelf)
+            UiManager uiManager = GameManager.instance.uiManager;
+            if (!uiManager.inventory.activeSelf)
             {
                 transform.position = new Vector3(tooltipPosition1.position.x, tooltipPosition1.position.y, 0);
             }
             else
             {
-                if (UiManager.InDialog())
+                if (uiManager.InDialog())
                 {
                     transform.position = new Vector3(tooltipPosition3.position.x, tooltipPosition3.position.y, 0);
                 }
