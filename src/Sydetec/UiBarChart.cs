@@ -75,11 +75,11 @@ namespace Sydetec
             foregroundObj.sizeDelta = new Vector2(newWidth, backgroundObj.rect.height);
         }
 
-        public void Setup(Transform newTarget, float value1, float value2, bool useAutoHide = true)
+        public void Setup(Transform newTarget, float newValueForeground, float newValueBackground, bool useAutoHide = true)
         {
             target = newTarget;
-            valueForeground = value1;
-            valueBackground = value2;
+            valueForeground = newValueForeground;
+            valueBackground = newValueBackground;
             autoHide = useAutoHide;
             hideTimeCounter = 0;
         }

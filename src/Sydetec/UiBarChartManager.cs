@@ -65,7 +65,7 @@ namespace Sydetec
         /// <summary>
         /// A target that already has a bar gets that same bar updated rather than a second one.
         /// </summary>
-        public void ShowBarChart(Transform target, float value1, float value2, bool useAutoHide = true)
+        public void ShowBarChart(Transform target, float valueForeground, float valueBackground, bool useAutoHide = true)
         {
             UiBarChart usedBarChart = GetUsedBarChart(target);
             if (usedBarChart == null)
@@ -73,7 +73,7 @@ namespace Sydetec
                 usedBarChart = GetAvailableBarChart();
                 barCharts.Add(target, usedBarChart);
             }
-            usedBarChart.Setup(target, value1, value2, useAutoHide);
+            usedBarChart.Setup(target, valueForeground, valueBackground, useAutoHide);
             usedBarChart.gameObject.SetActive(true);
         }
 
