@@ -88,20 +88,20 @@ namespace Sydetec
             {
                 buyThis = true;
                 slotBgImage.sprite = bgSuccess;
-                var newColors = button.spriteState;
-                newColors.highlightedSprite = bgSuccessSelected;
-                newColors.pressedSprite = bgSuccessInteraction;
-                newColors.selectedSprite = bgSuccessNavigation;
-                button.spriteState = newColors;
+                var spriteState = button.spriteState;
+                spriteState.highlightedSprite = bgSuccessSelected;
+                spriteState.pressedSprite = bgSuccessInteraction;
+                spriteState.selectedSprite = bgSuccessNavigation;
+                button.spriteState = spriteState;
             } else
             {
                 buyThis = false;
                 slotBgImage.sprite = bgActive;
-                var newColors = button.spriteState;
-                newColors.highlightedSprite = bgSelected;
-                newColors.pressedSprite = bgInteraction;
-                newColors.selectedSprite = bgNavigation;
-                button.spriteState = newColors;
+                var spriteState = button.spriteState;
+                spriteState.highlightedSprite = bgSelected;
+                spriteState.pressedSprite = bgInteraction;
+                spriteState.selectedSprite = bgNavigation;
+                button.spriteState = spriteState;
             }
         }
     }
