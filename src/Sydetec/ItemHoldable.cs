@@ -14,15 +14,15 @@ namespace Sydetec
         /// Scales the held pose by scaleMultiplier, e.g. a handPosition of (0, 1, 0) with
         /// multiplier 2 puts it at (0, 2, 0).
         /// </summary>
-        public void Setup(GameObject obj, float scaleMultiplier)
+        public void Setup(GameObject holdableObj, float scaleMultiplier)
         {
-            obj.transform.localPosition = handPosition * scaleMultiplier;
-            obj.transform.localRotation = Quaternion.Euler(handRotation.x, handRotation.y, handRotation.z);
-            obj.transform.localScale = handScale * scaleMultiplier;
+            holdableObj.transform.localPosition = handPosition * scaleMultiplier;
+            holdableObj.transform.localRotation = Quaternion.Euler(handRotation.x, handRotation.y, handRotation.z);
+            holdableObj.transform.localScale = handScale * scaleMultiplier;
             //Destroy rididbody and box collider if present
-            Rigidbody rigidbody = obj.GetComponent<Rigidbody>();
+            Rigidbody rigidbody = holdableObj.GetComponent<Rigidbody>();
             if (rigidbody != null) { Destroy(rigidbody); }
-            BoxCollider boxCollider = obj.GetComponent<BoxCollider>();
+            BoxCollider boxCollider = holdableObj.GetComponent<BoxCollider>();
             if (boxCollider != null) { Destroy(boxCollider); }
         }
     }
