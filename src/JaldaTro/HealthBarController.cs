@@ -53,7 +53,7 @@ namespace JaldaTro
             healthBarUi.gameObject.SetActive(true); //activate if deactivated
         }
 
-        private void OnHeal(DamageController damageController, int damage)
+        private void OnHeal(DamageController damageController, int heal)
         {
             //Pull healthbar from dictionary, or create one
             HealthBarUi healthBarUi = GetHealthBarFor(damageController);
@@ -108,12 +108,12 @@ namespace JaldaTro
             List<DamageController> keysToRemove = new List<DamageController>();
             List<HealthBarUi> valuesToRemove = new List<HealthBarUi>();
 
-            foreach (KeyValuePair<DamageController, HealthBarUi> fvuPair in healthBars)
+            foreach (KeyValuePair<DamageController, HealthBarUi> healthBarPair in healthBars)
             {
-                if (fvuPair.Value.gameObject.activeSelf == false)
+                if (healthBarPair.Value.gameObject.activeSelf == false)
                 {
-                    keysToRemove.Add(fvuPair.Key);
-                    valuesToRemove.Add(fvuPair.Value);
+                    keysToRemove.Add(healthBarPair.Key);
+                    valuesToRemove.Add(healthBarPair.Value);
                 }
             }
 
