@@ -51,7 +51,7 @@ namespace JaldaTro
         {
             // Falls back to the current resolution when nothing has been saved, so the dropdown
             // selects the active mode.
-            string message = PlayerPrefs.GetString("GraphicsResolution", Screen.currentResolution.ToString());
+            string savedResolution = PlayerPrefs.GetString("GraphicsResolution", Screen.currentResolution.ToString());
             resolutionDropdown.options.Clear();
 
             Resolution[] resolutions = FilteredResolutions();
@@ -63,7 +63,7 @@ namespace JaldaTro
 
                 // Matching is by ToString text, so a saved resolution whose refresh rate has been
                 // filtered out selects nothing.
-                if (message == resolutions[i].ToString())
+                if (savedResolution == resolutions[i].ToString())
                 {
                     resolutionDropdown.value = i;
                 }
