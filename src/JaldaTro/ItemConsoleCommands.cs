@@ -49,16 +49,16 @@ namespace JaldaTro
 
                 // For firearms, quantity sets the loaded ammo, not the number of weapons: one gun
                 // is always added.
-                ItemFirearmRef itemRef = new ItemFirearmRef(item, 1, itemFirearm.ammoType, quantity, 0, 0);
+                ItemFirearmRef firearmRef = new ItemFirearmRef(item, 1, itemFirearm.ammoType, quantity, 0, 0);
 
-                playerInventory.AddItem(itemRef);
+                playerInventory.AddItem(firearmRef);
 
                 return "Added " + ColorExtensions.ColorText(itemName, successColor) + " and " + ColorExtensions.ColorText(quantity.ToString() + "x ", infoColor) + ColorExtensions.ColorText(itemFirearm.ammoType.title, successColor) + " to player inventory.";
             }
 
-            ItemRef itemRef2 = new ItemRef(item, quantity, 1000);
+            ItemRef itemRef = new ItemRef(item, quantity, 1000);
 
-            playerInventory.AddItem(itemRef2);
+            playerInventory.AddItem(itemRef);
 
             return "Added " + ColorExtensions.ColorText(quantity.ToString() + "x", infoColor) + " " + ColorExtensions.ColorText(itemName, successColor) + " to player inventory.";
         }
