@@ -69,13 +69,13 @@ namespace JaldaTro
             ItemContainerEvents.Update(this);
         }
 
-        public void AddItem (ItemRef ItemRef)
+        public void AddItem (ItemRef itemRef)
         {
             for (int i = 0; i < inventory.Count; i++)
             {
-                if (ItemRef.item.title == inventory[i].item.title && inventory[i].item.stackble == true)
+                if (itemRef.item.title == inventory[i].item.title && inventory[i].item.stackble == true)
                 {
-                    inventory[i].quantity += ItemRef.quantity;
+                    inventory[i].quantity += itemRef.quantity;
 
                     ItemContainerEvents.Update(this);
                     return;
@@ -84,7 +84,7 @@ namespace JaldaTro
 
             // The passed reference is stored as is, not copied, so later changes to it change this
             // entry too.
-            inventory.Add(ItemRef);
+            inventory.Add(itemRef);
 
             ItemContainerEvents.Update(this);
         }
