@@ -104,11 +104,11 @@ namespace JaldaTro
         public void BuildRandomLevel ()
         {
             // Forces a random pick once and then restores the setting.
-            bool gRandomSeed = generateRandomSeed;
+            bool savedGenerateRandomSeed = generateRandomSeed;
             generateRandomSeed = true;
             GetSeed();
             BuildLevel();
-            generateRandomSeed = gRandomSeed;
+            generateRandomSeed = savedGenerateRandomSeed;
         }
 
         void Start ()
