@@ -62,17 +62,9 @@ namespace JaldaTro
                 return;
             }
 
-            string _itemName = worldItem.itemName;
-            int _quantity = worldItem.quantity;
-            string _ammoName = worldItem.itemAmmoName;
-            int _ammoCount = worldItem.ammoQuantity;
-            float _lastUsed = worldItem.lastUsed;
-            Vector3 _position = transform.position;
-            Quaternion _rotation = transform.rotation;
-
-            DataWorldItem _dataWorldItem
-            = new DataWorldItem(_itemName, _quantity, _position, _rotation,_ammoName,_ammoCount,_lastUsed);
-            DataManager.instance.currentSceneData.worldItemsData.Add(_dataWorldItem);
+            DataWorldItem dataWorldItem
+            = new DataWorldItem(worldItem.itemName, worldItem.quantity, transform.position, transform.rotation, worldItem.itemAmmoName, worldItem.ammoQuantity, worldItem.lastUsed);
+            DataManager.instance.currentSceneData.worldItemsData.Add(dataWorldItem);
         }
     }
 }
