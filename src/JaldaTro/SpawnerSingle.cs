@@ -44,13 +44,13 @@ namespace JaldaTro
             {
                 // An empty id makes Generate pick a random one, so the registered check can't
                 // match a previous spawn.
-                CharacterData temp = characterRandom.Generate(id);
-                if (CharacterManager.nameIsRegistered(temp.name + "_" + temp.id))
+                CharacterData generatedData = characterRandom.Generate(id);
+                if (CharacterManager.nameIsRegistered(generatedData.name + "_" + generatedData.id))
                 {
-                    Debug.Log(temp.name + "_" + temp.id + " has already been created.");
+                    Debug.Log(generatedData.name + "_" + generatedData.id + " has already been created.");
                     return;
                 }
-                character = CharacterGenerator.Create(temp, transform.position, transform.rotation);
+                character = CharacterGenerator.Create(generatedData, transform.position, transform.rotation);
             }
 
             if(character != null && waypoint != null)
