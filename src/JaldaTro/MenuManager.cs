@@ -32,7 +32,7 @@ namespace JaldaTro
             if(panelName == "Previous Panel")
             {
                 // Saved before currentMenu becomes previousMenu, so the two panels swap.
-                MenuController temp = previousMenu;
+                MenuController menuToReopen = previousMenu;
 
                 if (currentMenu != null & closePrevious)
                 {
@@ -42,9 +42,9 @@ namespace JaldaTro
                 {
                     previousMenu = currentMenu;
                 }
-                if (temp != null)
+                if (menuToReopen != null)
                 {
-                    currentMenu = temp;
+                    currentMenu = menuToReopen;
                     currentMenu.OpenPanel();
                 }
             }
