@@ -19,28 +19,28 @@ namespace JaldaTro
             string msg = "";
 
             StringBuilder builder = _builderPool.GetObject();
-            // Named green but falls back to white when there is no console or theme; the theme's
-            // success colour is used otherwise.
-            Color green = Color.white;
+            // Falls back to white when there is no console or theme; the theme's success colour is
+            // used otherwise.
+            Color successColor = Color.white;
             builder.Clear();
 
             if (console != null)
             {
                 QuantumTheme theme = console.GetTheme();
-                green = theme ? theme.SuccessColor : Color.white;
+                successColor = theme ? theme.SuccessColor : Color.white;
             }
 
             // Text statistics show the title only, with no value.
-            foreach (StatisticData i in Statistics.instance.data)
+            foreach (StatisticData statistic in Statistics.instance.data)
             {
-                msg += i.title;
-                if (i.category == StatisticType.time)
+                msg += statistic.title;
+                if (statistic.category == StatisticType.time)
                 {
-                    msg += " - " + Tools.TimeToString(i.GetTime()).ColorText(green);
+                    msg += " - " + Tools.TimeToString(statistic.GetTime()).ColorText(successColor);
                 }
-                else if (i.category == StatisticType.integer)
+                else if (statistic.category == StatisticType.integer)
                 {
-                    msg += " - " + i.GetInteger().ToString().ColorText(green);
+                    msg += " - " + statistic.GetInteger().ToString().ColorText(successColor);
                 }
                 builder.AppendLine(msg);
                 msg = "";
