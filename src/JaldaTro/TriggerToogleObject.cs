@@ -25,16 +25,16 @@ namespace JaldaTro
         }
         private void OnTriggerEnter(Collider co)
         {
-            CharacterController c = co.gameObject.transform.root.GetComponentInChildren<CharacterController>();
+            CharacterController character = co.gameObject.transform.root.GetComponentInChildren<CharacterController>();
 
-            if (c == null)
+            if (character == null)
             {
                 return;
             }
 
             // Only colliders that belong to the player-controlled character hide or show the
             // object.
-            if (c.GetComponent<PlayerController>() == null)
+            if (character.GetComponent<PlayerController>() == null)
             {
                 return;
             }
@@ -44,13 +44,13 @@ namespace JaldaTro
 
         private void OnTriggerExit(Collider co)
         {
-            CharacterController c = co.gameObject.transform.root.GetComponentInChildren<CharacterController>();
-            if (c == null)
+            CharacterController character = co.gameObject.transform.root.GetComponentInChildren<CharacterController>();
+            if (character == null)
             {
                 return;
             }
 
-            if (c.GetComponent<PlayerController>() == null)
+            if (character.GetComponent<PlayerController>() == null)
             {
                 return;
             }
