@@ -62,7 +62,7 @@ namespace JaldaTro
         {
             // Flips the object from its current state, so a later trigger exit can undo the
             // toggle.
-            targetobject.SetActive(!targetobject.gameObject.activeSelf);
+            targetobject.SetActive(!targetobject.activeSelf);
         }
 
     }
