@@ -22,7 +22,7 @@ namespace JaldaTro
         {
             // A zero vector stands for "no last position"; a real last position at the world
             // origin is treated the same way.
-            if(behavior.visualTarget == null && behavior.visualTargetLastPosition != new Vector3(0f, 0f, 0f))
+            if(behavior.visualTarget == null && behavior.visualTargetLastPosition != Vector3.zero)
             {
                 stateMachine.ChangeState(behavior.moveState);
                 return;
