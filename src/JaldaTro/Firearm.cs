@@ -38,8 +38,7 @@ namespace JaldaTro
                 return;
             }
 
-            ItemBase item = itemFirearmRef.item;
-            weapon = (ItemBaseFirearm)item;
+            weapon = (ItemBaseFirearm)itemFirearmRef.item;
 
             if (weapon != null)
             {
