@@ -69,8 +69,7 @@ namespace JaldaTro
             Vector3 newPos = startPosition;
             // The interpolation factor goes past 1 on the last frame, and Lerp clamps it, so the
             // body stops exactly 1 unit down.
-            float y = Mathf.Lerp(startPosition.y, endPosition.y, counter / animTime);
-            newPos.y = y;
+            newPos.y = Mathf.Lerp(startPosition.y, endPosition.y, counter / animTime);
             transform.position = newPos;
 
             if (counter > animTime)
