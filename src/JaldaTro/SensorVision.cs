@@ -38,7 +38,7 @@ namespace JaldaTro
                     continue;
                 }
                 // Get head
-                var rayTarget = (character.transform.position);
+                var rayTarget = character.transform.position;
                 // Aims 1 unit above the character's pivot, roughly at the head.
                 rayTarget.y += 1f;
                 // Do raycast
