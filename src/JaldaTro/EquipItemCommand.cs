@@ -26,18 +26,18 @@ namespace JaldaTro
 
             ItemBaseHoldable item = (ItemBaseHoldable)itemRef.item;
             // Instantiated under the right hand so the held object follows it.
-            GameObject obj = Object.Instantiate(item.holdablePrefab, character.rightHand.transform);
-            item.Setup(obj, 1f);
+            GameObject heldObject = Object.Instantiate(item.holdablePrefab, character.rightHand.transform);
+            item.Setup(heldObject, 1f);
 
             character.SetEquipedItem(itemRef);
-            character.SetEquipedGameObject(obj);
+            character.SetEquipedGameObject(heldObject);
 
-            Firearm firearm = obj.GetComponent<Firearm>();
+            Firearm firearm = heldObject.GetComponent<Firearm>();
             if (firearm != null)
             {
                 firearm.itemFirearmRef = itemRef as ItemFirearmRef;
             }
-            DamageEmitter damageEmitter = obj.GetComponent<DamageEmitter>();
+            DamageEmitter damageEmitter = heldObject.GetComponent<DamageEmitter>();
             ItemBaseHandWeapon handWeapon = item as ItemBaseHandWeapon;
             if (damageEmitter != null)
             {

@@ -12,21 +12,21 @@ namespace JaldaTro
         public Vector3 handScale;
 
         /// <summary>
-        /// Places obj in the hand, scaling position and scale but not rotation. Destroys any
+        /// Places heldObject in the hand, scaling position and scale but not rotation. Destroys any
         /// Rigidbody and BoxCollider so the held copy has no physics; Destroy runs after the
         /// current frame.
         /// </summary>
-        public void Setup (GameObject obj, float scaleMultiplier)
+        public void Setup (GameObject heldObject, float scaleMultiplier)
         {
-            obj.transform.localPosition = handPosition * scaleMultiplier;
-            obj.transform.localRotation = Quaternion.Euler (handRotation.x, handRotation.y, handRotation.z);
-            obj.transform.localScale = handScale * scaleMultiplier;
+            heldObject.transform.localPosition = handPosition * scaleMultiplier;
+            heldObject.transform.localRotation = Quaternion.Euler (handRotation.x, handRotation.y, handRotation.z);
+            heldObject.transform.localScale = handScale * scaleMultiplier;
 
-            Rigidbody p = obj.GetComponent<Rigidbody>();
+            Rigidbody p = heldObject.GetComponent<Rigidbody>();
             if (p != null)
                 GameObject.Destroy (p);
 
-            BoxCollider coll = obj.GetComponent<BoxCollider>();
+            BoxCollider coll = heldObject.GetComponent<BoxCollider>();
             if (coll != null)
                 GameObject.Destroy (coll);
         }

@@ -61,11 +61,11 @@ namespace JaldaTro
             }
 
             Transform origin = itemContainer.transform;
-            GameObject obj = Object.Instantiate(itemRef.item.prefab, origin.position, origin.rotation);
-            WorldItem worldItem = obj.GetComponent<WorldItem>();
+            GameObject droppedObject = Object.Instantiate(itemRef.item.prefab, origin.position, origin.rotation);
+            WorldItem worldItem = droppedObject.GetComponent<WorldItem>();
             if (worldItem == null)
             {
-                worldItem = obj.AddComponent<WorldItem>();
+                worldItem = droppedObject.AddComponent<WorldItem>();
             }
             worldItem.itemName = itemRef.item.title;
             worldItem.quantity = itemRef.quantity;

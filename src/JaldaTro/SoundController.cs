@@ -63,9 +63,9 @@ namespace JaldaTro
 
         private static AudioSource CreateSource(AudioClip clip, Vector3 position, string group)
         {
-            GameObject obj = new GameObject("SFX " + group + " " + clip.name);
-            obj.transform.position = position;
-            AudioSource source = obj.AddComponent<AudioSource>();
+            GameObject sourceObject = new GameObject("SFX " + group + " " + clip.name);
+            sourceObject.transform.position = position;
+            AudioSource source = sourceObject.AddComponent<AudioSource>();
             source.clip = clip;
             return source;
         }
