@@ -22,9 +22,9 @@ namespace JaldaTro
             heldObject.transform.localRotation = Quaternion.Euler (handRotation.x, handRotation.y, handRotation.z);
             heldObject.transform.localScale = handScale * scaleMultiplier;
 
-            Rigidbody p = heldObject.GetComponent<Rigidbody>();
-            if (p != null)
-                GameObject.Destroy (p);
+            Rigidbody body = heldObject.GetComponent<Rigidbody>();
+            if (body != null)
+                GameObject.Destroy (body);
 
             BoxCollider coll = heldObject.GetComponent<BoxCollider>();
             if (coll != null)
