@@ -57,9 +57,9 @@ namespace JaldaTro
             integer = n;
         }
 
-        public void SetText(string t)
+        public void SetText(string value)
         {
-            text = t;
+            text = value;
         }
 
         /// <summary>
