@@ -76,24 +76,24 @@ namespace JaldaTro
             if (instance == null) return;
             for (int i = 0; i < instance.data.Count; i++)
             {
-                StatisticData d = instance.data[i];
-                if (d.persistent)
+                StatisticData statistic = instance.data[i];
+                if (statistic.persistent)
                 {
                     // Loads time data
-                    if (d.category == StatisticType.time)
+                    if (statistic.category == StatisticType.time)
                     {
-                        float time = PlayerPrefs.GetFloat(d.title, 0);
-                        d.SetTime(time);
+                        float time = PlayerPrefs.GetFloat(statistic.title, 0);
+                        statistic.SetTime(time);
                     }
-                    else if (d.category == StatisticType.integer)
+                    else if (statistic.category == StatisticType.integer)
                     {
-                        int number = PlayerPrefs.GetInt(d.title, 0);
-                        d.SetInteger(number);
+                        int number = PlayerPrefs.GetInt(statistic.title, 0);
+                        statistic.SetInteger(number);
                     }
-                    else if (d.category == StatisticType.text)
+                    else if (statistic.category == StatisticType.text)
                     {
-                        string text = PlayerPrefs.GetString(d.title, "");
-                        d.SetText(text);
+                        string text = PlayerPrefs.GetString(statistic.title, "");
+                        statistic.SetText(text);
                     }
                 }
             }
@@ -108,21 +108,21 @@ namespace JaldaTro
             if (instance == null) return;
             for (int i = 0; i < instance.data.Count; i++)
             {
-                StatisticData d = instance.data[i];
-                if (d.persistent)
+                StatisticData statistic = instance.data[i];
+                if (statistic.persistent)
                 {
                     // Saves time data
-                    if (d.category == StatisticType.time)
+                    if (statistic.category == StatisticType.time)
                     {
-                        PlayerPrefs.SetFloat(d.title, d.GetTime());
+                        PlayerPrefs.SetFloat(statistic.title, statistic.GetTime());
                     }
-                    else if (d.category == StatisticType.integer)
+                    else if (statistic.category == StatisticType.integer)
                     {
-                        PlayerPrefs.SetInt(d.title, d.GetInteger());
+                        PlayerPrefs.SetInt(statistic.title, statistic.GetInteger());
                     }
-                    else if (d.category == StatisticType.text)
+                    else if (statistic.category == StatisticType.text)
                     {
-                        PlayerPrefs.SetString(d.title, d.GetText());
+                        PlayerPrefs.SetString(statistic.title, statistic.GetText());
                     }
                 }
             }
