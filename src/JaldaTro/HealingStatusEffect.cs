@@ -29,8 +29,8 @@ namespace JaldaTro
             damageController = statusEffectsController.GetComponent<DamageController>();
             if (healingFxPrefab != null)
             {
-                Transform t = damageController.transform;
-                GameObject.Instantiate(healingFxPrefab, t.position, t.rotation, t);
+                Transform target = damageController.transform;
+                GameObject.Instantiate(healingFxPrefab, target.position, target.rotation, target);
             }
         }
 
